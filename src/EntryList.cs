@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// List of field entries with a convenience add.
+/// </summary>
+public sealed class EntryList : List<FieldEntry>
+{
+	public void AddEntry(String fieldsKindaAsXML, FieldValue keyword)
+	{
+        Add(new FieldEntry(fieldsKindaAsXML, keyword));
+	}
+}

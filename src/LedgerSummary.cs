@@ -1,0 +1,352 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+
+internal sealed class LedgerSummary
+{
+    private AppContext m_parenstForm;
+    private string m_sUrl;
+    private string m_sJwt;
+    private bool m_bPrijmyPovoleny;
+    private bool m_bVydajePovoleny;
+
+    public LedgerSummary(AppContext parentForm, string sUrl)
+    {
+        Context(parentForm);
+        ServerName(sUrl);
+    }
+
+    public AppContext Context()
+    {
+        var nReturn = this.m_parenstForm;
+        return nReturn;
+    }
+
+    public void Context(AppContext parentForm)
+    {
+        this.m_parenstForm = parentForm;
+    }
+
+    public string ServerName()
+    {
+        var nReturn = this.m_sUrl;
+        return nReturn;
+    }
+
+    public void ServerName(string sUrl)
+    {
+        this.m_sUrl = sUrl;
+    }
+
+    public string Login()
+    {
+        var nReturn = this.m_sJwt;
+        return nReturn;
+    }
+
+    private void setJwt(string sJwt)
+    {
+        this.m_sJwt = sJwt;
+    }
+
+    public bool IsIncoming()
+    {
+        var nReturn = this.m_bPrijmyPovoleny;
+        return nReturn;
+    }
+
+    public void IsIncoming(bool bPrijmyPovoleny)
+    {
+        this.m_bPrijmyPovoleny = bPrijmyPovoleny;
+    }
+
+    public bool IsOutgoing()
+    {
+        var nReturn = this.m_bVydajePovoleny;
+        return nReturn;
+    }
+
+    public void IsOutgoing(bool bVydajePovoleny)
+    {
+        this.m_bVydajePovoleny = bVydajePovoleny;
+    }
+
+    public bool LoadCredentials()
+    {
+        ApiClient posliJson = new ApiClient(this.ServerName(), false);
+        // Both flags are read with the same first key and differ only in the second; false is
+        // passed into each call.
+        this.IsIncoming(posliJson.pp(StringResources.acq(-798626062), StringResources.acq(-798626074), false));
+        this.IsOutgoing(posliJson.pp(StringResources.acq(-798626062), StringResources.acq(-798626040), false));
+        posliJson.pq();
+        // The client is only used for these two reads and is released right after pq().
+        posliJson = null;
+        return true;
+    }
+
+    public bool BuildSummary(DateTime dDatum, out List<PaymentItem2> sumVykaz, out List<CurrencyTotal> detailVykaz)
+    {
+        DataRow dRow;
+        bool bReturn = false;
+        sumVykaz = new List<PaymentItem2>();
+        detailVykaz = new List<CurrencyTotal>();
+
+        DataTable dtUcet;
+
+        DataTable dtPrijmy;
+        DataTable dtUcetDetail = this.getDataTable(dDatum, true);
+        // A null table means the user interrupted during loading; false is returned and both out
+        // lists stay empty.
+        if(dtUcetDetail == null)
+        {
+            return bReturn;
+        }
+
+        DataTable dtPrijmyDetail;
+        dtPrijmyDetail = this.getDataTable(dDatum, false);
+        if (dtPrijmyDetail == null)
+        {
+            return bReturn;
+        }
+
+        DataRow[] foundRow;
+        int i;
+
+        //SUMA
+        dtUcet = new DataTable(StringResources.acq(-798625990));
+        dtUcet.Columns.Add(StringResources.acq(-798630925), typeof(string));
+        dtUcet.Columns.Add(StringResources.acq(-798625993), typeof(decimal));
+        dtUcet.Columns.Add(StringResources.acq(-798625960), typeof(decimal));
+        dtUcet.Columns.Add(StringResources.acq(-798625971), typeof(decimal));
+
+        foundRow = null;
+        dRow = null;
+
+        // Pass 1 adds incoming categories and pass 2 adds outgoing ones, into the same
+        // per-currency rows.
+        for (i = 1; i <= 2; i++)
+        {
+            dtPrijmy = (i == 1 ? dtUcetDetail : dtPrijmyDetail);
+
+            foreach (DataRow dRow2 in dtPrijmy.Rows)
+            {
+                PaymentItem2 vydaje = new PaymentItem2();
+                vydaje.Zkratka = dRow2[StringResources.acq(-798625936)].ToString();
+                vydaje.Popis = dRow2[StringResources.acq(-798625938)].ToString();
+                vydaje.Castka = (decimal)dRow2[StringResources.acq(-798625894)];
+                // An empty currency is shown with the context's default value, but the grouping
+                // below still keys on the raw empty value.
+                vydaje.Mena = (!string.IsNullOrEmpty(dRow2[StringResources.acq(-798630925)].ToString()) ? dRow2[StringResources.acq(-798630925)].ToString() : this.Context().bri().beo());
+
+                sumVykaz.Add(vydaje);
+                foundRow = dtUcet.Select(string.Format(StringResources.acq(-798625897), dRow2[StringResources.acq(-798630925)].ToString()));
+
+                if (foundRow.Length == 0)
+                {
+                    dRow = dtUcet.NewRow();
+
+                    dRow[StringResources.acq(-798630925)] = dRow2[StringResources.acq(-798630925)].ToString();
+
+                    dRow[StringResources.acq(-798625993)] = (decimal)0;
+                    dRow[StringResources.acq(-798625960)] = (decimal)0;
+                    dRow[StringResources.acq(-798625971)] = (decimal)0;
+
+                    dtUcet.Rows.Add(dRow);
+                }
+                else
+                    dRow = foundRow[0];
+
+                dRow.BeginEdit();
+
+                if (i == 1) // PRIJMY
+                    dRow[StringResources.acq(-798625993)] = (decimal)dRow[StringResources.acq(-798625993)] + (decimal)dRow2[StringResources.acq(-798625894)];
+                else
+                    dRow[StringResources.acq(-798625960)] = (decimal)dRow[StringResources.acq(-798625960)] + (decimal)dRow2[StringResources.acq(-798625894)];
+                // The third column receives every amount from both passes, so for each currency it
+                // equals the first column plus the second, e.g. 100 + 40 = 140.
+                dRow[StringResources.acq(-798625971)] = (decimal)dRow[StringResources.acq(-798625971)] + (decimal)dRow2[StringResources.acq(-798625894)];
+
+                // AcceptChanges commits the edit begun above, so no pending row versions build up
+                // in the working table.
+                dRow.AcceptChanges();
+            }
+        }
+
+        foreach (DataRow dr in dtUcet.Rows)
+        {
+            CurrencyTotal su = new CurrencyTotal();
+            su.Mena = (!string.IsNullOrEmpty(dr[StringResources.acq(-798630925)].ToString()) ? dr[StringResources.acq(-798630925)].ToString() : this.Context().bri().beo());
+            su.CastkaUcet = (decimal)dr[StringResources.acq(-798625993)];
+            su.CastkaHotovost = (decimal)dr[StringResources.acq(-798625960)];
+            su.CastkaCelkem = (decimal)dr[StringResources.acq(-798625971)];
+            detailVykaz.Add(su);
+        }
+
+        bReturn = true;
+
+        return bReturn;
+    }
+
+    private DataTable getDataTable(DateTime dDatum, bool bUcet)
+    {
+        DataTable dt;
+        QueryResult fa;
+        QueryResult ucetData;
+
+        dt = new DataTable(StringResources.acq(-798625862));
+        dt.Columns.Add(StringResources.acq(-798625936), typeof(string));
+        dt.Columns.Add(StringResources.acq(-798625938), typeof(string));
+        dt.Columns.Add(StringResources.acq(-798625894), typeof(decimal));
+        dt.Columns.Add(StringResources.acq(-798630925), typeof(string));
+        DataColumn[] dcKeys = new DataColumn[1];
+        dcKeys[0] = dt.Columns[StringResources.acq(-798625936)];
+        // The code column is the primary key, so adding a second row with the same code would
+        // throw; the Select above avoids that.
+        dt.PrimaryKey = dcKeys;
+
+        if (bUcet)
+        {
+            // A disabled direction yields an empty but non-null table, so BuildSummary still
+            // succeeds and simply has nothing to add for it.
+            if (!this.IsIncoming())
+                return dt;
+        }
+        else
+        {
+            if (!this.IsOutgoing())
+                return dt;
+        }
+
+        string[] aQuery;
+        string sUcet;
+
+        aQuery = new string[2];
+        aQuery[0] = string.Format(StringResources.acq(-798625866), this.Context().bri().bsp().aqg);
+        sUcet = string.Format(StringResources.acq(-798625881), (bUcet ? StringResources.acq(-798625852) : StringResources.acq(-798625844)));
+        aQuery[1] = sUcet;
+
+        FilterSet pt = QueryExecutor.ParamBuilder.yi(aQuery);
+        ucetData = QueryExecutor.yh((ConnectionInfo)this.Context().bri().bsn(), StringResources.acq(-798625796), pt, null, null, 0, -1);
+
+        if (ucetData != null)
+        {
+            DataRow dRow;
+
+            do
+            {
+                // Category codes are upper-cased before the lookup and insert, so codes differing
+                // only in case are loaded once; the first occurrence wins.
+                string sKod = ucetData.azo(StringResources.acq(-798625813)).blp().ToUpper();
+                DataRow[] foundRow = dt.Select(string.Format(StringResources.acq(-798625817), sKod));
+
+                // In a do/while, continue still evaluates the condition, so a duplicate code moves
+                // on to the next record rather than looping forever.
+                if (foundRow.Length > 0)
+                    continue;
+
+                dRow = dt.NewRow();
+
+                dRow[StringResources.acq(-798625936)] = sKod;
+                dRow[StringResources.acq(-798625938)] = ucetData.azo(StringResources.acq(-798625938)).blp();
+                dRow[StringResources.acq(-798625894)] = ucetData.azo(StringResources.acq(-798626803)).blo();
+
+                dRow[StringResources.acq(-798630925)] = ucetData.azo(StringResources.acq(-798630925)).blp();
+
+                dt.Rows.Add(dRow);
+            }
+            while (ucetData.azo());
+        }
+
+        if (dt.Rows.Count > 0)
+        {
+            string sDate;
+            string sNazev;
+
+            sDate = string.Format(StringResources.acq(-798625866), this.Context().bri().bsp().aqg);
+            sNazev = StringResources.acq(-798626757);
+
+            aQuery = new string[2];
+            aQuery[0] = sDate;
+            aQuery[1] = sNazev;
+
+            pt = QueryExecutor.ParamBuilder.yi(aQuery);
+
+            DataRow[] foundRows;
+            decimal castka = (decimal)0;
+            // Pages are fetched 10,000 rows at a time; iStart advances by iRows each pass (0,
+            // 10000, 20000...), and the loop ends only when the executor returns null for a page.
+            int iRows = 10000;
+            int iStart = 0;
+            while (true)
+            {
+                fa = QueryExecutor.yh((ConnectionInfo)this.Context().bri().bsn(), (bUcet ? StringResources.acq(-798626724) : StringResources.acq(-798626771)), pt, null, null, iStart, iRows);
+                if (fa == null)
+                    break;
+
+                foundRows = null;
+
+                do
+                {
+                    // An interrupt breaks only this page's row loop; the outer while still asks
+                    // for the next page, and the null return at the end is what signals the abort
+                    // to the caller.
+                    if (this.Context().brv())
+                        break;
+
+                    if (string.IsNullOrEmpty(fa.azo(StringResources.acq(-798626741)).blp()))
+                        continue;
+
+                    // Rows whose date reads as DateTime's default value (year 1) are skipped, so
+                    // undated entries never count toward any total.
+                    if (fa.azo(StringResources.acq(-798626696)).blr() == new DateTime(1, 1, 1))
+                        continue;
+
+                    if (fa.azo(StringResources.acq(-798630925)).blp() == StringResources.acq(-798626698))
+                        continue;
+
+                    // Only rows dated on or before the chosen day are summed; the time part of
+                    // dDatum is dropped, so the whole chosen day is included.
+                    if (fa.azo(StringResources.acq(-798626696)).blr() > dDatum.Date)
+                        continue;
+
+                    foundRows = dt.Select(string.Format(StringResources.acq(-798625817), fa.azo(bUcet ? StringResources.acq(-798626660) : StringResources.acq(-798626719)).blp()));
+                    // Amounts whose category is not among the loaded categories are dropped rather
+                    // than added to a new row.
+                    if (foundRows.Length == 0)
+                    {
+                        continue;
+                    }
+
+                    foundRows[0].BeginEdit();
+
+                    // With no currency value the first amount field is used, otherwise the second,
+                    // so each row adds exactly one of the two amounts.
+                    castka = (string.IsNullOrEmpty(fa.azo(StringResources.acq(-798630925)).blp()) ? fa.azo(StringResources.acq(-798626632)).blo() : fa.azo(StringResources.acq(-798626665)).blo());
+
+                    // When this flag is set the amount is subtracted, so a category total can end
+                    // below zero.
+                    if (fa.azo(StringResources.acq(-798626635)).blq())
+                    {
+                        foundRows[0][StringResources.acq(-798625894)] = (decimal)foundRows[0][StringResources.acq(-798625894)] - castka;
+                    }
+                    else
+                    {
+                        foundRows[0][StringResources.acq(-798625894)] = (decimal)foundRows[0][StringResources.acq(-798625894)] + castka;
+                    }
+
+                    foundRows[0].AcceptChanges();
+                }
+                while (fa.azo());
+
+                iStart = iStart + iRows;
+            }
+        }
+
+        // A user interrupt turns the whole result into null, even if some totals were already
+        // added, so BuildSummary never reports a partial table as complete.
+        if (this.Context().brv())
+            return null;
+
+        return dt;
+    }
+}

@@ -1,0 +1,193 @@
+using System.Windows.Forms;
+/// <summary>
+/// Stores and reads settings as text records keyed by module name and record prefix, with an extra
+/// ModuleType filter added when ownerId is not 0. The filter set and entry list are reused across
+/// calls, so one instance must not be used from two threads at once.
+/// </summary>
+internal sealed class SettingsStore
+{
+	private QueryOptions queryOptions;
+	private FilterSet filters;
+	private EntryList entries;
+	private ConnectionInfo connection;
+	private string procedureName;
+	private int ownerId;
+	public SettingsStore(ConnectionInfo connection, string procedureName, int ownerId)
+	{
+		this.SetConnection(connection);
+		this.SetProcedureName(procedureName);
+		this.SetOwnerId(ownerId);
+		this.queryOptions = new QueryOptions();
+		this.queryOptions.pd();
+		this.filters = new FilterSet();
+		this.entries = new EntryList();
+	}
+	public ConnectionInfo GetConnection()
+	{
+		return this.connection;
+	}
+	public void SetConnection(ConnectionInfo value)
+	{
+		this.connection = value;
+	}
+	public string GetProcedureName()
+	{
+		return this.procedureName;
+	}
+	public void SetProcedureName(string value)
+	{
+		this.procedureName = value;
+	}
+	public int GetOwnerId()
+	{
+		return this.ownerId;
+	}
+	public void SetOwnerId(int value)
+	{
+		this.ownerId = value;
+	}
+	public string GetStringValue(string moduleName, string prefix, string defaultValue)
+	{
+		string text = defaultValue;
+		this.filters.Clear();
+		this.filters.md("ModuleName", FilterOperator.Equal, FieldValue.bly(moduleName));
+		this.filters.md("RecordPrefix", FilterOperator.Equal, FieldValue.bly(prefix));
+		if (this.GetOwnerId() != 0)
+		{
+			this.filters.md("ModuleType", FilterOperator.Equal, FieldValue.blv(this.GetOwnerId()));
+		}
+		QueryResult result = this.GetConnection().afp(this.GetProcedureName(), this.queryOptions, this.filters, null, 0, -1);
+		// Only the first matching record is read, and any further matches are ignored.
+		if (result.azn > 0)
+		{
+			result.azo();
+			text = result.azo("RecordValue").blp();
+		}
+		else
+		{
+			text = defaultValue;
+		}
+		return text;
+	}
+	public int GetIntValue(string moduleName, string prefix, int defaultValue)
+	{
+		int value = defaultValue;
+		try
+		{
+			string text = this.GetStringValue(moduleName, prefix, string.Empty);
+			if (!string.IsNullOrEmpty(text))
+			{
+				// When the text does not parse, TryParse sets value to 0, not to the default. For
+				// example, "abc" returns 0.
+				int.TryParse(text, out value);
+			}
+		}
+		catch
+		{
+			value = defaultValue;
+		}
+		return value;
+	}
+	public bool GetBoolValue(string moduleName, string prefix, bool defaultValue)
+	{
+		bool value = defaultValue;
+		try
+		{
+			string text = this.GetStringValue(moduleName, prefix, string.Empty);
+			if (!string.IsNullOrEmpty(text))
+			{
+				// Any stored text other than the exact string false.ToString() reads as true, so
+				// "false" in lowercase reads as true.
+				bool flag = text != false.ToString();
+				value = flag;
+			}
+		}
+		catch
+		{
+			value = defaultValue;
+		}
+		return value;
+	}
+	public decimal GetDecimalValue(string moduleName, string prefix, decimal defaultValue)
+	{
+		decimal value = defaultValue;
+		try
+		{
+			string text = this.GetStringValue(moduleName, prefix, string.Empty);
+			if (!string.IsNullOrEmpty(text))
+			{
+				// As with integers, unparseable text yields 0. Parsing uses the current culture,
+				// which is also the culture ToString uses when values are stored.
+				decimal.TryParse(text, out value);
+			}
+		}
+		catch
+		{
+			value = defaultValue;
+		}
+		return value;
+	}
+	/// <summary>
+	/// Updates the existing record when one matches the filters, and inserts a new one otherwise.
+	/// An insert is reported as success without checking its result, and any exception makes the
+	/// method return false.
+	/// </summary>
+	public bool SetStringValue(string moduleName, string prefix, string value)
+	{
+		bool result = false;
+		try
+		{
+			this.filters.Clear();
+			this.filters.md("ModuleName", FilterOperator.Equal, FieldValue.bly(moduleName));
+			this.filters.md("RecordPrefix", FilterOperator.Equal, FieldValue.bly(prefix));
+			if (this.GetOwnerId() != 0)
+			{
+				this.filters.md("ModuleType", FilterOperator.Equal, FieldValue.blv(this.GetOwnerId()));
+			}
+			if (this.GetConnection().afp(this.GetProcedureName(), this.filters))
+			{
+				this.entries.Clear();
+				this.entries.AddEntry("RecordValue", FieldValue.bly(value));
+				result = this.GetConnection().afp(this.GetProcedureName(), this.entries, this.filters) > 0;
+			}
+			else
+			{
+				this.entries.Clear();
+				this.entries.AddEntry("ModuleName", FieldValue.bly(moduleName));
+				this.entries.AddEntry("RecordPrefix", FieldValue.bly(prefix));
+				this.entries.AddEntry("RecordValue", FieldValue.bly(value));
+				if (this.GetOwnerId() != 0)
+				{
+					this.entries.AddEntry("ModuleType", FieldValue.blv(this.GetOwnerId()));
+				}
+				this.GetConnection().afp(this.GetProcedureName(), this.entries);
+				result = true;
+			}
+		}
+		catch
+		{
+		}
+		return result;
+	}
+	public bool SetIntValue(string moduleName, string prefix, int value)
+	{
+		return this.SetStringValue(moduleName, prefix, value.ToString());
+	}
+	public bool SetBoolValue(string moduleName, string prefix, bool value)
+	{
+		string text;
+		if (value)
+		{
+			text = true.ToString();
+		}
+		else
+		{
+			text = false.ToString();
+		}
+		return this.SetStringValue(moduleName, prefix, text);
+	}
+	public bool SetDecimalValue(string moduleName, string prefix, decimal value)
+	{
+		return this.SetStringValue(moduleName, prefix, value.ToString());
+	}
+}

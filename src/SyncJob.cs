@@ -1,0 +1,839 @@
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using static StringResources;
+
+sealed class SyncJob
+{
+    private AppContext settings;
+    private Label statusLabel;
+    private DateTime lastRunTime;
+    private bool isEnabled;
+    private decimal tolerance;
+    private bool isBusy;
+    private ApiClient apiClient = new ApiClient(string.Empty, false);
+
+    public SyncJob(AppContext context, Label label)
+    {
+        SetSettings(context);
+        SetStatusLabel(label);
+        SetLastRunTime(DateTimePicker.MinimumDateTime.Date);
+        SetIsEnabled(false);
+        SetTolerance(0);
+    }
+
+    public AppContext GetSettings()
+    {
+        return settings;
+    }
+
+    public void SetSettings(AppContext _val)
+    {
+        this.settings = _val;
+    }
+
+    public Label GetStatusLabel()
+    {
+        return statusLabel;
+    }
+
+    public void SetStatusLabel(Label _val)
+    {
+        this.statusLabel = _val;
+    }
+
+    public DateTime GetLastRunTime()
+    {
+        return lastRunTime;
+    }
+
+    public void SetLastRunTime(DateTime _val)
+    {
+        this.lastRunTime = _val;
+    }
+
+    public bool GetIsEnabled()
+    {
+        return isEnabled;
+    }
+
+    public void SetIsEnabled(bool _val)
+    {
+        this.isEnabled = _val;
+    }
+
+    public decimal GetTolerance()
+    {
+        return tolerance;
+    }
+
+    public void SetTolerance(decimal _val)
+    {
+        this.tolerance = _val;
+    }
+
+    public bool GetIsBusy()
+    {
+        return isBusy;
+    }
+
+    public void SetIsBusy(bool _val)
+    {
+        this.isBusy = _val;
+    }
+
+    public async Task<bool> RunSyncAsync()
+    {
+        // The loader is shown before any report is built and hidden only after the upload attempt,
+        // so a failure anywhere still reaches Hide; an exception thrown inside RunFullSyncAsync
+        // skips Hide and leaves it visible.
+        GetSettings().get_Loader().Show();
+        bool succeeded = await RunFullSyncAsync();
+        // Busy is set to the inverse of success, so after a failed run GetIsBusy reports true
+        // until the next successful run clears it; the returned value is read back from that flag
+        // rather than from succeeded.
+        SetIsBusy(!succeeded);
+        // The cancel message is logged after the run whether or not the run succeeded, because it
+        // depends only on the cancel flag in the settings.
+        if (GetSettings().get_IsCancelDownLoad() && GetSettings().get_Logger() != null)
+        {
+            GetSettings().get_Logger().error(GetString(-798625707));
+        }
+        GetSettings().get_Loader().Hide();
+        bool result = !GetIsBusy();
+        return result;
+    }
+
+    public async Task<bool> RunFullSyncAsync()
+    {
+        // Every early return below passes this still-false value, so any failed step or upload
+        // ends the whole sync with false.
+        bool succeeded = false;
+        // One controller is shared by reference with the report builders that take it, so period,
+        // receivables or aging data loaded by one builder is seen by the next builder handed the
+        // same instance.
+        ReportController request = new ReportController(GetSettings());
+        ApiClient session = new ApiClient(GetSettings().get_Data().getOrgID(), false);
+        // The step read from the session picks exactly one report per run; 0 is the fallback when
+        // no value is stored, and a value matching no case builds nothing but still uploads
+        // whatever the document holds.
+        ReportType step = (ReportType)session.GetValue(GetString(-798629127), GetString(-798625648), 0);
+        switch (step)
+        {
+            case ReportType.Import:
+                if (!BuildImportReport(ref request))
+                {
+                    return succeeded;
+                }
+                break;
+            case ReportType.Profit:
+                if (!BuildProfitReport())
+                {
+                    return succeeded;
+                }
+                break;
+            case ReportType.Settings:
+                if (!BuildSettingsReport(ref request))
+                {
+                    return succeeded;
+                }
+                break;
+            case ReportType.Receivables:
+                if (!BuildReceivablesReport(ref request))
+                {
+                    return succeeded;
+                }
+                break;
+            case ReportType.Aging:
+                if (!BuildAgingReport(ref request))
+                {
+                    return succeeded;
+                }
+                break;
+            case ReportType.Reminders:
+                if (!BuildReminderReport(ref request))
+                {
+                    return succeeded;
+                }
+                break;
+            case ReportType.Ledger:
+                if (!BuildLedgerReport())
+                {
+                    return succeeded;
+                }
+                break;
+            case ReportType.Documents:
+                if (!BuildDocumentReport())
+                {
+                    return succeeded;
+                }
+                break;
+            case ReportType.Sales:
+                if (!BuildSalesReport())
+                {
+                    return succeeded;
+                }
+                break;
+            case ReportType.Generated:
+                if (!BuildGeneratedReport())
+                {
+                    return succeeded;
+                }
+                break;
+            case ReportType.Invoices:
+                if (!BuildInvoiceReport())
+                {
+                    return succeeded;
+                }
+                break;
+        }
+        // Finish is called once, after the chosen report has written its values and before the
+        // document is serialized, so every ToJson call below sees the finished document.
+        apiClient.Finish();
+        // The debug copy holds the plain JSON before compression and encryption; any failure
+        // writing it is swallowed so that a bad folder or locked file never stops the upload.
+        if (GetSettings().get_SaveDebugFile())
+        {
+            try
+            {
+                DateTime now = DateTime.Now;
+                // The timestamp is built from local time to the second, so two runs within the
+                // same second format the same name and the later write replaces the earlier file.
+                string stamp = string.Format(GetString(-798625663), now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second);
+                File.WriteAllText(string.Format(GetString(-798625617), GetSettings().get_DebugFolder(), stamp), apiClient.ToJson());
+            }
+            catch
+            {
+            }
+        }
+        // Order matters: the JSON is gzip-compressed first, then XTEA-encrypted with the key from
+        // the security settings and base64-encoded, and only then cut into pieces of at most 10000
+        // characters. For example a 25000-character payload gives pieces of 10000, 10000 and 5000.
+        List<string> chunks = SplitIntoChunks(XteaCipher.EncryptTextToBase64ByTextKey(GzipText.Compress(apiClient.ToJson()), GetSettings().get_Security().get_Key()), 10000);
+        PageUploader pageClient = new PageUploader(GetSettings());
+        // Chunk numbers sent to the service start at 1, while the list index starts at 0, hence
+        // the chunkIndex - 1 lookup.
+        for (int chunkIndex = 1; chunkIndex <= chunks.Count; chunkIndex++)
+        {
+            // The token is parsed as a Guid on every send, so a token that is not a valid Guid
+            // throws a FormatException here instead of returning false.
+            if (!await pageClient.SendAsync(new Guid(GetSettings().get_Data().getToken()), chunks[chunkIndex - 1], chunkIndex))
+            {
+                if (GetSettings().get_Logger() != null)
+                {
+                    GetSettings().get_Logger().error(pageClient.GetLastError());
+                }
+                // The first failed chunk stops the upload; the chunks already sent are not
+                // withdrawn and the closing call below is never made.
+                return succeeded;
+            }
+        }
+        // After all chunks succeed, a closing call passes the total chunk count and an empty
+        // payload; the run counts as successful only if this call also succeeds.
+        if (!await pageClient.SendAsync(new Guid(GetSettings().get_Data().getToken()), 2, chunks.Count, string.Empty))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(pageClient.GetLastError());
+            }
+            return succeeded;
+        }
+        succeeded = true;
+        return succeeded;
+    }
+
+    /// <summary>
+    /// Splits text into consecutive pieces of at most size characters and always returns at least
+    /// one piece: empty text yields a single empty string, and a length that is an exact multiple
+    /// of size yields a trailing piece with the remainder. For example 20000 characters with size
+    /// 10000 gives 10000 and 10000, since the loop stops once the remainder is not longer than
+    /// size. A null text throws, and a size of 0 or less never shrinks the text, so the loop never
+    /// ends.
+    /// </summary>
+    private List<string> SplitIntoChunks(string text, int size)
+    {
+        List<string> av = new List<string>();
+        while (true)
+        {
+            if (text.Length > size)
+            {
+                av.Add(text.Substring(0, size));
+                // Each pass copies the remaining text, so cost grows with the square of the number
+                // of pieces on very large payloads.
+                text = text.Substring(size);
+            }
+            else
+            {
+                break;
+            }
+        }
+        av.Add(text);
+        return av;
+    }
+
+    /// <summary>
+    /// Every Build method follows the same pattern: log and show a step title, load the builder's
+    /// settings, build the rows, then store each result as a JSON string in the shared document. A
+    /// false return at any stage makes the caller abandon the run before anything is uploaded.
+    /// </summary>
+    private bool BuildProfitReport()
+    {
+        bool flag = false;
+        // The step title is written through the error logger even though it marks progress, so the
+        // log shows which report was in work before a later failure.
+        string text = GetString(-798625572);
+        if (GetSettings().get_Logger() != null)
+        {
+            GetSettings().get_Logger().error(text);
+        }
+        if (GetStatusLabel() != null)
+        {
+            // Invoke marshals the text change onto the label's UI thread, since this method can
+            // run on a thread other than the one that created the label; it blocks until the UI
+            // thread runs the update.
+            GetStatusLabel().Invoke(new Action(delegate ()
+            {
+                GetStatusLabel().Text = text;
+            }));
+        }
+        ProfitReport gd = new ProfitReport(GetSettings(), GetSettings().get_Data().getOrgID());
+        if (!gd.Build())
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(gd.StatusMessage());
+            }
+            return false;
+        }
+        // The title is stored before the rows are built, so on a later failure the document
+        // already holds it, but the upload is skipped because false is returned.
+        apiClient.SetValue(GetString(-798629127), GetString(-798625505), gd.GetTitle(), false);
+        List<ReportDetail> list = null;
+        List<ReportGroup> list2 = null;
+        List<ChartRecord> list3 = null;
+        // The three lists are serialized as they come back; a null list is written as the JSON
+        // literal null rather than as an empty array.
+        if (!gd.BuildReport(out list, out list2, out list3))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(gd.StatusMessage());
+            }
+            return false;
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798625529), JsonConvert.SerializeObject(list), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798625493), JsonConvert.SerializeObject(list2), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798625451), JsonConvert.SerializeObject(list3), false);
+        flag = true;
+        return flag;
+    }
+
+    private bool BuildImportReport(ref ReportController request)
+    {
+        bool flag = false;
+        string text = GetString(-798625424);
+        if (GetSettings().get_Logger() != null)
+        {
+            GetSettings().get_Logger().error(text);
+        }
+        if (GetStatusLabel() != null)
+        {
+            GetStatusLabel().Invoke(new Action(delegate ()
+            {
+                GetStatusLabel().Text = text;
+            }));
+        }
+        ImportContext ez = new ImportContext(GetSettings(), GetSettings().get_Data().getOrgID());
+        if (!ez.LoadSettings())
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(ez.GetErrorMessage());
+            }
+            return false;
+        }
+        string value = GetString(-798625365);
+        // A nonzero offset is folded into the stored label text, and the same offset is passed on
+        // to LoadPeriod below.
+        if (ez.GetOffset() != 0)
+        {
+            value = string.Format(GetString(-798625330), value, ez.GetOffsetText());
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798625290), value, false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650854), ez.GetTitle(), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650866), ez.GetDescription(), false);
+        DateTime periodStart;
+        DateTime periodEnd;
+        ez.GetPeriod(out periodStart, out periodEnd);
+        bool flag2 = false;
+        // The already loaded period data is reused only when it has the same unit and year and a
+        // range that covers the requested start and end; otherwise the controller reloads for
+        // exactly this range.
+        if (request.HasPeriodData() && request.GetPeriodUnit() == ez.GetUnit() && request.GetPeriodYear() == ez.GetYear() && request.GetPeriodStart() <= periodStart && request.GetPeriodEnd() >= periodEnd)
+        {
+            flag2 = true;
+        }
+        // LoadPeriod runs only when the cached data cannot be reused, and its failure message is
+        // read from the controller rather than from the report.
+        if (!flag2 && !request.LoadPeriod(periodStart, periodEnd, ez.GetUnit(), ez.GetYear(), ez.GetOffset()))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(request.GetErrorMessage());
+            }
+            return false;
+        }
+        List<ImportRow> list = null;
+        List<ImportEntry> list2 = null;
+        List<ImportTotal> list3 = null;
+        if (!ez.BuildReport(request, out list, out list2, out list3))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(ez.GetErrorMessage());
+            }
+            return false;
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798650827), JsonConvert.SerializeObject(list), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650843), JsonConvert.SerializeObject(list2), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650805), JsonConvert.SerializeObject(list3), false);
+        flag = true;
+        return flag;
+    }
+
+    private bool BuildSettingsReport(ref ReportController request)
+    {
+        bool flag = false;
+        string text = GetString(-798650774);
+        if (GetSettings().get_Logger() != null)
+        {
+            GetSettings().get_Logger().error(text);
+        }
+        if (GetStatusLabel() != null)
+        {
+            GetStatusLabel().Invoke(new Action(delegate ()
+            {
+                GetStatusLabel().Text = text;
+            }));
+        }
+        ReportSettings ga = new ReportSettings(GetSettings(), GetSettings().get_Data().getOrgID());
+        if (!ga.LoadSettings())
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(ga.GetErrorMessage());
+            }
+            return false;
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798650663), ga.GetTitle(), false);
+        // This key matches the description key written by the import report, so both reports fill
+        // the same field of the document.
+        apiClient.SetValue(GetString(-798629127), GetString(-798650866), ga.GetDescription(), false);
+        DateTime periodStart;
+        DateTime periodEnd;
+        ga.GetPeriod(out periodStart, out periodEnd);
+        bool flag2 = false;
+        if (request.HasPeriodData() && request.GetPeriodUnit() == ga.GetUnit() && request.GetPeriodYear() == ga.GetYear() && request.GetPeriodStart() <= periodStart && request.GetPeriodEnd() >= periodEnd)
+        {
+            flag2 = true;
+        }
+        // Unlike the import report, this load always passes an offset of 0.
+        if (!flag2 && !request.LoadPeriod(periodStart, periodEnd, ga.GetUnit(), ga.GetYear(), 0))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(request.GetErrorMessage());
+            }
+            return false;
+        }
+        List<SettingRow> list = null;
+        List<SettingEntry> list2 = null;
+        if (!ga.BuildReport(request, out list, out list2))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(ga.GetErrorMessage());
+            }
+            return false;
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798650681), JsonConvert.SerializeObject(list), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650655), JsonConvert.SerializeObject(list2), false);
+        flag = true;
+        return flag;
+    }
+
+    private bool BuildReceivablesReport(ref ReportController request)
+    {
+        bool flag = false;
+        string text = GetString(-798650623);
+        if (GetSettings().get_Logger() != null)
+        {
+            GetSettings().get_Logger().error(text);
+        }
+        if (GetStatusLabel() != null)
+        {
+            GetStatusLabel().Invoke(new Action(delegate ()
+            {
+                GetStatusLabel().Text = text;
+            }));
+        }
+        ReceivablesReport ai = new ReceivablesReport(GetSettings(), GetSettings().get_Data().getOrgID());
+        if (!ai.LoadSettings())
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(ai.GetReportTitle());
+            }
+            return false;
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798650546), ai.BuildStatusText(), false);
+        bool flag2 = false;
+        // Cached receivables are reused only when the zero-balance flag, report date and minimum
+        // amount all match exactly; any difference forces a reload.
+        if (request.HasReceivablesData() && request.GetShowZeroBalances() == ai.GetShowZeroBalances() && request.GetReceivablesDate() == ai.GetReportDate() && request.GetReceivablesMinimum() == ai.GetMinimumAmount())
+        {
+            flag2 = true;
+        }
+        if (!flag2 && !request.LoadReceivables(ai.GetShowZeroBalances(), ai.GetReportDate(), ai.GetMinimumAmount()))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(request.GetErrorMessage());
+            }
+            return false;
+        }
+        List<AgingLine> list = null;
+        List<ReportRecord> list2 = null;
+        if (!ai.BuildAgingReport(request, out list, out list2))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(ai.GetReportTitle());
+            }
+            return false;
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798650508), JsonConvert.SerializeObject(list), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650522), JsonConvert.SerializeObject(list2), false);
+        flag = true;
+        return flag;
+    }
+
+    private bool BuildAgingReport(ref ReportController request)
+    {
+        bool flag = false;
+        string text = GetString(-798650482);
+        if (GetSettings().get_Logger() != null)
+        {
+            GetSettings().get_Logger().error(text);
+        }
+        if (GetStatusLabel() != null)
+        {
+            GetStatusLabel().Invoke(new Action(delegate ()
+            {
+                GetStatusLabel().Text = text;
+            }));
+        }
+        AgingReport dp = new AgingReport(GetSettings(), GetSettings().get_Data().getOrgID());
+        if (!dp.LoadSettings())
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(dp.GetCurrency());
+            }
+            return false;
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798650421), dp.BuildSummaryMessage(), false);
+        bool flag2 = false;
+        // The aging cache is reused only when flag, date and threshold match exactly, and it is
+        // shared with the reminder report, which uses the same controller fields.
+        if (request.HasAgingData() && request.GetAgingFlag() == dp.GetIsEnabled() && request.GetAgingDate() == dp.GetReportDate() && request.GetAgingThreshold() == dp.GetThreshold())
+        {
+            flag2 = true;
+        }
+        if (!flag2 && !request.LoadAging(dp.GetIsEnabled(), dp.GetReportDate(), dp.GetThreshold()))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(request.GetErrorMessage());
+            }
+            return false;
+        }
+        List<InvoiceGroup> list = null;
+        List<PaymentItem> list2 = null;
+        if (!dp.BuildAgingReport(request, out list, out list2))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(dp.GetCurrency());
+            }
+            return false;
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798650383), JsonConvert.SerializeObject(list), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650397), JsonConvert.SerializeObject(list2), false);
+        flag = true;
+        return flag;
+    }
+
+    private bool BuildReminderReport(ref ReportController request)
+    {
+        bool flag = false;
+        string text = GetString(-798651381);
+        if (GetSettings().get_Logger() != null)
+        {
+            GetSettings().get_Logger().error(text);
+        }
+        if (GetStatusLabel() != null)
+        {
+            GetStatusLabel().Invoke(new Action(delegate ()
+            {
+                GetStatusLabel().Text = text;
+            }));
+        }
+        ReminderBuilder ak = new ReminderBuilder(GetSettings(), GetSettings().get_Data().getOrgID());
+        if (!ak.LoadSettings())
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(ak.GetReminderTitle());
+            }
+            return false;
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798651274), ak.BuildReminderText(), false);
+        bool flag2 = false;
+        // The reminder report reuses aging data keyed by its skip-sent flag and minimum amount, so
+        // aging data loaded by the aging report is reused here only when those values equal the
+        // aging flag and threshold.
+        if (request.HasAgingData() && request.GetAgingFlag() == ak.GetSkipSent() && request.GetAgingDate() == ak.GetReportDate() && request.GetAgingThreshold() == ak.GetMinimumAmount())
+        {
+            flag2 = true;
+        }
+        // A failed load is logged with the reminder title, not with the controller's error message
+        // as in the other reports.
+        if (!flag2 && !request.LoadAging(ak.GetSkipSent(), ak.GetReportDate(), ak.GetMinimumAmount()))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(ak.GetReminderTitle());
+            }
+            return false;
+        }
+        List<ReminderLine> list = null;
+        if (!ak.BuildReminderList(request, out list))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(ak.GetReminderTitle());
+            }
+            return false;
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798651245), JsonConvert.SerializeObject(list), false);
+        // The status message is read after the list is built, so it reflects the result of
+        // BuildReminderList.
+        apiClient.SetValue(GetString(-798629127), GetString(-798651204), ak.GetStatusMessage(), false);
+        flag = true;
+        return flag;
+    }
+
+    private bool BuildLedgerReport()
+    {
+        bool flag = false;
+        string text = GetString(-798651184);
+        if (GetSettings().get_Logger() != null)
+        {
+            GetSettings().get_Logger().error(text);
+        }
+        if (GetStatusLabel() != null)
+        {
+            GetStatusLabel().Invoke(new Action(delegate ()
+            {
+                GetStatusLabel().Text = text;
+            }));
+        }
+        LedgerSummary gn = new LedgerSummary(GetSettings(), GetSettings().get_Data().getOrgID());
+        if (!gn.LoadCredentials())
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(gn.Login());
+            }
+            return false;
+        }
+        List<PaymentItem2> list = null;
+        List<CurrencyTotal> list2 = null;
+        // The summary is built as of the current local time, not as of a date taken from the
+        // settings.
+        if (!gn.BuildSummary(DateTime.Now, out list, out list2))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(gn.Login());
+            }
+            return false;
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798651103), JsonConvert.SerializeObject(list), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798651060), JsonConvert.SerializeObject(list2), false);
+        flag = true;
+        return flag;
+    }
+
+    private bool BuildDocumentReport()
+    {
+        bool flag = false;
+        string text = GetString(-798651032);
+        if (GetSettings().get_Logger() != null)
+        {
+            GetSettings().get_Logger().error(text);
+        }
+        if (GetStatusLabel() != null)
+        {
+            GetStatusLabel().Invoke(new Action(delegate ()
+            {
+                GetStatusLabel().Text = text;
+            }));
+        }
+        DocumentListLoader fm = new DocumentListLoader(GetSettings(), GetSettings().get_Data().getOrgID());
+        if (!fm.LoadSettings())
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(fm.SectionName());
+            }
+            return false;
+        }
+        List<DocumentRecord> list = null;
+        if (!fm.LoadDocuments(out list))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(fm.SectionName());
+            }
+            return false;
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798650931), JsonConvert.SerializeObject(list), false);
+        flag = true;
+        return flag;
+    }
+
+    private bool BuildSalesReport()
+    {
+        bool flag = false;
+        string text = GetString(-798650882);
+        if (GetSettings().get_Logger() != null)
+        {
+            GetSettings().get_Logger().error(text);
+        }
+        if (GetStatusLabel() != null)
+        {
+            GetStatusLabel().Invoke(new Action(delegate ()
+            {
+                GetStatusLabel().Text = text;
+            }));
+        }
+        SalesReportBuilder gs = new SalesReportBuilder(GetSettings(), GetSettings().get_Data().getOrgID());
+        if (!gs.LoadSettings())
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(gs.GetSectionCode());
+            }
+            return false;
+        }
+        List<ProductSalesRow> list = null;
+        ReportOutput br = null;
+        if (!gs.BuildReport(out list, out br))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(gs.GetSectionCode());
+            }
+            return false;
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798651861), JsonConvert.SerializeObject(list), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798651821), JsonConvert.SerializeObject(br), false);
+        flag = true;
+        return flag;
+    }
+
+    private bool BuildGeneratedReport()
+    {
+        bool flag = false;
+        string text = GetString(-798651791);
+        if (GetSettings().get_Logger() != null)
+        {
+            GetSettings().get_Logger().error(text);
+        }
+        if (GetStatusLabel() != null)
+        {
+            GetStatusLabel().Invoke(new Action(delegate ()
+            {
+                GetStatusLabel().Text = text;
+            }));
+        }
+        ReportGenerator di = new ReportGenerator(GetSettings(), GetSettings().get_Data().getOrgID());
+        if (!di.LoadConfiguration())
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(di.GetReportCode());
+            }
+            return false;
+        }
+        List<ReportRow> list = null;
+        ReportHeader2 fd = null;
+        if (!di.BuildReport(out list, out fd))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(di.GetReportCode());
+            }
+            return false;
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798651684), JsonConvert.SerializeObject(list), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798651651), JsonConvert.SerializeObject(fd), false);
+        flag = true;
+        return flag;
+    }
+
+    private bool BuildInvoiceReport()
+    {
+        bool flag = false;
+        string text = GetString(-798651618);
+        if (GetSettings().get_Logger() != null)
+        {
+            GetSettings().get_Logger().error(text);
+        }
+        if (GetStatusLabel() != null)
+        {
+            GetStatusLabel().Invoke(new Action(delegate ()
+            {
+                GetStatusLabel().Text = text;
+            }));
+        }
+        ReportBuilder gm = new ReportBuilder(GetSettings(), GetSettings().get_Data().getOrgID());
+        if (!gm.LoadSettings())
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(gm.GetSubtitle());
+            }
+            return false;
+        }
+        List<InvoiceRecord> list = null;
+        ReportHeader cr = null;
+        if (!gm.BuildReport(out list, out cr))
+        {
+            if (GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(gm.GetSubtitle());
+            }
+            return false;
+        }
+        apiClient.SetValue(GetString(-798629127), GetString(-798651569), JsonConvert.SerializeObject(list), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798651540), JsonConvert.SerializeObject(cr), false);
+        flag = true;
+        return flag;
+    }
+}

@@ -1,0 +1,9 @@
+public sealed class TextValue
+{
+	public readonly string Text;
+
+	public TextValue(string sQuery)
+	{
+		Text = sQuery;
+	}
+}

@@ -1,0 +1,337 @@
+using System;
+using System.Text;
+
+/// <summary>
+/// XXTEA cipher with UTF-8 text and key overloads; the plaintext length is stored in the extra last
+/// word of the encrypted block.
+/// </summary>
+sealed class XteaCipher
+{
+    private static readonly UTF8Encoding encoding = new UTF8Encoding();
+    /// <summary>Mixing function of an XXTEA round.</summary>
+    private static uint Mx(uint x, uint y, uint z, int p, uint e, uint[] k)
+    {
+        // Each round word is mixed with key word (p & 3) ^ e, so the key must always be exactly
+        // four words.
+        return (
+            (z >> 5 ^ y << 2) + (y >> 3 ^ z << 4) ^ (x ^ y) + (k[(p & 3) ^ e] ^ z)
+        );
+    }
+
+    public static Byte[] Encrypt(Byte[] text, Byte[] key)
+    {
+        UInt32[] inDataFormat;
+        UInt32[] outDataFormat;
+        Byte[] vysledek;
+
+        // Empty input is returned as the same array, unencrypted.
+        if (text.Length == 0)
+        {
+            vysledek = text;
+        }
+        else
+        {
+            // Appending the length word means even a 1-byte text gives two words, so the block
+            // always encrypts.
+            outDataFormat = ToUInt32Array(text, true);
+            inDataFormat = ToUInt32Array(FixKey(key), false);
+            EncryptBlock(outDataFormat, inDataFormat);
+            vysledek = ToByteArray(outDataFormat, false);
+        }
+
+        return vysledek;
+    }
+
+    public static Byte[] Encrypt(String text, Byte[] key)
+    {
+        Byte[] sifrovanyFormatText;
+
+        // Here the string value is converted to a byte array.
+        sifrovanyFormatText = encoding.GetBytes(text);
+
+        return Encrypt(sifrovanyFormatText, key);
+    }
+
+    public static Byte[] Encrypt(Byte[] text, String key)
+    {
+        return Encrypt(text, encoding.GetBytes(key));
+    }
+
+    public static Byte[] Encrypt(String text, String key)
+    {
+        Byte[] sifrovanyFormatText;
+        Byte[] sifrovanyFormatKey;
+
+        // Here the string value is converted to a byte array.
+        sifrovanyFormatText = encoding.GetBytes(text);
+        sifrovanyFormatKey = encoding.GetBytes(key);
+
+        return Encrypt(sifrovanyFormatText, sifrovanyFormatKey);
+    }
+
+    public static String EncryptToBase64(Byte[] text, Byte[] key)
+    {
+        String vysledek;
+
+        vysledek = Convert.ToBase64String(Encrypt(text, key));
+
+        return vysledek;
+    }
+
+    public static String EncryptTextToBase64(String text, Byte[] key)
+    {
+        String vysledek;
+
+        vysledek = Convert.ToBase64String(Encrypt(text, key));
+
+        return vysledek;
+    }
+
+    public static String EncryptToBase64ByTextKey(Byte[] text, String key)
+    {
+        String vysledek;
+
+        vysledek = Convert.ToBase64String(Encrypt(text, key));
+
+        return vysledek;
+    }
+
+    public static String EncryptTextToBase64ByTextKey(String text, String key)
+    {
+        String vysledek;
+
+        vysledek = Convert.ToBase64String(Encrypt(text, key));
+
+        return vysledek;
+    }
+
+    public static Byte[] Decrypt(Byte[] sifrovanyText, Byte[] key)
+    {
+        Byte[] vratku;
+
+        // Empty input is returned as is; ciphertext whose length is not a multiple of 4 is
+        // zero-padded to a whole word.
+        if (sifrovanyText.Length == 0)
+        {
+            vratku = sifrovanyText;
+        }
+        else
+        {
+            // ToByteArray returns null when the stored length doesn't fit the block, as happens
+            // with a wrong key, so callers must expect null.
+            vratku = ToByteArray(DecryptBlock(ToUInt32Array(sifrovanyText, false), ToUInt32Array(FixKey(key), false)), true);
+        }
+
+        return vratku;
+    }
+
+    public static Byte[] Decrypt(Byte[] sifrovanyText, String key)
+    {
+        Byte[] vratku;
+
+        vratku = Decrypt(sifrovanyText, encoding.GetBytes(key));
+
+        return vratku;
+    }
+
+    public static Byte[] Decrypt(String sifrovanyText, Byte[] key)
+    {
+        Byte[] sifrovanyFormat;
+        Byte[] vratku;
+
+        sifrovanyFormat = Convert.FromBase64String(sifrovanyText);
+        vratku = Decrypt(sifrovanyFormat, key);
+
+        return vratku;
+    }
+
+    public static Byte[] Decrypt(String sifrovanyText, String key)
+    {
+        Byte[] sifrovanyFormat;
+        Byte[] vratku;
+
+        sifrovanyFormat = Convert.FromBase64String(sifrovanyText);
+        vratku = Decrypt(sifrovanyFormat, key);
+
+        return vratku;
+    }
+
+    public static String DecryptToText(Byte[] sifrovanyText, Byte[] key)
+    {
+        String vratku;
+
+        vratku = encoding.GetString(Decrypt(sifrovanyText, key));
+
+        return vratku;
+    }
+
+    public static String DecryptToTextByTextKey(Byte[] sifrovanyText, String key)
+    {
+        String vratku;
+
+        vratku = encoding.GetString(Decrypt(sifrovanyText, key));
+
+        return vratku;
+    }
+
+    public static String DecryptTextToText(String sifrovanyText, Byte[] key)
+    {
+        String vratku;
+
+        vratku = encoding.GetString(Decrypt(sifrovanyText, key));
+
+        return vratku;
+    }
+
+    public static String DecryptTextToTextByTextKey(String sifrovanyText, String key)
+    {
+        String vratku;
+
+        vratku = encoding.GetString(Decrypt(sifrovanyText, key));
+
+        return vratku;
+    }
+
+    private static UInt32[] EncryptBlock(UInt32[] sifrovanyText, UInt32[] keyUInt32Format)
+    {
+        Int32 sifrovacihoKoloIndex;
+        Int32 c;
+        UInt32 e;
+        UInt32 sifrovanyUlohaSifrovanyText;
+        UInt32 lastText;
+        UInt32 keyUInt32Format0;
+
+        // Fewer than two words are left unchanged.
+        if ((c = sifrovanyText.Length - 1) < 1)
+            return sifrovanyText;
+
+        keyUInt32Format0 = default;
+        lastText = sifrovanyText[c];
+        // Round count is 6 + 52 / words; e.g. 3 words give 6 + 17 = 23 rounds.
+        ulong n = 6 + 52 / ((UInt32)c + 1);
+        for (e = 0; n-- > 0; )
+        {
+            // The delta is added once per round, with wraparound on overflow.
+            e += 2654435769;
+            sifrovanyUlohaSifrovanyText = (e >> 2) & 3;
+            for (sifrovacihoKoloIndex = 0; sifrovacihoKoloIndex < c; sifrovacihoKoloIndex++)
+            {
+                keyUInt32Format0 = sifrovanyText[sifrovacihoKoloIndex + 1];
+                lastText = (sifrovanyText[sifrovacihoKoloIndex] += Mx(e, keyUInt32Format0, lastText, sifrovacihoKoloIndex, sifrovanyUlohaSifrovanyText, keyUInt32Format));
+            }
+            keyUInt32Format0 = sifrovanyText[0];
+            lastText = (sifrovanyText[c] += Mx(e, keyUInt32Format0, lastText, sifrovacihoKoloIndex, sifrovanyUlohaSifrovanyText, keyUInt32Format));
+        }
+
+        return sifrovanyText;
+    }
+    private static UInt32[] DecryptBlock(UInt32[] sifrovanyText, UInt32[] keyUInt32Format)
+    {
+        Int32 sifrovacihoKoloIndex;
+        UInt32 e;
+        Int32 c;
+        UInt32 sifrovanyUlohaSifrovanyText;
+        UInt32 lastText;
+        UInt32 keyUInt32Format0;
+
+        if ((c = sifrovanyText.Length - 1) < 1)
+            return sifrovanyText;
+
+        lastText = sifrovanyText[0];
+        keyUInt32Format0 = default;
+        // Starts from delta times the round count truncated to 32 bits and counts down to zero,
+        // undoing the encryption rounds in reverse.
+        for (e = (UInt32)((ulong)(6 + 52 / ((UInt32)c + 1)) * 2654435769); e != 0; e -= 2654435769)
+        {
+            sifrovanyUlohaSifrovanyText = (e >> 2) & 3;
+            // Words are undone from last to first, opposite to the encryption order.
+            for (sifrovacihoKoloIndex = c; sifrovacihoKoloIndex > 0; sifrovacihoKoloIndex--)
+            {
+                keyUInt32Format0 = sifrovanyText[sifrovacihoKoloIndex - 1];
+                lastText = (sifrovanyText[sifrovacihoKoloIndex] -= Mx(e, lastText, keyUInt32Format0, sifrovacihoKoloIndex, sifrovanyUlohaSifrovanyText, keyUInt32Format));
+            }
+            keyUInt32Format0 = sifrovanyText[c];
+            lastText = (sifrovanyText[0] -= Mx(e, lastText, keyUInt32Format0, sifrovacihoKoloIndex, sifrovanyUlohaSifrovanyText, keyUInt32Format));
+        }
+
+        return sifrovanyText;
+    }
+
+    /// <summary>Fits the key into a 16-byte key for TEA.</summary>
+    private static Byte[] FixKey(Byte[] key)
+    {
+        Byte[] vratit;
+
+        if (key.Length == 16)
+        {
+            vratit = key;
+        }
+        else
+        {
+            vratit = new Byte[16];
+            if (key.Length < 16)
+            {
+                key.CopyTo(vratit, 0);
+            }
+            else
+            {
+                Array.Copy(key, 0, vratit, 0, 16);
+            }
+        }
+
+        return vratit;
+    }
+
+    private static UInt32[] ToUInt32Array(Byte[] data, Boolean includeLength)
+    {
+        Int32 c;
+        Int32 n;
+        UInt32[] result;
+
+        c = data.Length;
+        // Rounds up to whole words, e.g. 5 bytes give 2 words; bytes pack little-endian.
+        n = (c & 3) == 0 ? c >> 2 : (c >> 2) + 1;
+        if (includeLength)
+        {
+            result = new UInt32[n + 1];
+            result[n] = (UInt32)c;
+        }
+        else
+        {
+            result = new UInt32[n];
+        }
+
+        for (Int32 y = 0; y < c; y++)
+        {
+            result[y >> 2] |= (UInt32)data[y] << ((y & 3) << 3);
+        }
+
+        return result;
+    }
+    private static Byte[] ToByteArray(UInt32[] data, Boolean includeLength)
+    {
+        Int32 n;
+        Int32 m;
+        Byte[] vratit;
+
+        n = data.Length << 2;
+
+        if (includeLength)
+        {
+            m = (Int32)data[data.Length - 1];
+            n -= 4;
+            // The stored length must lie within the last three bytes of padding, e.g. 3 data words
+            // allow lengths 9 to 12.
+            if (m < n - 3 || m > n)
+                return null;
+            n = m;
+        }
+        vratit = new Byte[n];
+        for (Int32 et = 0; et < n; et++)
+        {
+            vratit[et] = (Byte)(data[et >> 2] >> ((et & 3) << 3));
+        }
+
+        return vratit;
+    }
+}
