@@ -186,7 +186,7 @@ internal sealed class AgingReport
         RemoteDataChannel remoteDataChannel = this.GetContext().bri().bsn();
         string krEvidence = StringResources.acq(-798626724);
         string[] conditions = new string[3];
-        conditions[0] = string.Format(StringResources.acq(-798625866), this.GetContext().bri().bsp().aqg);
+        conditions[0] = string.Format(StringResources.acq(-798625866), this.GetContext().bri().bsp().Id);
         conditions[1] = StringResources.acq(-798626757);
         conditions[2] = StringResources.acq(-798623598);
         // The trailing 0 and 1 arguments are passed on to QueryExecutor.yh; only a single Sum

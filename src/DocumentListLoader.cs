@@ -56,10 +56,10 @@ internal sealed class DocumentListLoader
     public string SectionName() { return m_SectionName; }
     private void SectionName(string value) { m_SectionName = value; }
 
-    public bool IncludeReceived() { return m_IncludeIssued; }
+    public bool IncludeReceived() { return m_IncludeReceived; }
     public void IncludeIssued(bool value) { m_IncludeIssued = value; }
 
-    public bool IncludeIssued() { return m_IncludeReceived; }
+    public bool IncludeIssued() { return m_IncludeIssued; }
     public void IncludeReceived(bool value) { m_IncludeReceived = value; }
 
     public bool IncludeAdvances() { return m_IncludeAdvances; }

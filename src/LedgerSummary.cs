@@ -221,7 +221,7 @@ internal sealed class LedgerSummary
         string sUcet;
 
         aQuery = new string[2];
-        aQuery[0] = string.Format(StringResources.acq(-798625866), this.Context().bri().bsp().aqg);
+        aQuery[0] = string.Format(StringResources.acq(-798625866), this.Context().bri().bsp().Id);
         sUcet = string.Format(StringResources.acq(-798625881), (bUcet ? StringResources.acq(-798625852) : StringResources.acq(-798625844)));
         aQuery[1] = sUcet;
 
@@ -262,7 +262,7 @@ internal sealed class LedgerSummary
             string sDate;
             string sNazev;
 
-            sDate = string.Format(StringResources.acq(-798625866), this.Context().bri().bsp().aqg);
+            sDate = string.Format(StringResources.acq(-798625866), this.Context().bri().bsp().Id);
             sNazev = StringResources.acq(-798626757);
 
             aQuery = new string[2];

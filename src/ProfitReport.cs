@@ -1,3 +1,5 @@
+using selvario;
+using da = StringResources;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -691,7 +693,7 @@ internal sealed class ProfitReport
 				if (m_Naklad_Vynos == GroupByCinnostTyp.Total)
 				{
 					m_DG_CinnostNazev = da.acq(-798635445);
-					m_DG_CinnostNazev += string.Format(da.acq(-798621754), ((AccountKind)(int)InParentRow[da.acq(-798621772)] == AccountKind.Primary ? da.acq(-798621723) : da.acq(-798621711)));
+					m_DG_CinnostNazev += string.Format(da.acq(-798621754), ((AccountKind)(int)InParentRow[da.acq(-798621772)] == AccountKind.Nakladovy ? da.acq(-798621723) : da.acq(-798621711)));
 				}
 				else if (m_Naklad_Vynos == GroupByCinnostTyp.Account)
 				{
@@ -1027,7 +1029,7 @@ internal sealed class ProfitReport
 							m_row[da.acq(-798633314)] = Guid.NewGuid();
 							m_row[da.acq(-798626660)] = m_Result.azo(da.acq(-798626660)).blp();
 							m_row[da.acq(-798629037)] = m_Result.azo(da.acq(-798629037)).blp();
-							m_row[da.acq(-798621772)] = (int)(m_Result.azo(da.acq(-798622361)).blm() == 3 ? AccountKind.Primary : AccountKind.Secondary);
+							m_row[da.acq(-798621772)] = (int)(m_Result.azo(da.acq(-798622361)).blm() == 3 ? AccountKind.Nakladovy : AccountKind.Revenue);
 							m_row[da.acq(-798622315)] = m_IsCost;
 							m_row[da.acq(-798621920)] = m_Result.azo(da.acq(-798622329)).blp();
 							m_Accounts.Rows.Add(m_row);
@@ -1045,7 +1047,7 @@ internal sealed class ProfitReport
 		List<TimeSlot> m_Return = new List<TimeSlot>();
 		bool m_Add;
 
-		foreach (TimeSlot m_Period in this.Context.bri().bsn().bjq())
+		foreach (TimeSlot m_Period in this.Context.bri().bsn().ReadRecords())
 		{
 			m_Add = true;
 			if (m_Period.Start > this._DatumDo)

@@ -1,3 +1,4 @@
+using selvario;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -171,7 +172,7 @@ internal sealed class ReceivablesReport
 		string SemenoTabulky = "FormMain";
 		string[] conditions = new string[]
 		{
-		string.Format("PouzivatelskaAplikaceID={0}", GetSession().bri().bsp().aqg),
+		string.Format("PouzivatelskaAplikaceID={0}", GetSession().bri().bsp().Id),
 		"KlicAPoradi=\'FormMain/PosledniDatumSplatnosti\'",
 		"(KdoVlozil=\'na stitku=UzivatelskeNastaveni\' OR KdoVlozil LIKE \'na strance=FormMain.aspx%\')"
 		};
@@ -188,9 +189,9 @@ internal sealed class ReceivablesReport
 		return result;
 	}
 
-	public bool BuildAgingReport(ReportController argdb, out List<AgingLine> argclsFirmyDetail, out List<ReportRecord> argclsFirmy)
+	public bool BuildAgingReport(ReportController argdb, out List<InvoiceGroup> argclsFirmyDetail, out List<ReportRecord> argclsFirmy)
 	{
-		argclsFirmyDetail = new List<AgingLine>();
+		argclsFirmyDetail = new List<InvoiceGroup>();
 		argclsFirmy = new List<ReportRecord>();
 		ReportRecord record;
 		DataTable companies = new DataTable("Firmy");
@@ -332,7 +333,7 @@ internal sealed class ReceivablesReport
 		// An empty filter with a sort on Poradi returns all three bands in order 1, 2, 3.
 		foreach (DataRow bucketSource in overview.Select(string.Empty, "Poradi"))
 		{
-			AgingLine bucketLine = new AgingLine();
+			InvoiceGroup bucketLine = new InvoiceGroup();
 			bucketLine.ParentID = record.ID;
 			bucketLine.Nazev = bucketSource["Nazev"].ToString();
 			bucketLine.Poradi = (int)bucketSource["Poradi"];
@@ -363,7 +364,7 @@ internal sealed class ReceivablesReport
 		foreach (DataRow companySource in companies.Select(string.Empty, "Nazev"))
 		{
 			listed++;
-			AgingLine companyLine = new AgingLine();
+			InvoiceGroup companyLine = new InvoiceGroup();
 			companyLine.ParentID = record.ID;
 			companyLine.Poradi = listed;
 			companyLine.Nazev = companySource["NazevFirmy"].ToString();

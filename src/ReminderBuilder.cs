@@ -176,7 +176,7 @@ internal sealed class ReminderBuilder
 		RemoteDataChannel WS = GetSession().bri().bsn();
 		string SemenoTabulky = "FormMain";
 		string[] Columns = new string[3];
-		Columns[0] = string.Format("PouzivatelskaAplikaceID={0}", GetSession().bri().bsp().aqg);
+		Columns[0] = string.Format("PouzivatelskaAplikaceID={0}", GetSession().bri().bsp().Id);
 		Columns[1] = "KlicAPoradi=\'FormMain/PosledniDatumSplatnosti\'";
 		Columns[2] = "(KdoVlozil=\'na stitku=UzivatelskeNastaveni\' OR KdoVlozil LIKE \'na strance=FormMain.aspx%\')";
 		QueryResult settingResult = QueryExecutor.yh(WS, SemenoTabulky, QueryExecutor.ParamBuilder.yi(Columns), null, parameters, 0, 1);
@@ -200,7 +200,7 @@ internal sealed class ReminderBuilder
 			RemoteDataChannel WS0 = GetSession().bri().bsn();
 			SemenoTabulky = "MMHOTOVECPODNIKY_ZAKL_VZORFAKTURY";
 			string[] instance = new string[2];
-			instance[0] = string.Format("PouzivatelskaAplikaceID={0}", GetSession().bri().bsp().aqg);
+			instance[0] = string.Format("PouzivatelskaAplikaceID={0}", GetSession().bri().bsp().Id);
 			instance[1] = "lfaktura_1.ID=x.Faktura_1";
 			QueryResult invoiceResult = QueryExecutor.yh(WS0, SemenoTabulky, QueryExecutor.ParamBuilder.yi(instance), null, parameters, 0, 1);
 			if (invoiceResult != null)

@@ -237,9 +237,9 @@ internal sealed class ReportBuilder {
         return true;
     }
 
-    public bool BuildReport(out List<InvoiceRecord> records, out ReportHeader header) {
+    public bool BuildReport(out List<InvoiceRecord> records, out ReportHeader2 header) {
         records = new List<InvoiceRecord>();
-        header = new ReportHeader();
+        header = new ReportHeader2();
         List<TimeSlot> slots = GetTimeSlots();
         // Slots are searched newest first by Id. Since all matches are re-sorted before output,
         // this order only decides which slot is searched first if the build is stopped partway.

@@ -198,10 +198,10 @@ internal sealed class ReportGenerator
 		client.pq();
 		return true;
 	}
-	public bool BuildReport(out List<ReportRow> rows, out ReportHeader2 header)
+	public bool BuildReport(out List<InvoiceRecord> rows, out ReportHeader2 header)
 	{
 		bool result = false;
-		rows = new List<ReportRow>();
+		rows = new List<InvoiceRecord>();
 		header = new ReportHeader2();
 		// Slots are visited from the highest Id down. The final ordering of rows comes from the
 		// date sort below, not from this loop.
@@ -239,7 +239,7 @@ internal sealed class ReportGenerator
 			{
 				break;
 			}
-			ReportRow row = new ReportRow();
+			InvoiceRecord row = new InvoiceRecord();
 			// These direct casts require every column to hold a value of its declared type. A
 			// DBNull in DatumVystaveni, ModuleType, ModuleID, ModuleYear or CenaCelkemSDPH throws
 			// here.

@@ -102,10 +102,10 @@ internal sealed class SalesReportBuilder
         return true;
     }
     //========================================================================================================
-    public bool BuildReport(out List<ProductSalesRow> rows, out ReportOutput report)
+    public bool BuildReport(out List<ProductSalesRow> rows, out ReportHeader2 report)
     {
         rows = new List<ProductSalesRow>();
-        report = new ReportOutput();
+        report = new ReportHeader2();
 
         // Slots are processed from the highest id down; sales for every slot land in the same
         // table, so this order only affects when rows are added, not the final per-card selection,

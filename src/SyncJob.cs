@@ -1,3 +1,4 @@
+using selvario;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -304,7 +305,7 @@ sealed class SyncJob
         {
             if (GetSettings().get_Logger() != null)
             {
-                GetSettings().get_Logger().error(gd.StatusMessage());
+                GetSettings().get_Logger().error(gd.StatusMessage);
             }
             return false;
         }
@@ -320,7 +321,7 @@ sealed class SyncJob
         {
             if (GetSettings().get_Logger() != null)
             {
-                GetSettings().get_Logger().error(gd.StatusMessage());
+                GetSettings().get_Logger().error(gd.StatusMessage);
             }
             return false;
         }
@@ -505,7 +506,7 @@ sealed class SyncJob
             }
             return false;
         }
-        List<AgingLine> list = null;
+        List<InvoiceGroup> list = null;
         List<ReportRecord> list2 = null;
         if (!ai.BuildAgingReport(request, out list, out list2))
         {
@@ -742,7 +743,7 @@ sealed class SyncJob
             return false;
         }
         List<ProductSalesRow> list = null;
-        ReportOutput br = null;
+        ReportHeader2 br = null;
         if (!gs.BuildReport(out list, out br))
         {
             if (GetSettings().get_Logger() != null)
@@ -781,7 +782,7 @@ sealed class SyncJob
             }
             return false;
         }
-        List<ReportRow> list = null;
+        List<InvoiceRecord> list = null;
         ReportHeader2 fd = null;
         if (!di.BuildReport(out list, out fd))
         {
@@ -822,7 +823,7 @@ sealed class SyncJob
             return false;
         }
         List<InvoiceRecord> list = null;
-        ReportHeader cr = null;
+        ReportHeader2 cr = null;
         if (!gm.BuildReport(out list, out cr))
         {
             if (GetSettings().get_Logger() != null)

@@ -1,0 +1,8 @@
+/// <summary>
+/// The user that a connection to the engine is logged in as: id and login name.
+/// </summary>
+internal sealed class EngineUser
+{
+    public int azy;
+    public string azz;
+}

@@ -1,0 +1,13 @@
+using System;
+
+/// <summary>
+/// The program's start.
+/// </summary>
+internal static class Program
+{
+    [STAThread]
+    private static int Main(string[] args)
+    {
+        throw new NotImplementedException("start");
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// An entry of ItemList2: its state and its name in lower case.
+/// </summary>
+public sealed class ReportEntry
+{
+    public be ts;
+    public string tr;
+}

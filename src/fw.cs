@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of the report controller's state.
+/// </summary>
+internal enum fw
+{
+    None = 0
+}
