@@ -1,44 +1,77 @@
 using System;
+using System.Globalization;
+using System.Text;
 
 public sealed partial class BinaryRecordWriter
 {
+    private static readonly string[] dateFormats = { "yyyy-MM-dd", "yyyy-MM-dd HH:mm:ss", "yyyy-MM-ddTHH:mm:ss" };
+
+    /// <summary>
+    /// Raw bytes, as the two blocks of the frame.
+    /// </summary>
     public void aod(byte[] value)
     {
-        throw new NotImplementedException("data layer");
+        stream.Write(value, 0, value.Length);
     }
 
+    /// <summary>
+    /// A string: its UTF-8 length, then its bytes.
+    /// </summary>
     public void aod(string value)
     {
-        throw new NotImplementedException("data layer");
+        byte[] bytes = Encoding.UTF8.GetBytes(value ?? string.Empty);
+        aod(bytes.Length);
+        aod(bytes);
     }
 
+    public void aod(int value)
+    {
+        aod(BitConverter.GetBytes(value));
+    }
+
+    /// <summary>
+    /// Puts the frame's length in its first four bytes, sends it and takes the answer, whose
+    /// status is read here: an engine error is thrown with the engine's message.
+    /// </summary>
     public void bnt()
     {
-        throw new NotImplementedException("data layer");
+        byte[] request = stream.ToArray();
+        BitConverter.GetBytes(request.Length).CopyTo(request, 0);
+        pending = loader.Call(request);
+        counter = 4;
+        if (bnb() != 0)
+        {
+            throw new InvalidOperationException(bng());
+        }
     }
 
     public uint bnk()
     {
-        throw new NotImplementedException("data layer");
+        uint value = BitConverter.ToUInt32(pending, (int)counter);
+        counter += 4;
+        return value;
     }
 
     public int bnb()
     {
-        throw new NotImplementedException("data layer");
+        return (int)bnk();
     }
 
     public DateTime bnh()
     {
-        throw new NotImplementedException("data layer");
+        return DateTime.ParseExact(bng(), dateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None);
     }
 
     public byte bna()
     {
-        throw new NotImplementedException("data layer");
+        return pending[counter++];
     }
 
     public string bng()
     {
-        throw new NotImplementedException("data layer");
+        int length = bnb();
+        string value = Encoding.UTF8.GetString(pending, (int)counter, length);
+        counter += (uint)length;
+        return value;
     }
 }

@@ -1,47 +1,90 @@
 using System;
+using System.Globalization;
 
 /// <summary>
-/// One value of a row or of a filter.
+/// One value of a row, or of a filter or an entry. The engine gives every value as text, or none
+/// for a null; the typed reads convert it, and a null reads as empty, zero or DateTime.MinValue.
 /// </summary>
 public sealed class FieldValue
 {
+    private static readonly string[] dateFormats = { "yyyy-MM-dd", "yyyy-MM-dd HH:mm:ss", "yyyy-MM-ddTHH:mm:ss", "yyyy-MM-dd HH:mm" };
+    private static readonly string[] timeFormats = { @"hh\:mm\:ss", @"hh\:mm" };
+
+    // 0 for null, 1 for text, 2 for a whole number.
+    private readonly int kind;
+    private readonly string text;
+
+    internal FieldValue(int kind, string text)
+    {
+        this.kind = kind;
+        this.text = text;
+    }
+
     public static FieldValue bly(string value)
     {
-        throw new NotImplementedException("data layer");
+        return new FieldValue(value == null ? 0 : 1, value);
     }
 
     public static FieldValue blv(int value)
     {
-        throw new NotImplementedException("data layer");
+        return new FieldValue(2, value.ToString(CultureInfo.InvariantCulture));
     }
 
     public string blp()
     {
-        throw new NotImplementedException("data layer");
+        return text ?? string.Empty;
     }
 
     public DateTime blr()
     {
-        throw new NotImplementedException("data layer");
+        if (string.IsNullOrEmpty(text))
+        {
+            return DateTime.MinValue;
+        }
+        return DateTime.ParseExact(text, dateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None);
     }
 
     public decimal blo()
     {
-        throw new NotImplementedException("data layer");
+        return string.IsNullOrEmpty(text) ? 0m : decimal.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
     }
 
     public int blm()
     {
-        throw new NotImplementedException("data layer");
+        return string.IsNullOrEmpty(text) ? 0 : (int)decimal.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
     }
 
+    /// <summary>
+    /// Whether the engine has no value here: true for a null.
+    /// </summary>
     public bool blq()
     {
-        throw new NotImplementedException("data layer");
+        return text == null;
     }
 
+    /// <summary>
+    /// A time of day, or the time part of a date and time.
+    /// </summary>
     public TimeSpan bls()
     {
-        throw new NotImplementedException("data layer");
+        if (string.IsNullOrEmpty(text))
+        {
+            return TimeSpan.Zero;
+        }
+        TimeSpan time;
+        if (TimeSpan.TryParseExact(text, timeFormats, CultureInfo.InvariantCulture, out time))
+        {
+            return time;
+        }
+        return blr().TimeOfDay;
+    }
+
+    internal void Write(BinaryRecordWriter writer)
+    {
+        writer.aod(kind);
+        if (kind != 0)
+        {
+            writer.aod(text);
+        }
     }
 }

@@ -1,6 +1,6 @@
 /// <summary>
-/// What a query parameter asks of its column: an ascending sort, the type of a date or date and
-/// time column, or a sum.
+/// What a query parameter asks of its column: an ascending sort, a date or a date-and-time column
+/// read newest first, or a sum.
 /// </summary>
 public enum ParameterKind
 {

@@ -1,41 +1,72 @@
 using System;
 using System.Data;
+using System.Globalization;
 
 /// <summary>
-/// Runs queries on a connection.
+/// Runs queries on a connection for the reports.
 /// </summary>
 internal static class QueryExecutor
 {
+    /// <summary>
+    /// The rows as a result that starts on the first of them, or null when there is none.
+    /// </summary>
     public static QueryResult yh(ConnectionInfo connection, string table, FilterSet filters, QueryOptions options, QueryParameters parameters, int offset, int count)
     {
-        throw new NotImplementedException("data layer");
+        QueryResult result = connection.afp(table, options, filters, parameters, offset, count);
+        return result.azo() ? result : null;
     }
 
-    public static DataTable yh(ConnectionInfo connection, string table, FilterSet filters, QueryOptions options, QueryParameters parameters, int offset, int count, bool flag)
+    /// <summary>
+    /// The rows as a table; with typed set its columns take the types that the engine declares,
+    /// otherwise every column is text.
+    /// </summary>
+    public static DataTable yh(ConnectionInfo connection, string table, FilterSet filters, QueryOptions options, QueryParameters parameters, int offset, int count, bool typed)
     {
-        throw new NotImplementedException("data layer");
+        return connection.afp(table, options, filters, parameters, offset, count).ToTable(table, typed);
     }
 
+    /// <summary>
+    /// The engine's period of that name, or null.
+    /// </summary>
     public static TimeSlot yh(ConnectionInfo connection, string periodName)
     {
-        throw new NotImplementedException("data layer");
+        foreach (TimeSlot slot in ((RemoteDataChannel)connection).ReadRecords())
+        {
+            if (slot.Label == periodName)
+            {
+                return slot;
+            }
+        }
+        return null;
     }
 
     internal static class ParamBuilder
     {
         public static FilterSet yi(string[] conditions)
         {
-            throw new NotImplementedException("data layer");
+            FilterSet filters = new FilterSet();
+            yi(ref filters, conditions);
+            return filters;
         }
 
         public static void yi(ref FilterSet filters, string[] conditions)
         {
-            throw new NotImplementedException("data layer");
+            if (filters == null)
+            {
+                filters = new FilterSet();
+            }
+            foreach (string condition in conditions)
+            {
+                filters.AddCondition(condition);
+            }
         }
 
+        /// <summary>
+        /// A date as a literal for a condition text, for example '2024-05-17'.
+        /// </summary>
         public static string yj(DateTime date)
         {
-            throw new NotImplementedException("data layer");
+            return "'" + date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "'";
         }
     }
 }

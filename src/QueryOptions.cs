@@ -1,12 +1,20 @@
-using System;
-
 /// <summary>
-/// Options of a query.
+/// Options of a query: the columns it gives back.
 /// </summary>
 public sealed class QueryOptions
 {
+    private string columns = "*";
+
+    /// <summary>
+    /// Back to the default: every column.
+    /// </summary>
     public void pd()
     {
-        throw new NotImplementedException("data layer");
+        columns = "*";
+    }
+
+    internal string GetColumns()
+    {
+        return columns;
     }
 }

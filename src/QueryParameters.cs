@@ -1,12 +1,27 @@
-using System;
+using System.Collections.Generic;
 
 /// <summary>
-/// Sorts, column types and sums that a query asks for.
+/// What a query asks of its columns: an ascending sort, a date or date-and-time column read newest
+/// first, or a sum in place of the rows.
 /// </summary>
 public sealed class QueryParameters
 {
+    private readonly List<string> columns = new List<string>();
+    private readonly List<ParameterKind> kinds = new List<ParameterKind>();
+
     public void ym(string column, ParameterKind kind)
     {
-        throw new NotImplementedException("data layer");
+        columns.Add(column);
+        kinds.Add(kind);
+    }
+
+    internal void Write(BinaryRecordWriter writer)
+    {
+        writer.aod(columns.Count);
+        for (int i = 0; i < columns.Count; i++)
+        {
+            writer.aod(columns[i]);
+            writer.aod((int)kinds[i]);
+        }
     }
 }
