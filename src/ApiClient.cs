@@ -1,52 +1,109 @@
 using System;
+using System.Globalization;
+using System.IO;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 /// <summary>
-/// A sectioned settings document, read from a settings file, from its own text or new and empty.
+/// A sectioned settings document in JSON, each section an object of keys and values. Its source is
+/// a settings file's path, the document's own text, or empty for a new document.
 /// </summary>
 internal sealed class ApiClient
 {
+    private JObject document;
+    private string finished;
+
     public ApiClient(string source, bool flag)
     {
-        throw new NotImplementedException("start");
+        if (string.IsNullOrEmpty(source))
+        {
+            document = new JObject();
+        }
+        else if (source.TrimStart().StartsWith("{"))
+        {
+            document = JObject.Parse(source);
+        }
+        else
+        {
+            document = JObject.Parse(File.ReadAllText(source));
+        }
     }
 
     public bool pp(string section, string key, bool defaultValue)
     {
-        throw new NotImplementedException("start");
+        string text = Read(section, key);
+        bool value;
+        int number;
+        if (bool.TryParse(text, out value))
+        {
+            return value;
+        }
+        if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out number))
+        {
+            return number != 0;
+        }
+        return defaultValue;
     }
 
     public int pp(string section, string key, int defaultValue)
     {
-        throw new NotImplementedException("start");
+        int value;
+        return int.TryParse(Read(section, key), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
     }
 
     public string pp(string section, string key, string defaultValue)
     {
-        throw new NotImplementedException("start");
+        return Read(section, key) ?? defaultValue;
     }
 
     public int GetValue(string section, string key, int defaultValue)
     {
-        throw new NotImplementedException("start");
+        return pp(section, key, defaultValue);
     }
 
     public void SetValue(string section, string key, string value, bool flag)
     {
-        throw new NotImplementedException("start");
+        JObject values = document[section] as JObject;
+        if (values == null)
+        {
+            values = new JObject();
+            document[section] = values;
+        }
+        values[key] = value;
     }
 
+    /// <summary>
+    /// Completes the document; ToJson then gives its finished text.
+    /// </summary>
     public void Finish()
     {
-        throw new NotImplementedException("start");
+        finished = document.ToString(Formatting.None);
     }
 
     public string ToJson()
     {
-        throw new NotImplementedException("start");
+        return finished ?? document.ToString(Formatting.None);
     }
 
+    /// <summary>
+    /// Releases the document.
+    /// </summary>
     public void pq()
     {
-        throw new NotImplementedException("start");
+        document = null;
+    }
+
+    /// <summary>
+    /// A value as invariant text, or null when the section or the key is missing.
+    /// </summary>
+    private string Read(string section, string key)
+    {
+        JObject values = document[section] as JObject;
+        JValue value = values == null ? null : values[key] as JValue;
+        if (value == null || value.Value == null)
+        {
+            return null;
+        }
+        return Convert.ToString(value.Value, CultureInfo.InvariantCulture);
     }
 }

@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Windows.Forms;
+using selvario.Properties;
 
 /// <summary>
 /// What a run shares: the settings, the log, the loader, the engine session and the stop request.
@@ -6,68 +9,119 @@ using System;
 /// </summary>
 internal sealed class AppContext
 {
+    private readonly Settings settings;
+    private readonly AppLogger logger;
+    private readonly AppData data;
+    private readonly AppSecurity security;
+    private StatusForm loader;
+    private EngineSession session;
+    private bool cancelDownload;
+
+    public AppContext(Settings settings)
+    {
+        this.settings = settings;
+        logger = new AppLogger(GetPath(settings.LogFile));
+        data = new AppData(GetPath(settings.OrganisationSettings), settings.Token);
+        security = new AppSecurity(settings.Key);
+    }
+
     public AppLogger get_Logger()
     {
-        throw new NotImplementedException("start");
+        return logger;
     }
 
     public StatusForm get_Loader()
     {
-        throw new NotImplementedException("start");
+        if (loader == null)
+        {
+            loader = new StatusForm(this);
+        }
+        return loader;
     }
 
     public AppData get_Data()
     {
-        throw new NotImplementedException("start");
+        return data;
     }
 
     public AppSecurity get_Security()
     {
-        throw new NotImplementedException("start");
+        return security;
+    }
+
+    public string get_UploadUrl()
+    {
+        return settings.UploadUrl;
     }
 
     public bool get_SaveDebugFile()
     {
-        throw new NotImplementedException("start");
+        return settings.SaveDebugFile;
     }
 
     public string get_DebugFolder()
     {
-        throw new NotImplementedException("start");
+        return GetPath(settings.DebugFolder);
     }
 
     public bool get_IsCancelDownLoad()
     {
-        throw new NotImplementedException("start");
+        return cancelDownload;
     }
 
+    /// <summary>
+    /// Whether the user asked the run to stop.
+    /// </summary>
     public bool brv()
     {
-        throw new NotImplementedException("start");
+        return cancelDownload;
     }
 
     public void bcz(bool value)
     {
-        throw new NotImplementedException("start");
+        cancelDownload = value;
     }
 
+    /// <summary>
+    /// An error for the user: logged and shown.
+    /// </summary>
     public void bcw(string message, bool flag)
     {
-        throw new NotImplementedException("start");
+        logger.error(message);
+        MessageBox.Show(message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
     }
 
+    /// <summary>
+    /// A warning for the user: logged and shown.
+    /// </summary>
     public void bse(string message, bool flag)
     {
-        throw new NotImplementedException("start");
+        logger.error(message);
+        MessageBox.Show(message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
     }
 
+    /// <summary>
+    /// The program's folder, ending with a separator.
+    /// </summary>
     public string brd()
     {
-        throw new NotImplementedException("start");
+        return AppDomain.CurrentDomain.BaseDirectory;
     }
 
+    /// <summary>
+    /// The session on the engine, opened on first use.
+    /// </summary>
     public EngineSession bri()
     {
-        throw new NotImplementedException("start");
+        if (session == null)
+        {
+            session = new EngineSession(settings, GetPath(settings.EngineIni));
+        }
+        return session;
+    }
+
+    private string GetPath(string path)
+    {
+        return Path.Combine(brd(), path);
     }
 }

@@ -1,17 +1,24 @@
-using System;
-
 /// <summary>
 /// The organisation that a run works for: the source of its settings and its upload token.
 /// </summary>
 internal sealed class AppData
 {
+    private readonly string orgID;
+    private readonly string token;
+
+    public AppData(string orgID, string token)
+    {
+        this.orgID = orgID;
+        this.token = token;
+    }
+
     public string getOrgID()
     {
-        throw new NotImplementedException("start");
+        return orgID;
     }
 
     public string getToken()
     {
-        throw new NotImplementedException("start");
+        return token;
     }
 }

@@ -1,12 +1,17 @@
-using System;
-
 /// <summary>
 /// The key that the uploaded document is encrypted with.
 /// </summary>
 internal sealed class AppSecurity
 {
+    private readonly string key;
+
+    public AppSecurity(string key)
+    {
+        this.key = key;
+    }
+
     public string get_Key()
     {
-        throw new NotImplementedException("start");
+        return key;
     }
 }

@@ -512,7 +512,7 @@ internal sealed class ReportGenerator
 							break;
 					}
 					dataRow["ModuleType"] = (int)moduleKind;
-					dataRow["ModuleID"] = queryResult.azo("InfoModuleType").blm();
+					dataRow["ModuleID"] = queryResult.azo("InfoModuleId").blm();
 					dataRow["ModuleYear"] = slotId;
 					dataRow["CenaCelkemSDPH"] = Math.Round(queryResult.azo((!hasCurrency) ? "RegCelkem" : "CelkemVal").blo(), 2);
 					dataRow["CisloDokladu"] = queryResult.azo("CisloDokladu").blp();

@@ -44,6 +44,8 @@ internal sealed class StatusForm : Form
     /// </summary>
     public void Message(string value) { lblInfo.Text = value; Application.DoEvents(); }
 
+    public Label InfoLabel() { return lblInfo; }
+
     public bool LinkVisible() { return this.linkHideFrmSyn.Visible; }
     public void LinkVisible(bool value) { linkHideFrmSyn.Visible = value; }
 
@@ -67,6 +69,20 @@ internal sealed class StatusForm : Form
         // visibility was set before that.
         this.linkHideFrmSyn.Visible = this.LinkVisible();
         Application.DoEvents();
+    }
+
+    /// <summary>
+    /// A run on another thread shows and hides the loader; the window is changed on the thread
+    /// that made it.
+    /// </summary>
+    protected override void SetVisibleCore(bool value)
+    {
+        if (IsHandleCreated && InvokeRequired)
+        {
+            Invoke(new Action(() => base.SetVisibleCore(value)));
+            return;
+        }
+        base.SetVisibleCore(value);
     }
 
     protected override void Dispose(bool disposing)
