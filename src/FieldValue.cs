@@ -35,11 +35,19 @@ public sealed class FieldValue
         return text ?? string.Empty;
     }
 
+    /// <summary>
+    /// A date; a number, such as a sum, reads the OLE Automation way, as days since 30 Dec 1899.
+    /// </summary>
     public DateTime blr()
     {
+        double days;
         if (string.IsNullOrEmpty(text))
         {
             return DateTime.MinValue;
+        }
+        if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out days))
+        {
+            return DateTime.FromOADate(days);
         }
         return DateTime.ParseExact(text, dateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None);
     }

@@ -200,8 +200,8 @@ internal sealed class ReceivablesReport
 		companies.Columns.Add("DluznaCastka_DM", typeof(decimal));
 		companies.Columns.Add("NejvetsiPrupad", typeof(int));
 		companies.Columns.Add("PocetDokladu", typeof(int));
-		// Keyed by Nazev, the raw receiver value, while rows are looked up by NazevFirmy; both
-		// hold the same value only until the company name is replaced for a zero receiver.
+		// Keyed by Nazev, the raw receiver value, and rows are looked up by it too, so several
+		// documents of one receiver add into one row.
 		companies.PrimaryKey = new DataColumn[] { companies.Columns["Nazev"] };
 
 		DataTable overview = new DataTable("Prehled");
@@ -264,7 +264,7 @@ internal sealed class ReceivablesReport
 						companyKey = drwTabulkaRadek["PrijemceNazev"].ToString();
 						// Single quotes are doubled so a name containing an apostrophe does not
 						// break the Select filter expression.
-						foundRows = companies.Select(string.Format("NazevFirmy = '{0}'", companyKey.Replace("'", "''")));
+						foundRows = companies.Select(string.Format("Nazev = '{0}'", companyKey.Replace("'", "''")));
 
 						if (foundRows.Length == 0)
 						{

@@ -34,3 +34,32 @@ INSERT INTO vwFA_ApChronology VALUES (2025, 'PaymentOrder', 16, 16, '', '', '202
 INSERT INTO vwFA_ApChronology VALUES (2026, 'SalesInvoice', 21, 21, 'PD-2026-1', '', '2026-01-20', 'Účtenka', 99.125, 0);
 INSERT INTO vwFA_ApChronology VALUES (2026, 'StocktakingDoc', 22, 22, 'IN-2026-1', '', '2026-12-31', 'Inventura', 0, 0);
 INSERT INTO vwFA_ApChronology VALUES (2026, 'ReceivedProformaInvoice', 23, 23, 'ZF-2026-1', 'USD', '2026-05-05', 'Záloha', 0, 40);
+
+-- Open documents (ReportController's receivables and aging loads): receiver, company, document,
+-- issue and due dates, amount owed, amount left to prescribe, the two exclusion flags, payment
+-- details, the reminders' sort key and whether a reminder was sent.
+CREATE TABLE Pohledavky (PrijemceNazev INTEGER, NazevFirmy TEXT, BankSpojeniCastka_DM_1 TEXT,
+    DatumVystaveni DATE, PotrebaRozhodnoutDatum DATE, BankSpojeniCastkaPlatby_DM DECIMAL,
+    ZbyvaPredepsatUhraditCelkem_DM DECIMAL, PrimarniNabidkaMS BOOLEAN, BankSpojeniOverenoIS BOOLEAN,
+    BankSpojeniVS TEXT, BankSpojeniUcet TEXT, BankSpojeniCastkaPlatbyMena TEXT,
+    PodminkovanaPolozkaPorovnavani TEXT, UpominkaOdeslana BOOLEAN);
+INSERT INTO Pohledavky VALUES (101, 'Alfa s.r.o.', 'FV-1', '2026-05-01', '2026-06-20', 1000, 1200, 0, 0, '2601', '123/0100', '', 'A1', 0);
+INSERT INTO Pohledavky VALUES (101, 'Alfa s.r.o.', 'FV-2', '2026-04-01', '2026-05-15', 500, 200, 0, 0, '2602', '123/0100', 'EUR', 'A2', 1);
+INSERT INTO Pohledavky VALUES (102, 'Beta a.s.', 'FV-3', '2026-01-10', '2026-02-01', 750, 750, 0, 0, '2603', '456/0300', '', 'B1', 0);
+INSERT INTO Pohledavky VALUES (0, 'Neznámý odběratel', 'FV-4', '2026-03-01', '2026-03-31', 300, 300, 0, 0, '2604', '', '', 'C1', 0);
+INSERT INTO Pohledavky VALUES (103, 'Gama v.o.s.', 'FV-5', '2026-06-01', '2099-01-01', 400, 400, 0, 0, '2605', '789/0800', '', 'D1', 0);
+INSERT INTO Pohledavky VALUES (104, 'Delta spol.', 'FV-6', '2026-02-01', '2026-05-31', 600, 600, 1, 0, '2606', '', '', 'E1', 0);
+INSERT INTO Pohledavky VALUES (105, 'Epsilon', 'FV-7', '2026-02-01', '2026-05-30', 800, 800, 0, 1, '2607', '', 'USD', 'F1', 0);
+INSERT INTO Pohledavky VALUES (102, 'Beta a.s.', 'FV-8', '2026-07-15', '2026-08-01', 900, 900, 0, 0, '2608', '456/0300', '', 'B2', 0);
+INSERT INTO Pohledavky VALUES (106, 'Zeta', 'FV-9', '2026-01-01', '2026-01-31', 0, 0, 0, 0, '2609', '', '', 'G1', 0);
+INSERT INTO Pohledavky VALUES (107, 'Eta', 'FV-10', '2026-03-03', '2026-04-01', 20, 20, 0, 0, '2610', '', '', 'H1', 0);
+
+-- Stored user settings by period (the status texts of the receivables and reminder reports).
+CREATE TABLE FormMain (PouzivatelskaAplikaceID INTEGER, KlicAPoradi TEXT, KdoVlozil TEXT, Splatnost DATE);
+INSERT INTO FormMain VALUES (2026, 'FormMain/PosledniDatumSplatnosti', 'na stitku=UzivatelskeNastaveni', '2026-06-15');
+INSERT INTO FormMain VALUES (2026, 'FormMain/PosledniDatumSplatnosti', 'na strance=FormMain.aspx?id=1', '2026-06-20');
+INSERT INTO FormMain VALUES (2026, 'FormMain/Jiny', 'na stitku=UzivatelskeNastaveni', '2026-11-30');
+INSERT INTO FormMain VALUES (2025, 'FormMain/PosledniDatumSplatnosti', 'na stitku=UzivatelskeNastaveni', '2025-12-31');
+
+-- The ledger's records (the aging report's summary sums the column -798626696 of them).
+CREATE TABLE "-798626724" ("-798626696" DATE);
