@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 
 internal sealed partial class ImportContext
 {
+    private string errorMessage;
+
     private void aph(AppContext appContext)
     {
         context = appContext;
@@ -13,53 +16,142 @@ internal sealed partial class ImportContext
         firstText = source;
     }
 
+    /// <summary>
+    /// Reads from the organisation's settings (section Import) the title, the description, the
+    /// unit (1 month, 2 quarter, 3 year), the offset in units from today's period, and which of
+    /// the seven document lists are imported (list type 1 to 7, DocumentKind); false for a unit
+    /// that is none of these.
+    /// </summary>
     public bool LoadSettings()
     {
-        throw new NotImplementedException("ImportContext");
+        ApiClient settings = new ApiClient(firstText, false);
+        secondText = settings.pp("Import", "Nazev", "Import dokladů");
+        lastText = settings.pp("Import", "Popis", string.Empty);
+        firstNumber = settings.pp("Import", "Jednotka", 1);
+        secondNumber = settings.pp("Import", "Posun", 0);
+        option1 = settings.pp("Import", "Vydane", false);
+        option2 = settings.pp("Import", "Prijate", true);
+        option3 = settings.pp("Import", "Zalohy", true);
+        option4 = settings.pp("Import", "Dobropisy", true);
+        option5 = settings.pp("Import", "Objednavky", false);
+        option6 = settings.pp("Import", "Prevody", true);
+        option7 = settings.pp("Import", "Pokladna", true);
+        settings.pq();
+        if (ReportController.GetUnitMonths(firstNumber) == 0)
+        {
+            errorMessage = string.Format("Jednotka {0} není měsíc (1), čtvrtletí (2) ani rok (3).", firstNumber);
+            return false;
+        }
+        return true;
     }
 
     public string GetErrorMessage()
     {
-        throw new NotImplementedException("ImportContext");
+        return errorMessage;
     }
 
     public string GetTitle()
     {
-        throw new NotImplementedException("ImportContext");
+        return secondText;
     }
 
     public string GetDescription()
     {
-        throw new NotImplementedException("ImportContext");
+        return lastText;
     }
 
     public int GetUnit()
     {
-        throw new NotImplementedException("ImportContext");
+        return firstNumber;
     }
 
+    /// <summary>
+    /// The year that the period starts in.
+    /// </summary>
     public int GetYear()
     {
-        throw new NotImplementedException("ImportContext");
+        DateTime start;
+        DateTime end;
+        GetPeriod(out start, out end);
+        return start.Year;
     }
 
     public int GetOffset()
     {
-        throw new NotImplementedException("ImportContext");
+        return secondNumber;
     }
 
+    /// <summary>
+    /// The offset with its sign, for example -1.
+    /// </summary>
     public string GetOffsetText()
     {
-        throw new NotImplementedException("ImportContext");
+        return secondNumber.ToString("+0;-0;0");
     }
 
+    /// <summary>
+    /// The unit's period that holds today, moved by the offset: with a quarter and -1 on
+    /// 13 Dec 2026, 1 Jul to 30 Sep 2026.
+    /// </summary>
     public void GetPeriod(out DateTime start, out DateTime end)
     {
-        throw new NotImplementedException("ImportContext");
+        int months = ReportController.GetUnitMonths(firstNumber);
+        start = ReportController.GetUnitStart(DateTime.Now, firstNumber).AddMonths(months * secondNumber);
+        end = start.AddMonths(months).AddDays(-1);
     }
 
+    /// <summary>
+    /// The imported documents of the period from the controller: each one, the count and sum of
+    /// each period of the unit, and of each list type.
+    /// </summary>
     public bool BuildReport(ReportController controller, out List<ImportRow> rows, out List<ImportEntry> entries, out List<ImportTotal> totals)
     {
-        throw new NotImplementedException("ImportContext");
+        bool[] imported = { option1, option2, option3, option4, option5, option6, option7 };
+        DateTime start;
+        DateTime end;
+        GetPeriod(out start, out end);
+        rows = new List<ImportRow>();
+        entries = new List<ImportEntry>();
+        totals = new List<ImportTotal>();
+        foreach (DataRow document in controller.GetPeriodDocuments().Rows)
+        {
+            int list = (int)document["TypSeznamu"];
+            DateTime date = (DateTime)document["Datum"];
+            if (date < start || date > end || list < 1 || list > imported.Length || !imported[list - 1])
+            {
+                continue;
+            }
+            ImportRow row = new ImportRow();
+            row.Datum = date;
+            row.Cislo = document["Cislo"].ToString();
+            row.Popis = document["Popis"].ToString();
+            row.TypSeznamu = list;
+            row.Castka = (decimal)document["Castka"];
+            row.Mena = document["Mena"].ToString();
+            rows.Add(row);
+
+            ImportEntry entry = entries.Find(e => e.Obdobi == document["Obdobi"].ToString());
+            if (entry == null)
+            {
+                entry = new ImportEntry();
+                entry.Poradi = entries.Count + 1;
+                entry.Obdobi = document["Obdobi"].ToString();
+                entries.Add(entry);
+            }
+            entry.PocetDokladu++;
+            entry.Castka += row.Castka;
+
+            ImportTotal total = totals.Find(t => t.TypSeznamu == list);
+            if (total == null)
+            {
+                total = new ImportTotal();
+                total.TypSeznamu = list;
+                totals.Add(total);
+            }
+            total.PocetDokladu++;
+            total.Castka += row.Castka;
+        }
+        totals.Sort((a, b) => a.TypSeznamu.CompareTo(b.TypSeznamu));
+        return true;
     }
 }

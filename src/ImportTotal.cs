@@ -1,6 +1,9 @@
 /// <summary>
-/// A row of the Import report as uploaded; its fields come with the report.
+/// The documents of one list type in the Import report: count and sum.
 /// </summary>
 internal sealed class ImportTotal
 {
+    public int TypSeznamu { get; set; }
+    public int PocetDokladu { get; set; }
+    public decimal Castka { get; set; }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 
 internal sealed partial class ReportController
 {
@@ -8,7 +9,14 @@ internal sealed partial class ReportController
     /// </summary>
     private const string OpenDocuments = "Pohledavky";
 
+    /// <summary>
+    /// The engine's view of documents that LoadPeriod reads.
+    /// </summary>
+    private const string PeriodDocuments = "Doklady";
+
     private string m_ErrorMessage;
+    private int m_PeriodUnit;
+    private int m_PeriodYear;
 
     private void auq(AppContext goSite)
     {
@@ -168,31 +176,111 @@ internal sealed partial class ReportController
 
     public bool HasPeriodData()
     {
-        throw new NotImplementedException("ReportController period");
+        return !m_DetailIsNull;
     }
 
     public int GetPeriodUnit()
     {
-        throw new NotImplementedException("ReportController period");
+        return m_PeriodUnit;
     }
 
     public int GetPeriodYear()
     {
-        throw new NotImplementedException("ReportController period");
+        return m_PeriodYear;
     }
 
     public DateTime GetPeriodStart()
     {
-        throw new NotImplementedException("ReportController period");
+        return m_Duzp;
     }
 
     public DateTime GetPeriodEnd()
     {
-        throw new NotImplementedException("ReportController period");
+        return m_Splat;
     }
 
+    /// <summary>
+    /// The documents that LoadPeriod loaded, each with the label of its unit's period in Obdobi.
+    /// </summary>
+    public DataTable GetPeriodDocuments()
+    {
+        return m_DetailTab;
+    }
+
+    /// <summary>
+    /// Loads the engine's documents dated from start to end, in date order, and labels each with
+    /// the period of the unit that it falls in. The offset is already in start and end.
+    /// </summary>
     public bool LoadPeriod(DateTime start, DateTime end, int unit, int year, int offset)
     {
-        throw new NotImplementedException("ReportController period");
+        DataTable documents;
+        QueryParameters byDate = new QueryParameters();
+        byDate.ym("Datum", ParameterKind.Ascending);
+        try
+        {
+            documents = QueryExecutor.yh(m_Provider.bri().bsn(), PeriodDocuments, null, null, byDate, 0, -1, true);
+        }
+        catch (InvalidOperationException e)
+        {
+            m_ErrorMessage = e.Message;
+            return false;
+        }
+        documents.Columns.Add("Obdobi", typeof(string));
+        foreach (DataRow document in documents.Select())
+        {
+            DateTime date = (DateTime)document["Datum"];
+            if (date < start || date > end)
+            {
+                documents.Rows.Remove(document);
+                continue;
+            }
+            document["Obdobi"] = GetUnitLabel(date, unit);
+        }
+        documents.AcceptChanges();
+        m_DetailTab = documents;
+        m_DetailIsNull = false;
+        m_Duzp = start;
+        m_Splat = end;
+        m_PeriodUnit = unit;
+        m_PeriodYear = year;
+        m_PocetDokladu = documents.Rows.Count;
+        return true;
+    }
+
+    /// <summary>
+    /// How many months a period of the unit has: 1 a month, 2 a quarter, 3 a year; 0 for any
+    /// other unit.
+    /// </summary>
+    public static int GetUnitMonths(int unit)
+    {
+        switch (unit)
+        {
+            case 1: return 1;
+            case 2: return 3;
+            case 3: return 12;
+            default: return 0;
+        }
+    }
+
+    /// <summary>
+    /// The first day of the unit's period that holds the date.
+    /// </summary>
+    public static DateTime GetUnitStart(DateTime date, int unit)
+    {
+        int months = GetUnitMonths(unit);
+        return new DateTime(date.Year, (date.Month - 1) / months * months + 1, 1);
+    }
+
+    /// <summary>
+    /// The label of the unit's period that holds the date: 2026-03, 2026/Q1 or 2026.
+    /// </summary>
+    private static string GetUnitLabel(DateTime date, int unit)
+    {
+        switch (unit)
+        {
+            case 1: return date.ToString("yyyy-MM", CultureInfo.InvariantCulture);
+            case 2: return string.Format(CultureInfo.InvariantCulture, "{0}/Q{1}", date.Year, (date.Month + 2) / 3);
+            default: return date.Year.ToString(CultureInfo.InvariantCulture);
+        }
     }
 }

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 
 internal sealed partial class ReportSettings
 {
+    private string m_WofoVoucherServiceErrorMessage;
+
     private void axg(AppContext goSite)
     {
         m_WofoVoucherServiceSite = goSite;
@@ -13,43 +16,123 @@ internal sealed partial class ReportSettings
         m_WofoVoucherServiceFilter = strFilter;
     }
 
+    /// <summary>
+    /// Reads from the organisation's settings (section Nastaveni) the title, which of the six
+    /// document kinds are listed (JVP, IV, LPP, DOP, RVP, PP), the unit (1 month, 2 quarter,
+    /// 3 year) and the year; false for a unit that is none of these.
+    /// </summary>
     public bool LoadSettings()
     {
-        throw new NotImplementedException("ReportSettings");
+        ApiClient settings = new ApiClient(m_WofoVoucherServiceFilter, false);
+        m_WofoVoucherServiceTokenKey = settings.pp("Nastaveni", "Nazev", "Nastavení");
+        m_WofoVoucherServiceJVP = settings.pp("Nastaveni", "JVP", true);
+        m_WofoVoucherServiceIV = settings.pp("Nastaveni", "IV", true);
+        m_WofoVoucherServiceLpp = settings.pp("Nastaveni", "LPP", true);
+        m_WofoVoucherServiceDop = settings.pp("Nastaveni", "DOP", true);
+        m_WofoVoucherServiceRvp = settings.pp("Nastaveni", "RVP", true);
+        m_WofoVoucherServicePp = settings.pp("Nastaveni", "PP", true);
+        m_WofoVoucherServiceCasyAsk_Tik = settings.pp("Nastaveni", "Jednotka", 1);
+        m_WofoVoucherServiceCasOdes = settings.pp("Nastaveni", "Rok", DateTime.Now.Year);
+        settings.pq();
+        if (ReportController.GetUnitMonths(m_WofoVoucherServiceCasyAsk_Tik) == 0)
+        {
+            m_WofoVoucherServiceErrorMessage = string.Format("Jednotka {0} není měsíc (1), čtvrtletí (2) ani rok (3).", m_WofoVoucherServiceCasyAsk_Tik);
+            return false;
+        }
+        return true;
     }
 
     public string GetErrorMessage()
     {
-        throw new NotImplementedException("ReportSettings");
+        return m_WofoVoucherServiceErrorMessage;
     }
 
     public string GetTitle()
     {
-        throw new NotImplementedException("ReportSettings");
+        return m_WofoVoucherServiceTokenKey;
     }
 
+    /// <summary>
+    /// The kinds that the report lists, for example "JVP, IV, PP".
+    /// </summary>
     public string GetDescription()
     {
-        throw new NotImplementedException("ReportSettings");
+        return string.Join(", ", GetKinds());
     }
 
     public int GetUnit()
     {
-        throw new NotImplementedException("ReportSettings");
+        return m_WofoVoucherServiceCasyAsk_Tik;
     }
 
     public int GetYear()
     {
-        throw new NotImplementedException("ReportSettings");
+        return m_WofoVoucherServiceCasOdes;
     }
 
+    /// <summary>
+    /// The whole year.
+    /// </summary>
     public void GetPeriod(out DateTime start, out DateTime end)
     {
-        throw new NotImplementedException("ReportSettings");
+        start = new DateTime(m_WofoVoucherServiceCasOdes, 1, 1);
+        end = new DateTime(m_WofoVoucherServiceCasOdes, 12, 31);
     }
 
+    /// <summary>
+    /// The documents of the listed kinds in the year from the controller: each one, and the
+    /// count and sum of each period of the unit.
+    /// </summary>
     public bool BuildReport(ReportController controller, out List<SettingRow> rows, out List<SettingEntry> entries)
     {
-        throw new NotImplementedException("ReportSettings");
+        List<string> kinds = GetKinds();
+        DateTime start;
+        DateTime end;
+        GetPeriod(out start, out end);
+        rows = new List<SettingRow>();
+        entries = new List<SettingEntry>();
+        foreach (DataRow document in controller.GetPeriodDocuments().Rows)
+        {
+            DateTime date = (DateTime)document["Datum"];
+            if (date < start || date > end || !kinds.Contains(document["Druh"].ToString()))
+            {
+                continue;
+            }
+            SettingRow row = new SettingRow();
+            row.Datum = date;
+            row.Cislo = document["Cislo"].ToString();
+            row.Popis = document["Popis"].ToString();
+            row.Druh = document["Druh"].ToString();
+            row.Castka = (decimal)document["Castka"];
+            row.Mena = document["Mena"].ToString();
+            rows.Add(row);
+
+            SettingEntry entry = entries.Find(e => e.Obdobi == document["Obdobi"].ToString());
+            if (entry == null)
+            {
+                entry = new SettingEntry();
+                entry.Poradi = entries.Count + 1;
+                entry.Obdobi = document["Obdobi"].ToString();
+                entries.Add(entry);
+            }
+            entry.PocetDokladu++;
+            entry.Castka += row.Castka;
+        }
+        return true;
+    }
+
+    private List<string> GetKinds()
+    {
+        List<string> kinds = new List<string>();
+        bool[] listed = { m_WofoVoucherServiceJVP, m_WofoVoucherServiceIV, m_WofoVoucherServiceLpp, m_WofoVoucherServiceDop, m_WofoVoucherServiceRvp, m_WofoVoucherServicePp };
+        string[] names = { "JVP", "IV", "LPP", "DOP", "RVP", "PP" };
+        for (int i = 0; i < names.Length; i++)
+        {
+            if (listed[i])
+            {
+                kinds.Add(names[i]);
+            }
+        }
+        return kinds;
     }
 }

@@ -63,3 +63,17 @@ INSERT INTO FormMain VALUES (2025, 'FormMain/PosledniDatumSplatnosti', 'na stitk
 
 -- The ledger's records (the aging report's summary sums the column -798626696 of them).
 CREATE TABLE "-798626724" ("-798626696" DATE);
+
+-- Documents by date (ReportController.LoadPeriod, for the Import and Settings reports): the list
+-- type (1 to 7, as DocumentKind) and the kind code (JVP, IV, LPP, DOP, RVP, PP) of each.
+CREATE TABLE Doklady (Datum DATE, Cislo TEXT, Popis TEXT, TypSeznamu INTEGER, Druh TEXT, Castka DECIMAL, Mena TEXT);
+INSERT INTO Doklady VALUES ('2025-12-30', 'D-0', 'Loňský doklad', 2, 'IV', 100, '');
+INSERT INTO Doklady VALUES ('2026-01-15', 'D-1', 'Faktura vydaná', 1, 'JVP', 1000, 'CZK');
+INSERT INTO Doklady VALUES ('2026-02-10', 'D-2', 'Faktura přijatá', 2, 'IV', 500, '');
+INSERT INTO Doklady VALUES ('2026-02-20', 'D-3', 'Záloha', 3, 'LPP', 250, 'EUR');
+INSERT INTO Doklady VALUES ('2026-04-05', 'D-4', 'Dobropis', 4, 'DOP', -120, '');
+INSERT INTO Doklady VALUES ('2026-05-01', 'D-5', 'Objednávka', 5, 'RVP', 80, '');
+INSERT INTO Doklady VALUES ('2026-07-07', 'D-6', 'Převod', 6, 'PP', 60, '');
+INSERT INTO Doklady VALUES ('2026-10-10', 'D-7', 'Pokladní příjem', 7, 'PP', 40, '');
+INSERT INTO Doklady VALUES ('2026-12-01', 'D-8', 'Pokladní výdej', 7, 'JVP', 15, '');
+INSERT INTO Doklady VALUES ('2027-01-02', 'D-9', 'Příští rok', 2, 'IV', 999, '');
