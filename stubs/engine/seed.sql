@@ -77,3 +77,34 @@ INSERT INTO Doklady VALUES ('2026-07-07', 'D-6', 'Převod', 6, 'PP', 60, '');
 INSERT INTO Doklady VALUES ('2026-10-10', 'D-7', 'Pokladní příjem', 7, 'PP', 40, '');
 INSERT INTO Doklady VALUES ('2026-12-01', 'D-8', 'Pokladní výdej', 7, 'JVP', 15, '');
 INSERT INTO Doklady VALUES ('2027-01-02', 'D-9', 'Příští rok', 2, 'IV', 999, '');
+
+-- Ledger categories (LedgerSummary): code, name, amount, currency. Its second category reaches
+-- the hidden filter of the category lookup.
+CREATE TABLE "-798625796" ("-798625813" TEXT, "-798625938" TEXT, "-798626803" DECIMAL, "-798630925" TEXT);
+INSERT INTO "-798625796" VALUES ('tr', 'Tržby', 0, '');
+INSERT INTO "-798625796" VALUES ('ns', 'Nákup služeb', 0, 'EUR');
+
+-- Recent actions on documents (DocumentListLoader): time, desk, list type, action. The list
+-- types are compared with hidden strings, so no row is listed.
+CREATE TABLE "-798652378" ("-798652372" TEXT, "-798652347" TEXT, "-798652302" TEXT, "-798652241" TEXT);
+INSERT INTO "-798652378" VALUES ('08:15:30', 'uctarna', 'FV', 'Paid');
+INSERT INTO "-798652378" VALUES ('09:00:00', 'SKLAD', 'FV', 'Paid');
+
+-- Card movements with product texts, and document groups (SalesReportBuilder). A movement is
+-- followed only when its comment equals a hidden string, and the groups are filtered by hidden
+-- kinds, so no sale is read.
+CREATE TABLE cc_m_miteval (cc_k_karty INTEGER, ce INTEGER, cstrtypdokladu TEXT, cintertypinternihopohybu INTEGER,
+    cnintkvyratypdokladu INTEGER, cstrpromennakoment TEXT, mcislokarty INTEGER, mint64karta INTEGER,
+    cc_k_miteval INTEGER, cstrtext TEXT, cstrkatalogcis TEXT, cstreancislo TEXT, cstrzkracenikovc TEXT,
+    cstrzkracenik TEXT, cintpluminimzaloha TEXT, cstrmjnazev TEXT);
+INSERT INTO cc_m_miteval VALUES (2025, 1, 'PR', 1, 0, 'prodej', 7, 70, 7, 'Šroub M6', 'K-7', '8590001', '', 'SR6', '7', 'ks');
+INSERT INTO cc_m_miteval VALUES (2026, 1, '', 1, 0, 'prodej', 8, 80, 8, 'Matice M6', 'K-8', '8590002', '', 'MA6', '8', 'ks');
+CREATE TABLE cc_m_skupvelko (cc_k_karty INTEGER, cstrzkracenikovc TEXT, ce INTEGER, cstrcisloradkuc TEXT, mnint64docasperado INTEGER);
+INSERT INTO cc_m_skupvelko VALUES (2025, 'PR', 1, '1', 70);
+
+-- Received and issued invoices (ReportBuilder): number, flag, state and kind. The kinds are
+-- compared with hidden strings, so no invoice is searched.
+CREATE TABLE "-798627924" ("-798626741" TEXT, "-798628838" INTEGER, "-798626589" INTEGER, "-798628856" TEXT);
+INSERT INTO "-798627924" VALUES ('FP-1', 1, 0, 'FP');
+CREATE TABLE "-798627877" ("-798626741" TEXT, "-798628838" INTEGER, "-798626589" INTEGER, "-798628856" TEXT);
+INSERT INTO "-798627877" VALUES ('FV-1', 1, 0, 'FV');
