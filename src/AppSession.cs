@@ -1,47 +1,56 @@
-using System;
+using System.Windows.Forms;
+using selvario.Properties;
 
 /// <summary>
-/// The product's name and version and the two options of the about dialog.
+/// The product's name and version, and the two options of the about dialog, which brt() saves
+/// with the user's settings.
 /// </summary>
 internal sealed class AppSession
 {
+    private readonly Settings settings;
+
+    public AppSession(Settings settings)
+    {
+        this.settings = settings;
+    }
+
     public AppSession ayo()
     {
-        throw new NotImplementedException("screens");
+        return this;
     }
 
     public string bdh()
     {
-        throw new NotImplementedException("screens");
+        return Application.ProductName;
     }
 
     public string bdg()
     {
-        throw new NotImplementedException("screens");
+        return Application.ProductVersion;
     }
 
     public bool brp()
     {
-        throw new NotImplementedException("screens");
+        return settings.FirstOption;
     }
 
     public bool brs()
     {
-        throw new NotImplementedException("screens");
+        return settings.SecondOption;
     }
 
     public void bcw(bool value)
     {
-        throw new NotImplementedException("screens");
+        settings.FirstOption = value;
     }
 
     public void bcx(bool value)
     {
-        throw new NotImplementedException("screens");
+        settings.SecondOption = value;
     }
 
     public void brt()
     {
-        throw new NotImplementedException("screens");
+        settings.Save();
     }
 }

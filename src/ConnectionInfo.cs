@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// A connection to the accounting engine through its loaded library: frames calls, and runs
 /// queries, existence checks, updates and inserts on the engine's tables.
@@ -84,9 +82,19 @@ public class ConnectionInfo
         writer.bnt();
     }
 
+    /// <summary>
+    /// The user that the engine works for: the first of its users.
+    /// </summary>
     internal EngineUser bie()
     {
-        throw new NotImplementedException("screens");
+        QueryResult users = afp("Uzivatele", null, null, null, 0, 1);
+        EngineUser user = new EngineUser();
+        if (users.azo())
+        {
+            user.azy = users.azo("Id").blm();
+            user.azz = users.azo("Login").blp();
+        }
+        return user;
     }
 
     private static void WriteEntries(BinaryRecordWriter writer, EntryList entries)

@@ -128,13 +128,20 @@ internal sealed class EngineSession
         return settings.Desk;
     }
 
+    /// <summary>
+    /// The engine's database, as its path.
+    /// </summary>
     public string bej()
     {
-        throw new NotImplementedException("screens");
+        bss();
+        return loader.GetDatabase();
     }
 
+    /// <summary>
+    /// The engine's database, as its name.
+    /// </summary>
     public string beg()
     {
-        throw new NotImplementedException("screens");
+        return System.IO.Path.GetFileNameWithoutExtension(bej());
     }
 }

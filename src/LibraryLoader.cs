@@ -14,6 +14,7 @@ public sealed class LibraryLoader
     private ULongAction _ulongAction;
     private IntPtr _libraryHandle;
     private byte[] _buffer;
+    private string _database;
 
     #region Deklarace externích funcí pro práci s DLL knihovnou a INI souborem
     // Deklarace Win32 API funkcí pro práci s INI soubory
@@ -51,8 +52,9 @@ public sealed class LibraryLoader
             _ulongFunction = (ULongFunction)GetEntryPoint("EngineCall64", typeof(ULongFunction));
             _ulongAction = (ULongAction)GetEntryPoint("EngineRelease64", typeof(ULongAction));
         }
+        _database = Path.Combine(folder, ReadIni(iniPath, "Database"));
         BinaryRecordWriter open = new BinaryRecordWriter(this, null, null, "Open", false);
-        open.aod(Path.Combine(folder, ReadIni(iniPath, "Database")));
+        open.aod(_database);
         open.bnt();
         return true;
     }
@@ -84,6 +86,14 @@ public sealed class LibraryLoader
         {
             Marshal.FreeHGlobal(memory);
         }
+    }
+
+    /// <summary>
+    /// The database that Load opened.
+    /// </summary>
+    public string GetDatabase()
+    {
+        return _database;
     }
 
     public void Free()

@@ -5,7 +5,8 @@ using selvario.Properties;
 
 /// <summary>
 /// The program's start. With no argument it runs the sync and exits 0 when the report was
-/// uploaded, 1 when not.
+/// uploaded, 1 when not. With the name of a screen (profile, about, main, tabs, report) it opens
+/// that screen instead.
 /// </summary>
 internal static class Program
 {
@@ -14,7 +15,41 @@ internal static class Program
     {
         Application.EnableVisualStyles();
         AppContext context = new AppContext(Settings.GetDefault());
-        return RunSync(context) ? 0 : 1;
+        if (args.Length == 0)
+        {
+            return RunSync(context) ? 0 : 1;
+        }
+        Form screen = OpenScreen(context, Settings.GetDefault(), args[0]);
+        if (screen == null)
+        {
+            context.get_Logger().error("No screen is named " + args[0]);
+            return 1;
+        }
+        screen.ShowDialog();
+        return 0;
+    }
+
+    internal static Form OpenScreen(AppContext context, Settings settings, string name)
+    {
+        switch (name)
+        {
+            case "profile":
+                ProfileDialog profile = new ProfileDialog();
+                profile.SetProfile(new UserProfile(context));
+                return profile;
+            case "about":
+                selvario.InfoDialog about = new selvario.InfoDialog();
+                about.SetSession(new AppSession(settings));
+                return about;
+            case "main":
+                return new MainForm();
+            case "tabs":
+                return new selvario.TabHostForm();
+            case "report":
+                return new ReportForm();
+            default:
+                return null;
+        }
     }
 
     /// <summary>

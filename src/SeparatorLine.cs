@@ -2,7 +2,8 @@ using System.Drawing;
 using System.Windows.Forms;
 
 /// <summary>
-/// A line or frame between parts of a dialog, drawn in a light and a dark colour.
+/// A sunken line or frame between parts of a dialog: drawn in its dark colour, then in its light
+/// colour one pixel lower and to the right.
 /// </summary>
 internal sealed class SeparatorLine : Control
 {
@@ -10,4 +11,15 @@ internal sealed class SeparatorLine : Control
     public FlatKind bgh { get; set; }
     public Color bgi { get; set; }
     public Color bgj { get; set; }
+
+    protected override void OnPaint(PaintEventArgs e)
+    {
+        using (Pen dark = new Pen(bgj))
+        using (Pen light = new Pen(bgi))
+        {
+            e.Graphics.DrawRectangle(dark, 0, 0, Width - 2, Height - 2);
+            e.Graphics.DrawRectangle(light, 1, 1, Width - 2, Height - 2);
+        }
+        base.OnPaint(e);
+    }
 }

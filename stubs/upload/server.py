@@ -15,6 +15,8 @@ pieces = {}
 
 
 class Upload(BaseHTTPRequestHandler):
+    protocol_version = "HTTP/1.1"
+
     def answer(self, status, text):
         body = text.encode("utf-8")
         self.send_response(status)

@@ -3,8 +3,9 @@ using System.Configuration;
 namespace selvario.Properties {
 
     /// <summary>
-    /// What the start reads from the application's configuration (App.config). Relative paths
-    /// are taken from the program's folder.
+    /// What the start reads from the application's configuration (App.config), relative paths
+    /// taken from the program's folder, and the two options of the about dialog, kept with the
+    /// user's settings.
     /// </summary>
     internal sealed partial class Settings {
 
@@ -66,6 +67,20 @@ namespace selvario.Properties {
         [ApplicationScopedSetting]
         public string Desk {
             get { return (string)this["Desk"]; }
+        }
+
+        [UserScopedSetting]
+        [DefaultSettingValue("False")]
+        public bool FirstOption {
+            get { return (bool)this["FirstOption"]; }
+            set { this["FirstOption"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DefaultSettingValue("False")]
+        public bool SecondOption {
+            get { return (bool)this["SecondOption"]; }
+            set { this["SecondOption"] = value; }
         }
     }
 }
