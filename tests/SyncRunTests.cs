@@ -29,6 +29,7 @@ public class SyncRunTests
             Assert.Equal("解析結果\u3000(Přijaté)", (string)header["ReportCaption"]);
             Assert.Equal("分類：2025", (string)header["SubReportCaption"]);
             Assert.Contains("-798651791", Run.Log(context));
+            Assert.Equal("-798651791", context.get_Loader().InfoLabel().Text);
         }
     }
 

@@ -6,7 +6,7 @@ CREATE TABLE Periods (Id INTEGER PRIMARY KEY, Start DATE, End DATE, Kind INTEGER
 INSERT INTO Periods VALUES (2024, '2024-01-01', '2024-12-31', 1, '2024');
 INSERT INTO Periods VALUES (2025, '2025-01-01', '2025-12-31', 1, '2025');
 INSERT INTO Periods VALUES (2026, '2026-01-01', '2026-12-31', 1, '2026');
-INSERT INTO Periods VALUES (2027, '2027-01-01', '2027-12-31', 1, '2027');
+INSERT INTO Periods VALUES (2027, '2027-01-01', '2099-12-31', 1, '2027');
 
 -- Setting records (SettingsStore).
 CREATE TABLE Settings (ModuleName TEXT, RecordPrefix TEXT, ModuleType INTEGER, RecordValue TEXT);
