@@ -1,11 +1,8 @@
 using System;
-using System.Globalization;
 using System.Text;
 
 public sealed partial class BinaryRecordWriter
 {
-    private static readonly string[] dateFormats = { "yyyy-MM-dd", "yyyy-MM-dd HH:mm:ss", "yyyy-MM-ddTHH:mm:ss" };
-
     /// <summary>
     /// Raw bytes, as the two blocks of the frame.
     /// </summary>
@@ -57,9 +54,12 @@ public sealed partial class BinaryRecordWriter
         return (int)bnk();
     }
 
+    /// <summary>
+    /// A date, sent as text and read as FieldValue reads one.
+    /// </summary>
     public DateTime bnh()
     {
-        return DateTime.ParseExact(bng(), dateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None);
+        return new FieldValue(1, bng()).blr();
     }
 
     public byte bna()
