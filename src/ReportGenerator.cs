@@ -339,7 +339,7 @@ internal sealed class ReportGenerator
 			string strViewName = (cashDesk ? "vwFA_OutInvCashDocs" : "vwFA_Invoices");
 			filters[0] = string.Format("InfoModuleYear={0}", slotId);
 			// The configured module id is formatted straight into the filter text.
-			filters[1] = string.Format("{0} AND (CashDocType_ID = 11)) AND (Type <> 2) AND ((InfoModuleYear > 0 AND InfoModuleYear <> 2155) OR InfoModuleYear Is Null OR ({1} AND FullRegisterAmounts <> 0)) AND TransferTo_ID=11", (cashDesk ? "InfoModuleType Is Not Null" : "CashDocType_ID = 11"), GetModuleId());
+			filters[1] = string.Format("({0} AND (CashDocType_ID = 11)) AND (Type <> 2) AND ((InfoModuleYear > 0 AND InfoModuleYear <> 2155) OR InfoModuleYear Is Null OR ({1} AND FullRegisterAmounts <> 0)) AND TransferTo_ID=11", (cashDesk ? "InfoModuleType Is Not Null" : "CashDocType_ID = 11"), GetModuleId());
 			QueryResult queryResult = QueryExecutor.yh(channel, strViewName, QueryExecutor.ParamBuilder.yi(filters), null, null, offset, pageSize);
 			if (queryResult == null)
 			{
@@ -401,8 +401,7 @@ internal sealed class ReportGenerator
 			RemoteDataChannel channel = this.GetContext().bri().bsn();
 			string compositeModel = "vwFA_InfoClients";
 			filters[0] = string.Format("InfoModuleYear={0}", slotId);
-			// Unlike the purchase loader, the type value is not wrapped in quotes here.
-			filters[1] = string.Format("InfoModuleType={0}", documentType);
+			filters[1] = string.Format("InfoModuleType='{0}'", documentType);
 			filters[2] = string.Format("{0} AND InfoFirstTransferModuleId = InfoModuleId", GetModuleId());
 			QueryResult queryResult = QueryExecutor.yh(channel, compositeModel, QueryExecutor.ParamBuilder.yi(filters), null, null, offset, pageSize);
 			if (queryResult == null)
@@ -438,7 +437,7 @@ internal sealed class ReportGenerator
 							break;
 					}
 					dataRow["ModuleType"] = (int)moduleKind;
-					dataRow["ModuleID"] = queryResult.azo("InfoModuleType").blm();
+					dataRow["ModuleID"] = queryResult.azo("InfoModuleId").blm();
 					dataRow["ModuleYear"] = slotId;
 					dataRow["CenaCelkemSDPH"] = Math.Round(queryResult.azo((!hasCurrency) ? "RegCelkem" : "CelkemVal").blo(), 2);
 					dataRow["CisloDokladu"] = queryResult.azo("InfoModuleName").blp();

@@ -8,7 +8,7 @@ using Xunit;
 
 public class SyncRunTests
 {
-    private const string Generated = "{'-798629127': {'-798625648': 10}, '角度': {'スケール': 2025, '角度': 1, '重力加速度': 'Přijaté', '受皿': true, '上下': true, 'x軸回転': true, 'y軸回転': true, 'z軸回転': true, '無回転': true}}";
+    private const string Generated = "{'-798629127': {'-798625648': 10}, '角度': {'スケール': 2025, '角度': 1, '重力加速度': 'Přijaté', 'その他円柱': true, '収納容器': true, 'a軸回転': true, 'b軸回転': true, 'c軸回転': true, '受皿': true, '上下': true, 'x軸回転': true, 'y軸回転': true, 'z軸回転': true, '無回転': true}}";
 
     [Fact]
     public void TheSyncRunUploadsTheGeneratedReport()
@@ -20,11 +20,11 @@ public class SyncRunTests
 
             JObject document = JObject.Parse(Run.Document(upload));
             JArray rows = JArray.Parse((string)document["-798629127"]["-798651684"]);
-            Assert.Equal(new[] { "IN-2026-1", "ZF-2026-1", "PD-2026-1", "PF-2025-2", "PF-2025-1", "OV-2025-1" }, rows.Select(r => (string)r["CisloDokladu"]));
-            Assert.Equal(new[] { 0m, 40m, 99.12m, 100m, 1210.50m, 300m }, rows.Select(r => (decimal)r["CenaCelkemSDPH"]));
-            Assert.Equal(new[] { "CZK", "USD", "CZK", "EUR", "CZK", "CZK" }, rows.Select(r => (string)r["Mena"]));
-            Assert.Equal(new[] { 9, 5, 8, 4, 4, 7 }, rows.Select(r => (int)r["ModuleType"]));
-            Assert.Equal(new[] { 22, 23, 21, 12, 11, 15 }, rows.Select(r => (int)r["ModuleID"]));
+            Assert.Equal(new[] { "IN-2026-1", "ZF-2026-1", "ZV-2026-1", "OP-2026-1", "PD-2026-1", "PF-2025-2", "FV-2025-1", "PF-2025-1", "OV-2025-1" }, rows.Select(r => (string)r["CisloDokladu"]));
+            Assert.Equal(new[] { 0m, 40m, 150m, 200.5m, 99.12m, 100m, 2420m, 1210.50m, 300m }, rows.Select(r => (decimal)r["CenaCelkemSDPH"]));
+            Assert.Equal(new[] { "CZK", "USD", "CZK", "EUR", "CZK", "EUR", "CZK", "CZK", "CZK" }, rows.Select(r => (string)r["Mena"]));
+            Assert.Equal(new[] { 9, 5, 2, 3, 8, 4, 1, 4, 7 }, rows.Select(r => (int)r["ModuleType"]));
+            Assert.Equal(new[] { 22, 23, 36, 35, 21, 12, 31, 11, 15 }, rows.Select(r => (int)r["ModuleID"]));
             JObject header = JObject.Parse((string)document["-798629127"]["-798651651"]);
             Assert.Equal("解析結果\u3000(Přijaté)", (string)header["ReportCaption"]);
             Assert.Equal("分類：2025", (string)header["SubReportCaption"]);

@@ -35,6 +35,32 @@ INSERT INTO vwFA_ApChronology VALUES (2026, 'SalesInvoice', 21, 21, 'PD-2026-1',
 INSERT INTO vwFA_ApChronology VALUES (2026, 'StocktakingDoc', 22, 22, 'IN-2026-1', '', '2026-12-31', 'Inventura', 0, 0);
 INSERT INTO vwFA_ApChronology VALUES (2026, 'ReceivedProformaInvoice', 23, 23, 'ZF-2026-1', 'USD', '2026-05-05', 'Záloha', 0, 40);
 
+-- Issued and cash-desk documents (ReportGenerator.LoadAccountDocuments). Rows that the condition
+-- lets through hold their period's year, so the loader's later InfoModuleYear = 0 check keeps none.
+CREATE TABLE vwFA_Invoices (InfoModuleYear INTEGER, InfoModuleType TEXT, CashDocType_ID INTEGER,
+    Type INTEGER, FullRegisterAmounts DECIMAL, TransferTo_ID INTEGER, TransferType TEXT,
+    CisloDokladu TEXT, Datum DATE, Popis TEXT, "Měna" TEXT, RegTotalTotalValue DECIMAL, TotalTotalValue DECIMAL);
+INSERT INTO vwFA_Invoices VALUES (2025, 'SalesInvoice', 11, 1, 0, 11, 'SalesInvoice', 'FA-2025-1', '2025-04-01', 'Faktura', '', 500, 500);
+INSERT INTO vwFA_Invoices VALUES (2025, 'SalesInvoice', 11, 2, 0, 11, 'SalesInvoice', 'FA-2025-2', '2025-04-02', 'Typ 2', '', 60, 60);
+INSERT INTO vwFA_Invoices VALUES (2026, 'SalesInvoice', 12, 1, 0, 11, 'SalesInvoice', 'FA-2026-1', '2026-04-03', 'Jiný druh', '', 70, 70);
+CREATE TABLE vwFA_OutInvCashDocs (InfoModuleYear INTEGER, InfoModuleType TEXT, CashDocType_ID INTEGER,
+    Type INTEGER, FullRegisterAmounts DECIMAL, TransferTo_ID INTEGER, TransferType TEXT,
+    CisloDokladu TEXT, Datum DATE, Popis TEXT, "Měna" TEXT, RegTotalTotalValue DECIMAL, TotalTotalValue DECIMAL);
+INSERT INTO vwFA_OutInvCashDocs VALUES (2026, 'SalesOrder', 11, 1, 10, 11, 'SalesOrder', 'PO-2026-1', '2026-06-01', 'Pokladna', 'EUR', 250, 10);
+INSERT INTO vwFA_OutInvCashDocs VALUES (2026, NULL, 11, 1, 10, 11, 'SalesOrder', 'PO-2026-2', '2026-06-02', 'Bez druhu', '', 30, 30);
+INSERT INTO vwFA_OutInvCashDocs VALUES (2026, 'SalesOrder', 11, 1, 10, 12, 'SalesOrder', 'PO-2026-3', '2026-06-03', 'Převod jinam', '', 40, 40);
+
+-- Issued documents by client (ReportGenerator.LoadSalesDocuments).
+CREATE TABLE vwFA_InfoClients (InfoModuleYear INTEGER, InfoModuleType TEXT,
+    InfoFirstTransferModuleId INTEGER, InfoModuleId INTEGER, InfoModuleName TEXT, RoleClientName TEXT,
+    "Měna" TEXT, Datum DATE, RegCelkem DECIMAL, CelkemVal DECIMAL);
+INSERT INTO vwFA_InfoClients VALUES (2024, 'SalesInvoice', 30, 30, 'FV-2024-9', 'Starý rok', '', '2024-10-10', 90, 90);
+INSERT INTO vwFA_InfoClients VALUES (2025, 'SalesInvoice', 31, 31, 'FV-2025-1', 'Alfa s.r.o.', '', '2025-05-10', 2420.004, 0);
+INSERT INTO vwFA_InfoClients VALUES (2025, 'SalesInvoice', 32, 33, 'FV-2025-2', 'Přeúčtováno', '', '2025-05-11', 70, 70);
+INSERT INTO vwFA_InfoClients VALUES (2025, 'SalesInvoice', 34, 34, '', 'Bez čísla', '', '2025-05-12', 80, 80);
+INSERT INTO vwFA_InfoClients VALUES (2026, 'SalesOrder', 35, 35, 'OP-2026-1', 'Beta a.s.', 'EUR', '2026-02-02', 5000, 200.5);
+INSERT INTO vwFA_InfoClients VALUES (2026, 'SalesProformaInvoice', 36, 36, 'ZV-2026-1', 'Gama v.o.s.', '', '2026-03-03', 150, 0);
+
 -- Open documents (ReportController's receivables and aging loads): receiver, company, document,
 -- issue and due dates, amount owed, amount left to prescribe, the two exclusion flags, payment
 -- details, the reminders' sort key and whether a reminder was sent.
