@@ -81,12 +81,12 @@ public class ReceivablesTests
     {
         using (Upload upload = new Upload())
         {
-            Assert.True(Program.RunSync(Run.Context(upload.Url, Reminders)));
+            Assert.True(Program.RunSync(Run.Context(upload.Url, Reminders.Replace("'DotazKohoPlatime': false", "'DotazKohoPlatime': true"))));
             JObject values = (JObject)JObject.Parse(Run.Document(upload))["-798629127"];
             JArray lines = JArray.Parse((string)values["-798651245"]);
 
             Assert.Equal(new[] { "FV-1", "FV-3", "FV-4", "FV-5" }, lines.Select(l => (string)l["PopisDokladu"]));
-            Assert.Equal(new[] { 1200m, 750m, 300m, 400m }, lines.Select(l => (decimal)l["Castka"]));
+            Assert.Equal(new[] { 1000m, 750m, 300m, 400m }, lines.Select(l => (decimal)l["Castka"]));
             Assert.Equal(new[] { "CZK", "CZK", "CZK", "CZK" }, lines.Select(l => (string)l["Mena"]));
             Assert.Equal(new DateTime(2026, 6, 20), (DateTime)lines[0]["Splatno"]);
             Assert.Equal(JTokenType.Null, values["-798651204"].Type);

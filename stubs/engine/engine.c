@@ -237,6 +237,26 @@ static void call_open(reader *r, buffer *answer)
 }
 
 /*
+ * A query's source: the composite model of that name when the database's Models table holds one
+ * (its Source: tables joined under aliases, as a FROM clause), or else the table of that name.
+ */
+static void put_source(buffer *sql, const char *table)
+{
+    sqlite3_stmt *statement = NULL;
+    int found = 0;
+    if (db && sqlite3_prepare_v2(db, "SELECT Source FROM Models WHERE Name = ?", -1, &statement, NULL) == SQLITE_OK) {
+        sqlite3_bind_text(statement, 1, table, -1, SQLITE_TRANSIENT);
+        if (sqlite3_step(statement) == SQLITE_ROW) {
+            put_string(sql, (const char *)sqlite3_column_text(statement, 0));
+            found = 1;
+        }
+    }
+    sqlite3_finalize(statement);
+    if (!found)
+        put_name(sql, table);
+}
+
+/*
  * Query: table, select list, filters, parameters (column and kind: 1 ascending, 2 date and
  * 3 date and time read newest first, 4 sum), offset and count (-1 for all). The answer gives the
  * columns with their declared types, then the rows, each value as text or null.
@@ -273,7 +293,7 @@ static void call_query(reader *r, buffer *answer)
         put_string(&sql, columns);
     }
     put_string(&sql, " FROM ");
-    put_name(&sql, table);
+    put_source(&sql, table);
     put_where(&sql, &f);
     int ordered = 0;
     for (uint32_t i = 0; i < parameter_count; i++) {

@@ -87,6 +87,16 @@ INSERT INTO FormMain VALUES (2026, 'FormMain/PosledniDatumSplatnosti', 'na stran
 INSERT INTO FormMain VALUES (2026, 'FormMain/Jiny', 'na stitku=UzivatelskeNastaveni', '2026-11-30');
 INSERT INTO FormMain VALUES (2025, 'FormMain/PosledniDatumSplatnosti', 'na stitku=UzivatelskeNastaveni', '2025-12-31');
 
+-- Composite models: a query that names one reads from its Source, tables joined under aliases,
+-- and its conditions join them. The reminders' invoice date (ReminderBuilder, DotazKohoPlatime)
+-- is the newest invoice that a template of the period was issued from.
+CREATE TABLE Models (Name TEXT PRIMARY KEY, Source TEXT);
+INSERT INTO Models VALUES ('MMHOTOVECPODNIKY_ZAKL_VZORFAKTURY', 'VzoryFaktur AS x, Faktury AS lfaktura_1');
+CREATE TABLE VzoryFaktur (PouzivatelskaAplikaceID INTEGER, Faktura_1 INTEGER);
+INSERT INTO VzoryFaktur VALUES (2026, 1), (2026, 2), (2025, 3);
+CREATE TABLE Faktury (ID INTEGER, Faktury_1 DATE);
+INSERT INTO Faktury VALUES (1, '2026-09-01'), (2, '2026-11-15'), (3, '2025-12-31'), (4, '2026-12-01');
+
 -- The ledger's records (the aging report's summary sums the column -798626696 of them).
 CREATE TABLE "-798626724" ("-798626696" DATE);
 
