@@ -41,6 +41,7 @@ public sealed class GradientPanel : Panel
 		Rectangle rect = new Rectangle(0, 0, this.Width, this.Height);
 		LinearGradientBrush brush = new LinearGradientBrush(rect, this.GetStartColor(), this.GetEndColor(), this.GetGradientMode());
 		graph.FillRectangle(brush, rect);
+		brush.Dispose();
 		base.OnPaint(e);
 	}
 

@@ -143,21 +143,26 @@ internal sealed class ReceivablesReport
 		ApiClient client = new ApiClient(GetConnectionString(), false);
 		// The stored key names differ from the property names; the mapping here is what binds each
 		// setting to its filter, so keep it as written.
-		SetIncludeDueToday(client.pp("FormMain", "PosledniDatumSplatnostiAndVariantResult", false));
-		SetExcludeBlocked(client.pp("FormMain", "ZobrazitPouzePresneVysledky", false));
-		SetExcludeCredited(client.pp("FormMain", "ZobrazitPoznamkuKZadosti", false));
-		SetMaxDaysOverdue(client.pp("FormMain", "NejvetsiPoradoveCislo", 0));
-		// Parsed with the invariant culture, so the stored text must use a dot as the decimal
-		// separator or Convert throws.
-		SetMinimumAmount(Convert.ToDecimal(client.pp("FormMain", "ErazeAGrafCastka", StringResources.acq(-798634493)), System.Globalization.CultureInfo.InvariantCulture));
-		SetListLimit(client.pp("FormMain", "ErazeAGrafNejvetsiPoradovaFirma", 0));
-		SetShowZeroBalances(client.pp("FormMain", "RozdelovatPoradoveFirmyAzbyku", false));
-		// When nothing is stored, the default is DateTime.MinValue written and read back with the
-		// same invariant culture, so the round trip parses.
-		SetReportDate(Convert.ToDateTime(client.pp("FormMain", "DatumSplatnostiKTerozFirmyAzbyku", Convert.ToString(DateTime.MinValue, System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.CultureInfo.InvariantCulture));
-		// The client is closed only after all reads; an exception in any read above skips this
-		// call.
-		client.pq();
+		try
+		{
+			SetIncludeDueToday(client.pp("FormMain", "PosledniDatumSplatnostiAndVariantResult", false));
+			SetExcludeBlocked(client.pp("FormMain", "ZobrazitPouzePresneVysledky", false));
+			SetExcludeCredited(client.pp("FormMain", "ZobrazitPoznamkuKZadosti", false));
+			SetMaxDaysOverdue(client.pp("FormMain", "NejvetsiPoradoveCislo", 0));
+			// Parsed with the invariant culture, so the stored text must use a dot as the decimal
+			// separator or Convert throws.
+			SetMinimumAmount(Convert.ToDecimal(client.pp("FormMain", "ErazeAGrafCastka", StringResources.acq(-798634493)), System.Globalization.CultureInfo.InvariantCulture));
+			SetListLimit(client.pp("FormMain", "ErazeAGrafNejvetsiPoradovaFirma", 0));
+			SetShowZeroBalances(client.pp("FormMain", "RozdelovatPoradoveFirmyAzbyku", false));
+			// When nothing is stored, the default is DateTime.MinValue written and read back with the
+			// same invariant culture, so the round trip parses.
+			SetReportDate(Convert.ToDateTime(client.pp("FormMain", "DatumSplatnostiKTerozFirmyAzbyku", Convert.ToString(DateTime.MinValue, System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.CultureInfo.InvariantCulture));
+		}
+		finally
+		{
+			// The client is closed after all reads, and also when one of them throws.
+			client.pq();
+		}
 		client = null;
 		return true;
 	}
@@ -257,9 +262,9 @@ internal sealed class ReceivablesReport
 			// 45 is skipped and a row of 75 is counted.
 			if ((int)drwTabulkaRadek["OznaceniZadostiFormat"] <= 0 || GetMaxDaysOverdue() <= 0 || (int)drwTabulkaRadek["OznaceniZadostiFormat"] > GetMaxDaysOverdue())
 			{
-				if (GetExcludeBlocked() || !(bool)drwTabulkaRadek["PrimarniNabidkaMS"])
+				if (!GetExcludeBlocked() || !(bool)drwTabulkaRadek["PrimarniNabidkaMS"])
 				{
-					if (GetExcludeCredited() || !(bool)drwTabulkaRadek["BankSpojeniOverenoIS"])
+					if (!GetExcludeCredited() || !(bool)drwTabulkaRadek["BankSpojeniOverenoIS"])
 					{
 						companyKey = drwTabulkaRadek["PrijemceNazev"].ToString();
 						// Single quotes are doubled so a name containing an apostrophe does not

@@ -192,9 +192,8 @@ internal sealed class ReminderBuilder
 		string invoiceDate = string.Empty;
 		if (GetIncludeLateFee())
 		{
-			// If no invoice row is found, invoiceDate stays as the opening attribute text rather
-			// than a date.
-			invoiceDate = "<UzivatelskeNastaveni Hodnota=\"";
+			// If no invoice row is found, invoiceDate stays empty, as when the fee is off.
+			invoiceDate = string.Empty;
 			parameters = new QueryParameters();
 			parameters.ym("Faktury_1", ParameterKind.DateTime);
 			RemoteDataChannel WS0 = GetSession().bri().bsn();
@@ -240,9 +239,9 @@ internal sealed class ReminderBuilder
 			{
 				return res;
 			}
-			if (GetExcludeDisputed() || !(bool)drwTabulka["PrimarniNabidkaMS"])
+			if (!GetExcludeDisputed() || !(bool)drwTabulka["PrimarniNabidkaMS"])
 			{
-				if (GetExcludeCredited() || !(bool)drwTabulka["BankSpojeniOverenoIS"])
+				if (!GetExcludeCredited() || !(bool)drwTabulka["BankSpojeniOverenoIS"])
 				{
 					decimal amount = 0;
 					if (GetIncludeLateFee())
@@ -296,15 +295,15 @@ internal sealed class ReminderBuilder
 			switch (remaining)
 			{
 			case 1:
-				SetStatusMessage("Pozor sestava je uceleně vypsaná pouze pro jeden doklad, v pohledávkách firmy je další doklad, ale není svázaný se žádnou žádostí");
+				SetStatusMessage(string.Format("Pozor sestava je uceleně vypsaná pouze pro {0} dokladů, v pohledávkách firmy je další doklad, ale není svázaný se žádnou žádostí", argclsFirmyDetail.Count));
 				break;
 			case 2:
 			case 3:
 			case 4:
-				SetStatusMessage(string.Format("Pozor sestava je uceleně vypsaná pouze pro {0} doklady, v pohledávkách firmy jsou další {0} doklady, ale nejsou svázané se žádnou žádostí", remaining));
+				SetStatusMessage(string.Format("Pozor sestava je uceleně vypsaná pouze pro {0} dokladů, v pohledávkách firmy jsou další {1} doklady, ale nejsou svázané se žádnou žádostí", argclsFirmyDetail.Count, remaining));
 				break;
 			default:
-				SetStatusMessage(string.Format("Pozor sestava je uceleně vypsaná pouze pro {0} dokladů, v pohledávkách jsou další {0} doklady, ale nejsou svázané se žádnou žádostí", remaining));
+				SetStatusMessage(string.Format("Pozor sestava je uceleně vypsaná pouze pro {0} dokladů, v pohledávkách jsou další {1} doklady, ale nejsou svázané se žádnou žádostí", argclsFirmyDetail.Count, remaining));
 				break;
 			}
 		}

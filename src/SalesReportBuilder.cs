@@ -266,7 +266,8 @@ internal sealed class SalesReportBuilder
     }
 
     /// <summary>
-    /// Pages through movements 10000 at a time and stops only when a page query returns null.
+    /// Pages through movements 10000 at a time until a page query returns null; a cancel stops it
+    /// with false.
     /// </summary>
     private bool LoadCardMovements(int slotId)
     {
@@ -290,9 +291,8 @@ internal sealed class SalesReportBuilder
 
             do
             {
-                // This break ends only the current page loop; the outer loop still advances to the
-                // next page.
-                if (this.GetContext().brv()) { break; }
+                // A cancel ends the paging at once with false, as it does between slots.
+                if (this.GetContext().brv()) { return result; }
                 // Only movements with a document type, a non-internal movement, a zero count and
                 // the expected comment value, plus a card number present, pull document lines.
                 if (!string.IsNullOrEmpty(queryResult.azo("cstrtypdokladu").blp())
@@ -342,7 +342,7 @@ internal sealed class SalesReportBuilder
 
             do
             {
-                if (this.GetContext().brv()) { break; }
+                if (this.GetContext().brv()) { return result; }
 
                 if (!string.IsNullOrEmpty(queryResult.azo("cstrcisloradkuc").blp()))
                 {

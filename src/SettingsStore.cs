@@ -77,9 +77,11 @@ internal sealed class SettingsStore
 			string text = this.GetStringValue(moduleName, prefix, string.Empty);
 			if (!string.IsNullOrEmpty(text))
 			{
-				// When the text does not parse, TryParse sets value to 0, not to the default. For
-				// example, "abc" returns 0.
-				int.TryParse(text, out value);
+				// When the text does not parse, the default is returned; for example, "abc" returns it.
+				if (!int.TryParse(text, out value))
+				{
+					value = defaultValue;
+				}
 			}
 		}
 		catch
@@ -116,9 +118,12 @@ internal sealed class SettingsStore
 			string text = this.GetStringValue(moduleName, prefix, string.Empty);
 			if (!string.IsNullOrEmpty(text))
 			{
-				// As with integers, unparseable text yields 0. Parsing uses the current culture,
-				// which is also the culture ToString uses when values are stored.
-				decimal.TryParse(text, out value);
+				// As with integers, unparseable text yields the default. Parsing uses the current
+				// culture, which is also the culture ToString uses when values are stored.
+				if (!decimal.TryParse(text, out value))
+				{
+					value = defaultValue;
+				}
 			}
 		}
 		catch

@@ -89,21 +89,28 @@ sealed class SyncJob
     public async Task<bool> RunSyncAsync()
     {
         // The loader is shown before any report is built and hidden only after the upload attempt,
-        // so a failure anywhere still reaches Hide; an exception thrown inside RunFullSyncAsync
-        // skips Hide and leaves it visible.
+        // so a failure anywhere still reaches Hide; the finally block brings an exception thrown
+        // inside RunFullSyncAsync there too.
         GetSettings().get_Loader().Show();
-        bool succeeded = await RunFullSyncAsync();
-        // Busy is set to the inverse of success, so after a failed run GetIsBusy reports true
-        // until the next successful run clears it; the returned value is read back from that flag
-        // rather than from succeeded.
-        SetIsBusy(!succeeded);
-        // The cancel message is logged after the run whether or not the run succeeded, because it
-        // depends only on the cancel flag in the settings.
-        if (GetSettings().get_IsCancelDownLoad() && GetSettings().get_Logger() != null)
+        bool succeeded = false;
+        try
         {
-            GetSettings().get_Logger().error(GetString(-798625707));
+            succeeded = await RunFullSyncAsync();
         }
-        GetSettings().get_Loader().Hide();
+        finally
+        {
+            // Busy is set to the inverse of success, so after a failed run GetIsBusy reports true
+            // until the next successful run clears it; the returned value is read back from that
+            // flag rather than from succeeded.
+            SetIsBusy(!succeeded);
+            // The cancel message is logged after the run whether or not the run succeeded, because
+            // it depends only on the cancel flag in the settings.
+            if (GetSettings().get_IsCancelDownLoad() && GetSettings().get_Logger() != null)
+            {
+                GetSettings().get_Logger().error(GetString(-798625707));
+            }
+            GetSettings().get_Loader().Hide();
+        }
         bool result = !GetIsBusy();
         return result;
     }

@@ -11,12 +11,13 @@ public class ReceivablesTests
     private static string Receivables(bool includeAll, int maxDays, string minimum, int listLimit)
     {
         string include = includeAll ? "true" : "false";
-        return "{'-798629127': {'-798625648': 4}, 'FormMain': {'PosledniDatumSplatnostiAndVariantResult': " + include + ", 'ZobrazitPouzePresneVysledky': " + include
-            + ", 'ZobrazitPoznamkuKZadosti': " + include + ", 'NejvetsiPoradoveCislo': " + maxDays + ", 'ErazeAGrafCastka': '" + minimum
+        string exclude = includeAll ? "false" : "true";
+        return "{'-798629127': {'-798625648': 4}, 'FormMain': {'PosledniDatumSplatnostiAndVariantResult': " + include + ", 'ZobrazitPouzePresneVysledky': " + exclude
+            + ", 'ZobrazitPoznamkuKZadosti': " + exclude + ", 'NejvetsiPoradoveCislo': " + maxDays + ", 'ErazeAGrafCastka': '" + minimum
             + "', 'ErazeAGrafNejvetsiPoradovaFirma': " + listLimit + ", 'RozdelovatPoradoveFirmyAzbyku': true, 'DatumSplatnostiKTerozFirmyAzbyku': '2026-06-30'}}";
     }
 
-    private const string Reminders = "{'-798629127': {'-798625648': 6}, 'Fakturace': {'ZobrazitPouzePresneVysledky': false, 'ZobrazitPoznamkuKZadosti': false, 'DotazKohoPlatime': false, 'PouzeStavajiciPohledavky': false, 'ErazeAGrafCastka': '100', 'RozdelovatPoradoveFirmyAzbyku': true, 'DatumSplatnostiKTerozFirmyAzbyku': '2026-06-30'}}";
+    private const string Reminders = "{'-798629127': {'-798625648': 6}, 'Fakturace': {'ZobrazitPouzePresneVysledky': true, 'ZobrazitPoznamkuKZadosti': true, 'DotazKohoPlatime': false, 'PouzeStavajiciPohledavky': false, 'ErazeAGrafCastka': '100', 'RozdelovatPoradoveFirmyAzbyku': true, 'DatumSplatnostiKTerozFirmyAzbyku': '2026-06-30'}}";
 
     private static void Build(AppContext context, out List<InvoiceGroup> lines, out List<ReportRecord> records)
     {
@@ -126,7 +127,7 @@ public class ReceivablesTests
         Assert.Equal("FX-47", lines[49].PopisDokladu);
         Assert.Equal("EUR", lines[49].Mena);
         Assert.DoesNotContain(lines, l => l.PopisDokladu == "FX-1");
-        Assert.Equal("Pozor sestava je uceleně vypsaná pouze pro 2 doklady, v pohledávkách firmy jsou další 2 doklady, ale nejsou svázané se žádnou žádostí", reminders.GetStatusMessage());
+        Assert.Equal("Pozor sestava je uceleně vypsaná pouze pro 50 dokladů, v pohledávkách firmy jsou další 2 doklady, ale nejsou svázané se žádnou žádostí", reminders.GetStatusMessage());
     }
 
     [Fact]
