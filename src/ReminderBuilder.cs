@@ -193,7 +193,6 @@ internal sealed class ReminderBuilder
 		if (GetIncludeLateFee())
 		{
 			// If no invoice row is found, invoiceDate stays empty, as when the fee is off.
-			invoiceDate = string.Empty;
 			parameters = new QueryParameters();
 			parameters.ym("Faktury_1", ParameterKind.DateTime);
 			RemoteDataChannel WS0 = GetSession().bri().bsn();
