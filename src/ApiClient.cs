@@ -56,11 +56,6 @@ internal sealed class ApiClient
         return Read(section, key) ?? defaultValue;
     }
 
-    public int GetValue(string section, string key, int defaultValue)
-    {
-        return pp(section, key, defaultValue);
-    }
-
     public void SetValue(string section, string key, string value, bool flag)
     {
         JObject values = document[section] as JObject;

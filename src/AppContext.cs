@@ -64,11 +64,6 @@ internal sealed class AppContext
         return GetPath(settings.DebugFolder);
     }
 
-    public bool get_IsCancelDownLoad()
-    {
-        return cancelDownload;
-    }
-
     /// <summary>
     /// Whether the user asked the run to stop.
     /// </summary>

@@ -14,11 +14,6 @@ internal sealed class AppSession
         this.settings = settings;
     }
 
-    public AppSession ayo()
-    {
-        return this;
-    }
-
     public string bdh()
     {
         return Application.ProductName;

@@ -105,7 +105,7 @@ sealed class SyncJob
             SetIsBusy(!succeeded);
             // The cancel message is logged after the run whether or not the run succeeded, because
             // it depends only on the cancel flag in the settings.
-            if (GetSettings().get_IsCancelDownLoad() && GetSettings().get_Logger() != null)
+            if (GetSettings().brv() && GetSettings().get_Logger() != null)
             {
                 GetSettings().get_Logger().error(GetString(-798625707));
             }
@@ -128,7 +128,7 @@ sealed class SyncJob
         // The step read from the session picks exactly one report per run; 0 is the fallback when
         // no value is stored, and a value matching no case builds nothing but still uploads
         // whatever the document holds.
-        ReportType step = (ReportType)session.GetValue(GetString(-798629127), GetString(-798625648), 0);
+        ReportType step = (ReportType)session.pp(GetString(-798629127), GetString(-798625648), 0);
         switch (step)
         {
             case ReportType.Import:

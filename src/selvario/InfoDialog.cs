@@ -77,8 +77,8 @@ namespace selvario
 			// The options panel starts hidden on every load. Only the typed key sequence in
 			// InfoDialog_KeyPress makes it visible.
 			optionsPanel.Visible = false;
-			productLabel.Text = Session().ayo().bdh();
-			versionLabel.Text = string.Format(StringResources.acq(-798633258), Session().ayo().bdg());
+			productLabel.Text = Session().bdh();
+			versionLabel.Text = string.Format(StringResources.acq(-798633258), Session().bdg());
 		}
 
 		private void closeButton_Click(object sender, EventArgs e)
@@ -133,7 +133,7 @@ namespace selvario
 			ProcessStartInfo startInfo = new ProcessStartInfo();
 			startInfo.UseShellExecute = true;
 			// Format arguments in order: contact link text, product name, version.
-			startInfo.FileName = string.Format(StringResources.acq(-798633201), contactLink.Text, Session().ayo().bdh(), Session().ayo().bdg());
+			startInfo.FileName = string.Format(StringResources.acq(-798633201), contactLink.Text, Session().bdh(), Session().bdg());
 			Process.Start(startInfo);
 		}
 
@@ -153,8 +153,8 @@ namespace selvario
 		{
 			// Button captions are read back from the stored setting, not toggled locally, so they
 			// always reflect the saved state.
-			firstOptionButton.Text = Session().ayo().brp() ? StringResources.acq(-798633146) : StringResources.acq(-798633144);
-			secondOptionButton.Text = Session().ayo().brs() ? StringResources.acq(-798633146) : StringResources.acq(-798633144);
+			firstOptionButton.Text = Session().brp() ? StringResources.acq(-798633146) : StringResources.acq(-798633144);
+			secondOptionButton.Text = Session().brs() ? StringResources.acq(-798633146) : StringResources.acq(-798633144);
 			optionsPanel.Visible = true;
 		}
 
@@ -167,8 +167,8 @@ namespace selvario
 		{
 			// Order matters: flip the value, persist it with brt, then refresh the captions from
 			// the stored value.
-			Session().ayo().bcw(!Session().ayo().brp());
-			Session().ayo().brt();
+			Session().bcw(!Session().brp());
+			Session().brt();
 			ShowOptions();
 		}
 
@@ -179,8 +179,8 @@ namespace selvario
 
 		private void ToggleSecondOption()
 		{
-			Session().ayo().bcx(!Session().ayo().brs());
-			Session().ayo().brt();
+			Session().bcx(!Session().brs());
+			Session().brt();
 			ShowOptions();
 		}
 
