@@ -149,26 +149,26 @@ internal sealed class AgingReport
     }
 
     /// <summary>
-    /// Reads every setting from one section through a single ApiClient and releases it with pq
+    /// Reads every setting from one section through a single ApiClient and releases it with Close
     /// afterwards. Each read supplies a default for when the setting is absent. Always returns
     /// true.
     /// </summary>
     public bool LoadSettings()
     {
         ApiClient apiClient = new ApiClient(this.GetUserName(), false);
-        this.SetIncludeNotDue(apiClient.pp(StringResources.acq(-798622938), StringResources.acq(-798622890), false));
-        this.SetIncludeInactive(apiClient.pp(StringResources.acq(-798622938), StringResources.acq(-798622867), true));
-        this.SetIncludeDisputed(apiClient.pp(StringResources.acq(-798622938), StringResources.acq(-798622826), false));
-        this.SetDaysLimit(apiClient.pp(StringResources.acq(-798622938), StringResources.acq(-798622787), 0));
+        this.SetIncludeNotDue(apiClient.GetValue(StringResources.acq(-798622938), StringResources.acq(-798622890), false));
+        this.SetIncludeInactive(apiClient.GetValue(StringResources.acq(-798622938), StringResources.acq(-798622867), true));
+        this.SetIncludeDisputed(apiClient.GetValue(StringResources.acq(-798622938), StringResources.acq(-798622826), false));
+        this.SetDaysLimit(apiClient.GetValue(StringResources.acq(-798622938), StringResources.acq(-798622787), 0));
         // The threshold is stored as text and parsed with the invariant culture, so a saved value
         // like "1500.50" reads the same on any regional setting.
-        this.SetThreshold(Convert.ToDecimal(apiClient.pp(StringResources.acq(-798622938), StringResources.acq(-798622760), StringResources.acq(-798634493)), CultureInfo.InvariantCulture));
-        this.SetTopDebtorCount(apiClient.pp(StringResources.acq(-798622938), StringResources.acq(-798622778), 0));
-        this.SetIsEnabled(apiClient.pp(StringResources.acq(-798622938), StringResources.acq(-798622744), false));
+        this.SetThreshold(Convert.ToDecimal(apiClient.GetValue(StringResources.acq(-798622938), StringResources.acq(-798622760), StringResources.acq(-798634493)), CultureInfo.InvariantCulture));
+        this.SetTopDebtorCount(apiClient.GetValue(StringResources.acq(-798622938), StringResources.acq(-798622778), 0));
+        this.SetIsEnabled(apiClient.GetValue(StringResources.acq(-798622938), StringResources.acq(-798622744), false));
         // The report date is stored as invariant-culture text; when absent it defaults to
         // DateTime.MinValue, which round-trips through the same culture.
-        this.SetReportDate(Convert.ToDateTime(apiClient.pp(StringResources.acq(-798622938), StringResources.acq(-798623726), Convert.ToString(DateTime.MinValue, CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture));
-        apiClient.pq();
+        this.SetReportDate(Convert.ToDateTime(apiClient.GetValue(StringResources.acq(-798622938), StringResources.acq(-798623726), Convert.ToString(DateTime.MinValue, CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture));
+        apiClient.Close();
         apiClient = null;
         return true;
     }
@@ -182,19 +182,19 @@ internal sealed class AgingReport
         string result = string.Empty;
         string text = StringResources.acq(-798623687);
         QueryParameters queryParameters = new QueryParameters();
-        queryParameters.ym(StringResources.acq(-798626696), ParameterKind.Sum);
-        RemoteDataChannel remoteDataChannel = this.GetContext().bri().bsn();
+        queryParameters.Add(StringResources.acq(-798626696), ParameterKind.Sum);
+        RemoteDataChannel remoteDataChannel = this.GetContext().GetEngineSession().GetChannel();
         string krEvidence = StringResources.acq(-798626724);
         string[] conditions = new string[3];
-        conditions[0] = string.Format(StringResources.acq(-798625866), this.GetContext().bri().bsp().Id);
+        conditions[0] = string.Format(StringResources.acq(-798625866), this.GetContext().GetEngineSession().GetCurrentPeriod().Id);
         conditions[1] = StringResources.acq(-798626757);
         conditions[2] = StringResources.acq(-798623598);
-        // The trailing 0 and 1 arguments are passed on to QueryExecutor.yh; only a single Sum
+        // The trailing 0 and 1 arguments are passed on to QueryExecutor.Query; only a single Sum
         // value is read from the result.
-        QueryResult queryResult = QueryExecutor.yh(remoteDataChannel, krEvidence, QueryExecutor.ParamBuilder.yi(conditions), null, queryParameters, 0, 1);
+        QueryResult queryResult = QueryExecutor.Query(remoteDataChannel, krEvidence, QueryExecutor.ParamBuilder.AddConditions(conditions), null, queryParameters, 0, 1);
         if (queryResult != null)
         {
-            text = queryResult.azo(StringResources.acq(-798626696)).blr().ToString(StringResources.acq(-798623611));
+            text = queryResult.GetField(StringResources.acq(-798626696)).GetDate().ToString(StringResources.acq(-798623611));
         }
         result = string.Format(StringResources.acq(-798623564), text);
         return result;
@@ -252,10 +252,10 @@ internal sealed class AgingReport
         int num = 0;
         DataRow dataRow3 = null;
         decimal d = 0m;
-        foreach (DataRow dataRow4 in controller.bpn().Rows)
+        foreach (DataRow dataRow4 in controller.GetAgingDocuments().Rows)
         {
             // Checked once per source row so a long run can stop promptly.
-            if (this.GetContext().brv())
+            if (this.GetContext().GetIsCancelDownload())
             {
                 return false;
             }

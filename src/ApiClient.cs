@@ -29,7 +29,7 @@ internal sealed class ApiClient
         }
     }
 
-    public bool pp(string section, string key, bool defaultValue)
+    public bool GetValue(string section, string key, bool defaultValue)
     {
         string text = Read(section, key);
         bool value;
@@ -45,13 +45,13 @@ internal sealed class ApiClient
         return defaultValue;
     }
 
-    public int pp(string section, string key, int defaultValue)
+    public int GetValue(string section, string key, int defaultValue)
     {
         int value;
         return int.TryParse(Read(section, key), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
     }
 
-    public string pp(string section, string key, string defaultValue)
+    public string GetValue(string section, string key, string defaultValue)
     {
         return Read(section, key) ?? defaultValue;
     }
@@ -83,7 +83,7 @@ internal sealed class ApiClient
     /// <summary>
     /// Releases the document.
     /// </summary>
-    public void pq()
+    public void Close()
     {
         document = null;
     }

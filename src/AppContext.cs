@@ -25,12 +25,12 @@ internal sealed class AppContext
         security = new AppSecurity(settings.Key);
     }
 
-    public AppLogger get_Logger()
+    public AppLogger GetLogger()
     {
         return logger;
     }
 
-    public StatusForm get_Loader()
+    public StatusForm GetLoader()
     {
         if (loader == null)
         {
@@ -39,27 +39,27 @@ internal sealed class AppContext
         return loader;
     }
 
-    public AppData get_Data()
+    public AppData GetData()
     {
         return data;
     }
 
-    public AppSecurity get_Security()
+    public AppSecurity GetSecurity()
     {
         return security;
     }
 
-    public string get_UploadUrl()
+    public string GetUploadUrl()
     {
         return settings.UploadUrl;
     }
 
-    public bool get_SaveDebugFile()
+    public bool GetSaveDebugFile()
     {
         return settings.SaveDebugFile;
     }
 
-    public string get_DebugFolder()
+    public string GetDebugFolder()
     {
         return GetPath(settings.DebugFolder);
     }
@@ -67,12 +67,12 @@ internal sealed class AppContext
     /// <summary>
     /// Whether the user asked the run to stop.
     /// </summary>
-    public bool brv()
+    public bool GetIsCancelDownload()
     {
         return cancelDownload;
     }
 
-    public void bcz(bool value)
+    public void SetIsCancelDownload(bool value)
     {
         cancelDownload = value;
     }
@@ -80,25 +80,25 @@ internal sealed class AppContext
     /// <summary>
     /// An error for the user: logged and shown.
     /// </summary>
-    public void bcw(string message, bool flag)
+    public void ShowError(string message, bool flag)
     {
-        logger.error(message);
+        logger.Error(message);
         MessageBox.Show(message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
     }
 
     /// <summary>
     /// A warning for the user: logged and shown.
     /// </summary>
-    public void bse(string message, bool flag)
+    public void ShowWarning(string message, bool flag)
     {
-        logger.error(message);
+        logger.Error(message);
         MessageBox.Show(message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
     }
 
     /// <summary>
     /// The program's folder, ending with a separator.
     /// </summary>
-    public string brd()
+    public string GetProgramFolder()
     {
         return AppDomain.CurrentDomain.BaseDirectory;
     }
@@ -106,7 +106,7 @@ internal sealed class AppContext
     /// <summary>
     /// The session on the engine, opened on first use.
     /// </summary>
-    public EngineSession bri()
+    public EngineSession GetEngineSession()
     {
         if (session == null)
         {
@@ -117,6 +117,6 @@ internal sealed class AppContext
 
     private string GetPath(string path)
     {
-        return Path.Combine(brd(), path);
+        return Path.Combine(GetProgramFolder(), path);
     }
 }

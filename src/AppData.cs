@@ -12,12 +12,12 @@ internal sealed class AppData
         this.token = token;
     }
 
-    public string getOrgID()
+    public string GetOrgID()
     {
         return orgID;
     }
 
-    public string getToken()
+    public string GetToken()
     {
         return token;
     }

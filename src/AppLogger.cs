@@ -13,7 +13,7 @@ internal sealed class AppLogger
         this.path = path;
     }
 
-    public void error(string message)
+    public void Error(string message)
     {
         string line = string.Format("{0:yyyy-MM-dd HH:mm:ss} {1}", DateTime.Now, message);
         Console.Error.WriteLine(line);

@@ -10,7 +10,7 @@ internal sealed class AppSecurity
         this.key = key;
     }
 
-    public string get_Key()
+    public string GetKey()
     {
         return key;
     }

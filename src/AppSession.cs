@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using selvario.Properties;
 
 /// <summary>
-/// The product's name and version, and the two options of the about dialog, which brt() saves
+/// The product's name and version, and the two options of the about dialog, which Save() saves
 /// with the user's settings.
 /// </summary>
 internal sealed class AppSession
@@ -14,37 +14,37 @@ internal sealed class AppSession
         this.settings = settings;
     }
 
-    public string bdh()
+    public string GetProductName()
     {
         return Application.ProductName;
     }
 
-    public string bdg()
+    public string GetProductVersion()
     {
         return Application.ProductVersion;
     }
 
-    public bool brp()
+    public bool GetFirstOption()
     {
         return settings.FirstOption;
     }
 
-    public bool brs()
+    public bool GetSecondOption()
     {
         return settings.SecondOption;
     }
 
-    public void bcw(bool value)
+    public void SetFirstOption(bool value)
     {
         settings.FirstOption = value;
     }
 
-    public void bcx(bool value)
+    public void SetSecondOption(bool value)
     {
         settings.SecondOption = value;
     }
 
-    public void brt()
+    public void Save()
     {
         settings.Save();
     }

@@ -6,7 +6,7 @@ public sealed partial class BinaryRecordWriter
     /// <summary>
     /// Raw bytes, as the two blocks of the frame.
     /// </summary>
-    public void aod(byte[] value)
+    public void Write(byte[] value)
     {
         stream.Write(value, 0, value.Length);
     }
@@ -14,62 +14,62 @@ public sealed partial class BinaryRecordWriter
     /// <summary>
     /// A string: its UTF-8 length, then its bytes.
     /// </summary>
-    public void aod(string value)
+    public void Write(string value)
     {
         byte[] bytes = Encoding.UTF8.GetBytes(value ?? string.Empty);
-        aod(bytes.Length);
-        aod(bytes);
+        Write(bytes.Length);
+        Write(bytes);
     }
 
-    public void aod(int value)
+    public void Write(int value)
     {
-        aod(BitConverter.GetBytes(value));
+        Write(BitConverter.GetBytes(value));
     }
 
     /// <summary>
     /// Puts the frame's length in its first four bytes, sends it and takes the answer, whose
     /// status is read here: an engine error is thrown with the engine's message.
     /// </summary>
-    public void bnt()
+    public void Send()
     {
         byte[] request = stream.ToArray();
         BitConverter.GetBytes(request.Length).CopyTo(request, 0);
         pending = loader.Call(request);
         counter = 4;
-        if (bnb() != 0)
+        if (ReadInt32() != 0)
         {
-            throw new InvalidOperationException(bng());
+            throw new InvalidOperationException(ReadString());
         }
     }
 
-    public uint bnk()
+    public uint ReadUInt32()
     {
         uint value = BitConverter.ToUInt32(pending, (int)counter);
         counter += 4;
         return value;
     }
 
-    public int bnb()
+    public int ReadInt32()
     {
-        return (int)bnk();
+        return (int)ReadUInt32();
     }
 
     /// <summary>
     /// A date, sent as text and read as FieldValue reads one.
     /// </summary>
-    public DateTime bnh()
+    public DateTime ReadDate()
     {
-        return new FieldValue(1, bng()).blr();
+        return new FieldValue(1, ReadString()).GetDate();
     }
 
-    public byte bna()
+    public byte ReadByte()
     {
         return pending[counter++];
     }
 
-    public string bng()
+    public string ReadString()
     {
-        int length = bnb();
+        int length = ReadInt32();
         string value = Encoding.UTF8.GetString(pending, (int)counter, length);
         counter += (uint)length;
         return value;

@@ -32,20 +32,20 @@ public sealed partial class BinaryRecordWriter
 		stream.WriteByte((byte) 0);
 		if (firstBlock == null)
 		{
-			aod(new byte[16]);
+			Write(new byte[16]);
 		}
 		else
 		{
-			aod(firstBlock);
+			Write(firstBlock);
 		}
 		if (secondBlock == null)
 		{
-			aod(new byte[16]);
+			Write(new byte[16]);
 		}
 		else
 		{
-			aod(secondBlock);
+			Write(secondBlock);
 		}
-		aod(name);
+		Write(name);
 	}
 }

@@ -16,7 +16,7 @@ public class ConnectionInfo
         loader = value;
     }
 
-    public BinaryRecordWriter afp(string name, bool flag)
+    public BinaryRecordWriter CreateCall(string name, bool flag)
     {
         return new BinaryRecordWriter(loader, null, null, name, flag);
     }
@@ -24,85 +24,85 @@ public class ConnectionInfo
     /// <summary>
     /// Reads the text that a sent call gave back.
     /// </summary>
-    public ValueResult afp(BinaryRecordWriter writer)
+    public ValueResult ReadResult(BinaryRecordWriter writer)
     {
-        return new ValueResult(writer.bng());
+        return new ValueResult(writer.ReadString());
     }
 
     /// <summary>
     /// The rows of the table that pass the filters, sorted and summed as the parameters ask, from
     /// offset on and at most count of them (all for -1).
     /// </summary>
-    public QueryResult afp(string table, QueryOptions options, FilterSet filters, QueryParameters parameters, int offset, int count)
+    public QueryResult Query(string table, QueryOptions options, FilterSet filters, QueryParameters parameters, int offset, int count)
     {
-        BinaryRecordWriter writer = afp("Query", false);
-        writer.aod(table);
-        writer.aod((options ?? new QueryOptions()).GetColumns());
+        BinaryRecordWriter writer = CreateCall("Query", false);
+        writer.Write(table);
+        writer.Write((options ?? new QueryOptions()).GetColumns());
         (filters ?? new FilterSet()).Write(writer);
         (parameters ?? new QueryParameters()).Write(writer);
-        writer.aod(offset);
-        writer.aod(count);
-        writer.bnt();
+        writer.Write(offset);
+        writer.Write(count);
+        writer.Send();
         return new QueryResult(writer);
     }
 
     /// <summary>
     /// Whether a row of the table passes the filters.
     /// </summary>
-    public bool afp(string table, FilterSet filters)
+    public bool Exists(string table, FilterSet filters)
     {
-        BinaryRecordWriter writer = afp("Exists", false);
-        writer.aod(table);
+        BinaryRecordWriter writer = CreateCall("Exists", false);
+        writer.Write(table);
         filters.Write(writer);
-        writer.bnt();
-        return writer.bnb() != 0;
+        writer.Send();
+        return writer.ReadInt32() != 0;
     }
 
     /// <summary>
     /// Writes the entries into every row that passes the filters, and gives their count.
     /// </summary>
-    public int afp(string table, EntryList entries, FilterSet filters)
+    public int Update(string table, EntryList entries, FilterSet filters)
     {
-        BinaryRecordWriter writer = afp("Update", false);
-        writer.aod(table);
+        BinaryRecordWriter writer = CreateCall("Update", false);
+        writer.Write(table);
         WriteEntries(writer, entries);
         filters.Write(writer);
-        writer.bnt();
-        return writer.bnb();
+        writer.Send();
+        return writer.ReadInt32();
     }
 
     /// <summary>
     /// Adds one row of the entries.
     /// </summary>
-    public void afp(string table, EntryList entries)
+    public void Insert(string table, EntryList entries)
     {
-        BinaryRecordWriter writer = afp("Insert", false);
-        writer.aod(table);
+        BinaryRecordWriter writer = CreateCall("Insert", false);
+        writer.Write(table);
         WriteEntries(writer, entries);
-        writer.bnt();
+        writer.Send();
     }
 
     /// <summary>
     /// The user that the engine works for: the first of its users.
     /// </summary>
-    internal EngineUser bie()
+    internal EngineUser GetUser()
     {
-        QueryResult users = afp("Uzivatele", null, null, null, 0, 1);
+        QueryResult users = Query("Uzivatele", null, null, null, 0, 1);
         EngineUser user = new EngineUser();
-        if (users.azo())
+        if (users.Read())
         {
-            user.azy = users.azo("Id").blm();
-            user.azz = users.azo("Login").blp();
+            user.Id = users.GetField("Id").GetInt();
+            user.Login = users.GetField("Login").GetText();
         }
         return user;
     }
 
     private static void WriteEntries(BinaryRecordWriter writer, EntryList entries)
     {
-        writer.aod(entries.Count);
+        writer.Write(entries.Count);
         foreach (FieldEntry entry in entries)
         {
-            writer.aod(entry.Name);
+            writer.Write(entry.Name);
             entry.Value.Write(writer);
         }
     }

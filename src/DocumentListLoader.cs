@@ -114,25 +114,25 @@ internal sealed class DocumentListLoader
         ApiClient v = new ApiClient(ServerUrl(), false);
 
         // seznamy
-        IncludeIssued(v.pp(StringResources.acq(-798651511), StringResources.acq(-798627442), true));
-        IncludeReceived(v.pp(StringResources.acq(-798651511), StringResources.acq(-798627402), true));
-        IncludeAdvances(v.pp(StringResources.acq(-798651511), StringResources.acq(-798627363), true));
-        IncludeCredits(v.pp(StringResources.acq(-798651511), StringResources.acq(-798627336), true));
-        IncludeOrders(v.pp(StringResources.acq(-798651511), StringResources.acq(-798628339), true));
-        IncludeTransfers(v.pp(StringResources.acq(-798651511), StringResources.acq(-798627358), true));
-        IncludeCashDocs(v.pp(StringResources.acq(-798651511), StringResources.acq(-798628297), true));
-        IncludePaid(v.pp(StringResources.acq(-798651511), StringResources.acq(-798651460), true));
-        IncludeUnpaid(v.pp(StringResources.acq(-798651511), StringResources.acq(-798651487), false));
-        IncludeOverdue(v.pp(StringResources.acq(-798651511), StringResources.acq(-798651436), false));
-        IncludeCancelled(v.pp(StringResources.acq(-798651511), StringResources.acq(-798651400), false));
-        IncludeDrafts(v.pp(StringResources.acq(-798651511), StringResources.acq(-798651410), false));
-        IncludeArchived(v.pp(StringResources.acq(-798651511), StringResources.acq(-798652397), false));
+        IncludeIssued(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798627442), true));
+        IncludeReceived(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798627402), true));
+        IncludeAdvances(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798627363), true));
+        IncludeCredits(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798627336), true));
+        IncludeOrders(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798628339), true));
+        IncludeTransfers(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798627358), true));
+        IncludeCashDocs(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798628297), true));
+        IncludePaid(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798651460), true));
+        IncludeUnpaid(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798651487), false));
+        IncludeOverdue(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798651436), false));
+        IncludeCancelled(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798651400), false));
+        IncludeDrafts(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798651410), false));
+        IncludeArchived(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798652397), false));
 
-        DaysToScan(v.pp(StringResources.acq(-798651511), StringResources.acq(-798652360), 3));
+        DaysToScan(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798652360), 3));
 
         // The client is closed once every value has been read, so each read must come before this
         // call.
-        v.pq();
+        v.Close();
         v = null;
 
         // done
@@ -158,7 +158,7 @@ internal sealed class DocumentListLoader
 
         QueryParameters parameters;
         parameters = new QueryParameters();
-        parameters.ym(StringResources.acq(-798652372), ParameterKind.Date);
+        parameters.Add(StringResources.acq(-798652372), ParameterKind.Date);
 
         // celkový počet záznamů
         int v_pocetZaznamu = 0;
@@ -172,7 +172,7 @@ internal sealed class DocumentListLoader
         {
 
             // kontrola na BREAK
-            if (Provider().brv())
+            if (Provider().GetIsCancelDownload())
                 // Cancel
                 return _r;
 
@@ -180,14 +180,14 @@ internal sealed class DocumentListLoader
             dtFrom = dtFrom.AddDays(-1);
 
             // A connection is taken from the context again for each day.
-            ConnectionInfo connection = (ConnectionInfo)Provider().bri().bsm();
+            ConnectionInfo connection = (ConnectionInfo)Provider().GetEngineSession().GetConnection();
             string viewName = StringResources.acq(-798652378);
 
             string[] conditions = new string[1];
-            conditions[0] = string.Format(StringResources.acq(-798652333), QueryExecutor.ParamBuilder.yj(dtFrom));
+            conditions[0] = string.Format(StringResources.acq(-798652333), QueryExecutor.ParamBuilder.DateLiteral(dtFrom));
 
-            QueryResult ds_Loc = QueryExecutor.yh(connection, viewName,
-                QueryExecutor.ParamBuilder.yi(conditions),
+            QueryResult ds_Loc = QueryExecutor.Query(connection, viewName,
+                QueryExecutor.ParamBuilder.AddConditions(conditions),
                 (QueryOptions)null, parameters, 0, -1);
 
             // A null result means that day has nothing to read, so the day is skipped.
@@ -198,16 +198,16 @@ internal sealed class DocumentListLoader
                 do
                 {
                     // kontrola na BREAK
-                    if (Provider().brv())
+                    if (Provider().GetIsCancelDownload())
                         // Cancel
                         return _r;
 
                     // Jen pro správné údaje
-                    if (ds_Loc.azo(StringResources.acq(-798652347)).blp().ToUpper() != Provider().bri().bek().ToUpper())
+                    if (ds_Loc.GetField(StringResources.acq(-798652347)).GetText().ToUpper() != Provider().GetEngineSession().GetDesk().ToUpper())
                         continue;
 
                     // Pokud se nemají stahovat (nastavení aplikace)
-                    string listType = ds_Loc.azo(StringResources.acq(-798652302)).blp();
+                    string listType = ds_Loc.GetField(StringResources.acq(-798652302)).GetText();
 
                     // Rows for another desk were dropped above, using an upper-cased comparison.
                     // Any list type not matched below is dropped as well.
@@ -258,7 +258,7 @@ internal sealed class DocumentListLoader
 
                     // GetTypeInfo builds a new object for every row, so the action set here never
                     // carries over to the next row.
-                    string actionType = ds_Loc.azo(StringResources.acq(-798652241)).blp();
+                    string actionType = ds_Loc.GetField(StringResources.acq(-798652241)).GetText();
 
                     if (actionType == StringResources.acq(-798625844))
                     {
@@ -309,26 +309,26 @@ internal sealed class DocumentListLoader
 
                     DocumentRecord dev = new DocumentRecord();
                     // datum + cas
-                    DateTime datum = ds_Loc.azo(StringResources.acq(-798628674)).blr();
+                    DateTime datum = ds_Loc.GetField(StringResources.acq(-798628674)).GetDate();
                     // Only the hours and minutes are added, so seconds are lost. For example,
                     // 14:35:50 on the row's date gives 14:35.
-                    TimeSpan cas = ds_Loc.azo(StringResources.acq(-798652372)).bls();
+                    TimeSpan cas = ds_Loc.GetField(StringResources.acq(-798652372)).GetTime();
                     dev.DatumCas = datum.AddHours(cas.Hours).AddMinutes(cas.Minutes);
-                    dev.Popis = ds_Loc.azo(StringResources.acq(-798625938)).blp();
-                    dev.Uzivatel = ds_Loc.azo(StringResources.acq(-798652211)).blp();
+                    dev.Popis = ds_Loc.GetField(StringResources.acq(-798625938)).GetText();
+                    dev.Uzivatel = ds_Loc.GetField(StringResources.acq(-798652211)).GetText();
                     dev.TypSeznamu = (int)typeInfo.documentType;
                     dev.TypAkce = (int)typeInfo.actionType;
                     dev.DokladID = documentId;
                     dev.DokladYear = documentYear;
-                    dev.Cena = ds_Loc.azo(StringResources.acq(-798652164)).blo();
-                    dev.DokladZkratka = ds_Loc.azo(StringResources.acq(-798652169)).blp();
+                    dev.Cena = ds_Loc.GetField(StringResources.acq(-798652164)).GetDecimal();
+                    dev.DokladZkratka = ds_Loc.GetField(StringResources.acq(-798652169)).GetText();
                     documents.Add(dev);
 
                     v_pocetZaznamu++;
                     // break if Limit
                     if (v_pocetZaznamu == v_maxLimit) break;
 
-                } while (ds_Loc.azo());
+                } while (ds_Loc.Read());
             }
 
         }
@@ -351,36 +351,36 @@ internal sealed class DocumentListLoader
         documentId = 0;
         documentYear = 0;
 
-        TimeSlot period = QueryExecutor.yh(Provider().bri().bsn(), v_ds_Loc.azo(StringResources.acq(-798652185)).blp());
+        TimeSlot period = QueryExecutor.FindPeriod(Provider().GetEngineSession().GetChannel(), v_ds_Loc.GetField(StringResources.acq(-798652185)).GetText());
 
         if (period != null)
         {
-            if (!string.IsNullOrEmpty(v_ds_Loc.azo(StringResources.acq(-798652169)).blp()))
+            if (!string.IsNullOrEmpty(v_ds_Loc.GetField(StringResources.acq(-798652169)).GetText()))
             {
                 FilterSet filter;
                 QueryResult ds_LocRadek;
 
                 string[] conditions = new string[2];
                 conditions[0] = string.Format(StringResources.acq(-798625866), period.Id);
-                conditions[1] = string.Format(StringResources.acq(-798652143), v_typ.columnName, v_ds_Loc.azo(StringResources.acq(-798652169)).blp());
-                filter = QueryExecutor.ParamBuilder.yi(conditions);
+                conditions[1] = string.Format(StringResources.acq(-798652143), v_typ.columnName, v_ds_Loc.GetField(StringResources.acq(-798652169)).GetText());
+                filter = QueryExecutor.ParamBuilder.AddConditions(conditions);
 
                 if (!string.IsNullOrEmpty(v_typ.label))
                 {
-                    filter.mf();
+                    filter.Group();
                     string[] labelConditions = new string[1];
                     // Drafts get a different value in the label condition than every other state.
                     labelConditions[0] = string.Format(StringResources.acq(-798627894), v_typ.label,
                         v_typ.actionType != ActionKind.Draft ? StringResources.acq(-798652098) : StringResources.acq(-798652157));
-                    QueryExecutor.ParamBuilder.yi(ref filter, labelConditions);
+                    QueryExecutor.ParamBuilder.AddConditions(ref filter, labelConditions);
                 }
 
-                ds_LocRadek = QueryExecutor.yh((ConnectionInfo)Provider().bri().bsn(), v_typ.listName, filter,
+                ds_LocRadek = QueryExecutor.Query((ConnectionInfo)Provider().GetEngineSession().GetChannel(), v_typ.listName, filter,
                     (QueryOptions)null, (QueryParameters)null, 0, -1);
 
                 if (ds_LocRadek != null)
                 {
-                    documentId = ds_LocRadek.azo(v_typ.amountColumn).blm();
+                    documentId = ds_LocRadek.GetField(v_typ.amountColumn).GetInt();
                     // The period's Id is what gets stored as the year.
                     documentYear = period.Id;
                 }

@@ -2,7 +2,7 @@ using System;
 using selvario.Properties;
 
 /// <summary>
-/// The session on the accounting engine that AppContext.bri() gives: its channels, the current
+/// The session on the accounting engine that AppContext.GetEngineSession() gives: its channels, the current
 /// period, and what the reports take from the settings.
 /// </summary>
 internal sealed class EngineSession
@@ -22,7 +22,7 @@ internal sealed class EngineSession
     /// <summary>
     /// Begins the session: loads the engine that the INI file names, unless it is loaded.
     /// </summary>
-    public void bss()
+    public void Open()
     {
         if (loader != null)
         {
@@ -43,7 +43,7 @@ internal sealed class EngineSession
     /// <summary>
     /// Ends the session and frees the engine's library.
     /// </summary>
-    public void bsq()
+    public void Close()
     {
         if (loader != null)
         {
@@ -52,25 +52,25 @@ internal sealed class EngineSession
         }
     }
 
-    public RemoteDataChannel bsn()
+    public RemoteDataChannel GetChannel()
     {
-        bss();
+        Open();
         return channel;
     }
 
-    public ConnectionInfo bsm()
+    public ConnectionInfo GetConnection()
     {
-        bss();
+        Open();
         return connection;
     }
 
     /// <summary>
     /// The engine's period that holds today, or null.
     /// </summary>
-    public TimeSlot bsp()
+    public TimeSlot GetCurrentPeriod()
     {
         DateTime today = DateTime.Now.Date;
-        foreach (TimeSlot slot in bsn().ReadRecords())
+        foreach (TimeSlot slot in GetChannel().ReadRecords())
         {
             if (slot.Start <= today && today <= slot.End)
             {
@@ -83,11 +83,11 @@ internal sealed class EngineSession
     /// <summary>
     /// Whether the engine can be reached.
     /// </summary>
-    public bool bsj()
+    public bool CanConnect()
     {
         try
         {
-            bss();
+            Open();
             return true;
         }
         catch (Exception)
@@ -99,7 +99,7 @@ internal sealed class EngineSession
     /// <summary>
     /// How many digits an account number has beyond its three-digit group.
     /// </summary>
-    public int bsk()
+    public int GetAccountLength()
     {
         return settings.AccountLength;
     }
@@ -107,7 +107,7 @@ internal sealed class EngineSession
     /// <summary>
     /// Whether an account number is padded with zeros in its middle rather than at its end.
     /// </summary>
-    public bool bsr()
+    public bool GetZerosInMiddle()
     {
         return settings.ZerosInMiddle;
     }
@@ -115,7 +115,7 @@ internal sealed class EngineSession
     /// <summary>
     /// The home currency, for documents that name none.
     /// </summary>
-    public string beo()
+    public string GetCurrency()
     {
         return settings.Currency;
     }
@@ -123,7 +123,7 @@ internal sealed class EngineSession
     /// <summary>
     /// The desk whose documents the document report lists.
     /// </summary>
-    public string bek()
+    public string GetDesk()
     {
         return settings.Desk;
     }
@@ -131,17 +131,17 @@ internal sealed class EngineSession
     /// <summary>
     /// The engine's database, as its path.
     /// </summary>
-    public string bej()
+    public string GetDatabasePath()
     {
-        bss();
+        Open();
         return loader.GetDatabase();
     }
 
     /// <summary>
     /// The engine's database, as its name.
     /// </summary>
-    public string beg()
+    public string GetDatabaseName()
     {
-        return System.IO.Path.GetFileNameWithoutExtension(bej());
+        return System.IO.Path.GetFileNameWithoutExtension(GetDatabasePath());
     }
 }

@@ -3,6 +3,6 @@
 /// </summary>
 internal sealed class EngineUser
 {
-    public int azy;
-    public string azz;
+    public int Id;
+    public string Login;
 }

@@ -20,17 +20,17 @@ public sealed class FieldValue
         this.text = text;
     }
 
-    public static FieldValue bly(string value)
+    public static FieldValue FromText(string value)
     {
         return new FieldValue(value == null ? 0 : 1, value);
     }
 
-    public static FieldValue blv(int value)
+    public static FieldValue FromInt(int value)
     {
         return new FieldValue(2, value.ToString(CultureInfo.InvariantCulture));
     }
 
-    public string blp()
+    public string GetText()
     {
         return text ?? string.Empty;
     }
@@ -38,7 +38,7 @@ public sealed class FieldValue
     /// <summary>
     /// A date; a number, such as a sum, reads the OLE Automation way, as days since 30 Dec 1899.
     /// </summary>
-    public DateTime blr()
+    public DateTime GetDate()
     {
         double days;
         if (string.IsNullOrEmpty(text))
@@ -52,12 +52,12 @@ public sealed class FieldValue
         return DateTime.ParseExact(text, dateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None);
     }
 
-    public decimal blo()
+    public decimal GetDecimal()
     {
         return string.IsNullOrEmpty(text) ? 0m : decimal.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
     }
 
-    public int blm()
+    public int GetInt()
     {
         return string.IsNullOrEmpty(text) ? 0 : (int)decimal.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
     }
@@ -65,7 +65,7 @@ public sealed class FieldValue
     /// <summary>
     /// Whether the engine has no value here: true for a null.
     /// </summary>
-    public bool blq()
+    public bool IsNull()
     {
         return text == null;
     }
@@ -73,7 +73,7 @@ public sealed class FieldValue
     /// <summary>
     /// A time of day, or the time part of a date and time.
     /// </summary>
-    public TimeSpan bls()
+    public TimeSpan GetTime()
     {
         if (string.IsNullOrEmpty(text))
         {
@@ -84,15 +84,15 @@ public sealed class FieldValue
         {
             return time;
         }
-        return blr().TimeOfDay;
+        return GetDate().TimeOfDay;
     }
 
     internal void Write(BinaryRecordWriter writer)
     {
-        writer.aod(kind);
+        writer.Write(kind);
         if (kind != 0)
         {
-            writer.aod(text);
+            writer.Write(text);
         }
     }
 }

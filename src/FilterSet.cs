@@ -11,7 +11,7 @@ public sealed class FilterSet
     private readonly List<FilterOperator> operators = new List<FilterOperator>();
     private readonly List<FieldValue> values = new List<FieldValue>();
 
-    public void md(string column, FilterOperator op, FieldValue value)
+    public void Add(string column, FilterOperator op, FieldValue value)
     {
         columns.Add(column);
         operators.Add(op);
@@ -30,7 +30,7 @@ public sealed class FilterSet
     /// Closes the conditions so far into one group; conditions added after it join the group
     /// with AND.
     /// </summary>
-    public void mf()
+    public void Group()
     {
         if (conditions.Count > 1)
         {
@@ -52,12 +52,12 @@ public sealed class FilterSet
 
     internal void Write(BinaryRecordWriter writer)
     {
-        writer.aod(GetConditionText());
-        writer.aod(columns.Count);
+        writer.Write(GetConditionText());
+        writer.Write(columns.Count);
         for (int i = 0; i < columns.Count; i++)
         {
-            writer.aod(columns[i]);
-            writer.aod((int)operators[i]);
+            writer.Write(columns[i]);
+            writer.Write((int)operators[i]);
             values[i].Write(writer);
         }
     }

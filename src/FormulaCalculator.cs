@@ -235,9 +235,9 @@ internal sealed class FormulaCalculator
             }
             if (item.GetCurrency() != "+" && item.GetCurrency() != "-")
             {
-                // The length limit is 3 plus bsk(); for example, bsk() of 2 allows codes of up to
+                // The length limit is 3 plus GetAccountLength(); for example, GetAccountLength() of 2 allows codes of up to
                 // 5 characters.
-                int maxLength = 3 + this.GetContext().bri().bsk();
+                int maxLength = 3 + this.GetContext().GetEngineSession().GetAccountLength();
                 if (item.GetCurrency().Length > maxLength)
                 {
                     this.SetErrorMessage(string.Format("kód {0} přesahuje délku {1}!", item.GetCurrency(), maxLength));
@@ -315,7 +315,7 @@ internal sealed class FormulaCalculator
         {
             // For the two special codes, any stored code of the full length with the matching code
             // type (0 or 1) is taken.
-            rows = this.GetProductTable().Select(string.Format("cguidradap='{0}' AND cc_k_kodunecteny LIKE '{1}' AND cintertypkodu = {2}", productId.ToString(), new String('x', this.GetContext().bri().bsk() + 3), normalizedCode.ToUpper() == StringResources.acq(-798627908) ? 0 : 1));
+            rows = this.GetProductTable().Select(string.Format("cguidradap='{0}' AND cc_k_kodunecteny LIKE '{1}' AND cintertypkodu = {2}", productId.ToString(), new String('x', this.GetContext().GetEngineSession().GetAccountLength() + 3), normalizedCode.ToUpper() == StringResources.acq(-798627908) ? 0 : 1));
         }
         else
         {
@@ -342,8 +342,8 @@ internal sealed class FormulaCalculator
     }
 
     /// <summary>
-    /// Pads codes to 3 plus bsk() characters: a dash code is padded with 'x' after removing the
-    /// dash, others with '0'; with bsk() of 2, "12" becomes "12000" and "12-" becomes "12xxx".
+    /// Pads codes to 3 plus GetAccountLength() characters: a dash code is padded with 'x' after removing the
+    /// dash, others with '0'; with GetAccountLength() of 2, "12" becomes "12000" and "12-" becomes "12xxx".
     /// </summary>
     private string NormalizeCode(string code)
     {
@@ -357,15 +357,15 @@ internal sealed class FormulaCalculator
         if (result.Contains(StringResources.acq(-798635460)))
         {
             result = result.Replace(StringResources.acq(-798635460), string.Empty);
-            if (result.Length < 3 + this.GetContext().bri().bsk())
+            if (result.Length < 3 + this.GetContext().GetEngineSession().GetAccountLength())
             {
-                result = string.Format("{0}{1}", result, new string('x', this.GetContext().bri().bsk() + 3 - result.Length));
+                result = string.Format("{0}{1}", result, new string('x', this.GetContext().GetEngineSession().GetAccountLength() + 3 - result.Length));
             }
         }
 
-        if (result.Length < 3 + this.GetContext().bri().bsk())
+        if (result.Length < 3 + this.GetContext().GetEngineSession().GetAccountLength())
         {
-            result = string.Format("{0}{1}", result, new string('0', this.GetContext().bri().bsk() + 3 - result.Length));
+            result = string.Format("{0}{1}", result, new string('0', this.GetContext().GetEngineSession().GetAccountLength() + 3 - result.Length));
         }
 
         return result;

@@ -6,12 +6,12 @@ internal sealed partial class ImportContext
 {
     private string errorMessage;
 
-    private void aph(AppContext appContext)
+    private void SetContext(AppContext appContext)
     {
         context = appContext;
     }
 
-    private void aph(string source)
+    private void SetOrgID(string source)
     {
         firstText = source;
     }
@@ -25,18 +25,18 @@ internal sealed partial class ImportContext
     public bool LoadSettings()
     {
         ApiClient settings = new ApiClient(firstText, false);
-        secondText = settings.pp("Import", "Nazev", "Import dokladů");
-        lastText = settings.pp("Import", "Popis", string.Empty);
-        firstNumber = settings.pp("Import", "Jednotka", 1);
-        secondNumber = settings.pp("Import", "Posun", 0);
-        option1 = settings.pp("Import", "Vydane", false);
-        option2 = settings.pp("Import", "Prijate", true);
-        option3 = settings.pp("Import", "Zalohy", true);
-        option4 = settings.pp("Import", "Dobropisy", true);
-        option5 = settings.pp("Import", "Objednavky", false);
-        option6 = settings.pp("Import", "Prevody", true);
-        option7 = settings.pp("Import", "Pokladna", true);
-        settings.pq();
+        secondText = settings.GetValue("Import", "Nazev", "Import dokladů");
+        lastText = settings.GetValue("Import", "Popis", string.Empty);
+        firstNumber = settings.GetValue("Import", "Jednotka", 1);
+        secondNumber = settings.GetValue("Import", "Posun", 0);
+        option1 = settings.GetValue("Import", "Vydane", false);
+        option2 = settings.GetValue("Import", "Prijate", true);
+        option3 = settings.GetValue("Import", "Zalohy", true);
+        option4 = settings.GetValue("Import", "Dobropisy", true);
+        option5 = settings.GetValue("Import", "Objednavky", false);
+        option6 = settings.GetValue("Import", "Prevody", true);
+        option7 = settings.GetValue("Import", "Pokladna", true);
+        settings.Close();
         if (ReportController.GetUnitMonths(firstNumber) == 0)
         {
             errorMessage = string.Format("Jednotka {0} není měsíc (1), čtvrtletí (2) ani rok (3).", firstNumber);

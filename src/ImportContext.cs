@@ -19,7 +19,7 @@ internal sealed partial class ImportContext
 
 	public ImportContext(AppContext appContext, string ssPassword)
 	{
-		aph(appContext);
-		aph(ssPassword);
+		SetContext(appContext);
+		SetOrgID(ssPassword);
 	}
 }

@@ -9,7 +9,7 @@ public sealed class ItemList2 : List<ReportEntry>
 		foreach (ReportEntry obj in this)
 		{
 			item = obj;
-			if (item.ts != be.Active)
+			if (item.State != EntryState.Active)
 			{
 				continue;
 			}
@@ -26,7 +26,7 @@ public sealed class ItemList2 : List<ReportEntry>
 		foreach (ReportEntry obj in this)
 		{
 			item = obj;
-			if (item.tr == TISK)
+			if (item.LowerName == TISK)
 			{
 				ReportEntry result = item;
 				return result;

@@ -76,10 +76,10 @@ internal sealed class LedgerSummary
         ApiClient posliJson = new ApiClient(this.ServerName(), false);
         // Both flags are read with the same first key and differ only in the second; false is
         // passed into each call.
-        this.IsIncoming(posliJson.pp(StringResources.acq(-798626062), StringResources.acq(-798626074), false));
-        this.IsOutgoing(posliJson.pp(StringResources.acq(-798626062), StringResources.acq(-798626040), false));
-        posliJson.pq();
-        // The client is only used for these two reads and is released right after pq().
+        this.IsIncoming(posliJson.GetValue(StringResources.acq(-798626062), StringResources.acq(-798626074), false));
+        this.IsOutgoing(posliJson.GetValue(StringResources.acq(-798626062), StringResources.acq(-798626040), false));
+        posliJson.Close();
+        // The client is only used for these two reads and is released right after Close().
         posliJson = null;
         return true;
     }
@@ -136,7 +136,7 @@ internal sealed class LedgerSummary
                 vydaje.Castka = (decimal)dRow2[StringResources.acq(-798625894)];
                 // An empty currency is shown with the context's default value, but the grouping
                 // below still keys on the raw empty value.
-                vydaje.Mena = (!string.IsNullOrEmpty(dRow2[StringResources.acq(-798630925)].ToString()) ? dRow2[StringResources.acq(-798630925)].ToString() : this.Context().bri().beo());
+                vydaje.Mena = (!string.IsNullOrEmpty(dRow2[StringResources.acq(-798630925)].ToString()) ? dRow2[StringResources.acq(-798630925)].ToString() : this.Context().GetEngineSession().GetCurrency());
 
                 sumVykaz.Add(vydaje);
                 foundRow = dtUcet.Select(string.Format(StringResources.acq(-798625897), dRow2[StringResources.acq(-798630925)].ToString()));
@@ -175,7 +175,7 @@ internal sealed class LedgerSummary
         foreach (DataRow dr in dtUcet.Rows)
         {
             CurrencyTotal su = new CurrencyTotal();
-            su.Mena = (!string.IsNullOrEmpty(dr[StringResources.acq(-798630925)].ToString()) ? dr[StringResources.acq(-798630925)].ToString() : this.Context().bri().beo());
+            su.Mena = (!string.IsNullOrEmpty(dr[StringResources.acq(-798630925)].ToString()) ? dr[StringResources.acq(-798630925)].ToString() : this.Context().GetEngineSession().GetCurrency());
             su.CastkaUcet = (decimal)dr[StringResources.acq(-798625993)];
             su.CastkaHotovost = (decimal)dr[StringResources.acq(-798625960)];
             su.CastkaCelkem = (decimal)dr[StringResources.acq(-798625971)];
@@ -221,12 +221,12 @@ internal sealed class LedgerSummary
         string sUcet;
 
         aQuery = new string[2];
-        aQuery[0] = string.Format(StringResources.acq(-798625866), this.Context().bri().bsp().Id);
+        aQuery[0] = string.Format(StringResources.acq(-798625866), this.Context().GetEngineSession().GetCurrentPeriod().Id);
         sUcet = string.Format(StringResources.acq(-798625881), (bUcet ? StringResources.acq(-798625852) : StringResources.acq(-798625844)));
         aQuery[1] = sUcet;
 
-        FilterSet pt = QueryExecutor.ParamBuilder.yi(aQuery);
-        ucetData = QueryExecutor.yh((ConnectionInfo)this.Context().bri().bsn(), StringResources.acq(-798625796), pt, null, null, 0, -1);
+        FilterSet pt = QueryExecutor.ParamBuilder.AddConditions(aQuery);
+        ucetData = QueryExecutor.Query((ConnectionInfo)this.Context().GetEngineSession().GetChannel(), StringResources.acq(-798625796), pt, null, null, 0, -1);
 
         if (ucetData != null)
         {
@@ -236,7 +236,7 @@ internal sealed class LedgerSummary
             {
                 // Category codes are upper-cased before the lookup and insert, so codes differing
                 // only in case are loaded once; the first occurrence wins.
-                string sKod = ucetData.azo(StringResources.acq(-798625813)).blp().ToUpper();
+                string sKod = ucetData.GetField(StringResources.acq(-798625813)).GetText().ToUpper();
                 DataRow[] foundRow = dt.Select(string.Format(StringResources.acq(-798625817), sKod));
 
                 // In a do/while, continue still evaluates the condition, so a duplicate code moves
@@ -247,14 +247,14 @@ internal sealed class LedgerSummary
                 dRow = dt.NewRow();
 
                 dRow[StringResources.acq(-798625936)] = sKod;
-                dRow[StringResources.acq(-798625938)] = ucetData.azo(StringResources.acq(-798625938)).blp();
-                dRow[StringResources.acq(-798625894)] = ucetData.azo(StringResources.acq(-798626803)).blo();
+                dRow[StringResources.acq(-798625938)] = ucetData.GetField(StringResources.acq(-798625938)).GetText();
+                dRow[StringResources.acq(-798625894)] = ucetData.GetField(StringResources.acq(-798626803)).GetDecimal();
 
-                dRow[StringResources.acq(-798630925)] = ucetData.azo(StringResources.acq(-798630925)).blp();
+                dRow[StringResources.acq(-798630925)] = ucetData.GetField(StringResources.acq(-798630925)).GetText();
 
                 dt.Rows.Add(dRow);
             }
-            while (ucetData.azo());
+            while (ucetData.Read());
         }
 
         if (dt.Rows.Count > 0)
@@ -262,14 +262,14 @@ internal sealed class LedgerSummary
             string sDate;
             string sNazev;
 
-            sDate = string.Format(StringResources.acq(-798625866), this.Context().bri().bsp().Id);
+            sDate = string.Format(StringResources.acq(-798625866), this.Context().GetEngineSession().GetCurrentPeriod().Id);
             sNazev = StringResources.acq(-798626757);
 
             aQuery = new string[2];
             aQuery[0] = sDate;
             aQuery[1] = sNazev;
 
-            pt = QueryExecutor.ParamBuilder.yi(aQuery);
+            pt = QueryExecutor.ParamBuilder.AddConditions(aQuery);
 
             DataRow[] foundRows;
             decimal castka = (decimal)0;
@@ -279,7 +279,7 @@ internal sealed class LedgerSummary
             int iStart = 0;
             while (true)
             {
-                fa = QueryExecutor.yh((ConnectionInfo)this.Context().bri().bsn(), (bUcet ? StringResources.acq(-798626724) : StringResources.acq(-798626771)), pt, null, null, iStart, iRows);
+                fa = QueryExecutor.Query((ConnectionInfo)this.Context().GetEngineSession().GetChannel(), (bUcet ? StringResources.acq(-798626724) : StringResources.acq(-798626771)), pt, null, null, iStart, iRows);
                 if (fa == null)
                     break;
 
@@ -290,26 +290,26 @@ internal sealed class LedgerSummary
                     // An interrupt breaks only this page's row loop; the outer while still asks
                     // for the next page, and the null return at the end is what signals the abort
                     // to the caller.
-                    if (this.Context().brv())
+                    if (this.Context().GetIsCancelDownload())
                         break;
 
-                    if (string.IsNullOrEmpty(fa.azo(StringResources.acq(-798626741)).blp()))
+                    if (string.IsNullOrEmpty(fa.GetField(StringResources.acq(-798626741)).GetText()))
                         continue;
 
                     // Rows whose date reads as DateTime's default value (year 1) are skipped, so
                     // undated entries never count toward any total.
-                    if (fa.azo(StringResources.acq(-798626696)).blr() == new DateTime(1, 1, 1))
+                    if (fa.GetField(StringResources.acq(-798626696)).GetDate() == new DateTime(1, 1, 1))
                         continue;
 
-                    if (fa.azo(StringResources.acq(-798630925)).blp() == StringResources.acq(-798626698))
+                    if (fa.GetField(StringResources.acq(-798630925)).GetText() == StringResources.acq(-798626698))
                         continue;
 
                     // Only rows dated on or before the chosen day are summed; the time part of
                     // dDatum is dropped, so the whole chosen day is included.
-                    if (fa.azo(StringResources.acq(-798626696)).blr() > dDatum.Date)
+                    if (fa.GetField(StringResources.acq(-798626696)).GetDate() > dDatum.Date)
                         continue;
 
-                    foundRows = dt.Select(string.Format(StringResources.acq(-798625817), fa.azo(bUcet ? StringResources.acq(-798626660) : StringResources.acq(-798626719)).blp()));
+                    foundRows = dt.Select(string.Format(StringResources.acq(-798625817), fa.GetField(bUcet ? StringResources.acq(-798626660) : StringResources.acq(-798626719)).GetText()));
                     // Amounts whose category is not among the loaded categories are dropped rather
                     // than added to a new row.
                     if (foundRows.Length == 0)
@@ -321,11 +321,11 @@ internal sealed class LedgerSummary
 
                     // With no currency value the first amount field is used, otherwise the second,
                     // so each row adds exactly one of the two amounts.
-                    castka = (string.IsNullOrEmpty(fa.azo(StringResources.acq(-798630925)).blp()) ? fa.azo(StringResources.acq(-798626632)).blo() : fa.azo(StringResources.acq(-798626665)).blo());
+                    castka = (string.IsNullOrEmpty(fa.GetField(StringResources.acq(-798630925)).GetText()) ? fa.GetField(StringResources.acq(-798626632)).GetDecimal() : fa.GetField(StringResources.acq(-798626665)).GetDecimal());
 
                     // When this flag is set the amount is subtracted, so a category total can end
                     // below zero.
-                    if (fa.azo(StringResources.acq(-798626635)).blq())
+                    if (fa.GetField(StringResources.acq(-798626635)).IsNull())
                     {
                         foundRows[0][StringResources.acq(-798625894)] = (decimal)foundRows[0][StringResources.acq(-798625894)] - castka;
                     }
@@ -336,7 +336,7 @@ internal sealed class LedgerSummary
 
                     foundRows[0].AcceptChanges();
                 }
-                while (fa.azo());
+                while (fa.Read());
 
                 iStart = iStart + iRows;
             }
@@ -344,7 +344,7 @@ internal sealed class LedgerSummary
 
         // A user interrupt turns the whole result into null, even if some totals were already
         // added, so BuildSummary never reports a partial table as complete.
-        if (this.Context().brv())
+        if (this.Context().GetIsCancelDownload())
             return null;
 
         return dt;

@@ -54,8 +54,8 @@ public sealed class LibraryLoader
         }
         _database = Path.Combine(folder, ReadIni(iniPath, "Database"));
         BinaryRecordWriter open = new BinaryRecordWriter(this, null, null, "Open", false);
-        open.aod(_database);
-        open.bnt();
+        open.Write(_database);
+        open.Send();
         return true;
     }
 

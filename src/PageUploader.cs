@@ -16,7 +16,7 @@ internal sealed class PageUploader
 
     public PageUploader(AppContext context)
     {
-        url = context.get_UploadUrl();
+        url = context.GetUploadUrl();
     }
 
     public Task<bool> SendAsync(Guid token, string chunk, int number)

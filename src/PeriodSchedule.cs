@@ -84,18 +84,18 @@ sealed class PeriodSchedule
         DateTime undddacticChviliObdobi;
         DateTime undddaconecChviliObdobi;
         QueryOptions options = new QueryOptions();
-        options.pd();
+        options.Reset();
 
         String nazevKlice = StringResources.acq(-798631927);
 
         FilterSet mf = new FilterSet();
-        mf.md(nazevKlice, FilterOperator.Equal, FieldValue.bly(this.GetCode()));
+        mf.Add(nazevKlice, FilterOperator.Equal, FieldValue.FromText(this.GetCode()));
 
         QueryParameters sortOrder = new QueryParameters();
         // Rows are sorted ascending by start date, which the end-date derivation below relies on.
-        sortOrder.ym(StringResources.acq(-798631932), ParameterKind.Ascending);
+        sortOrder.Add(StringResources.acq(-798631932), ParameterKind.Ascending);
 
-        var = QueryExecutor.yh(this.GetSession(), StringResources.acq(-798631886), mf, options, sortOrder, 0, -1, true);
+        var = QueryExecutor.QueryTable(this.GetSession(), StringResources.acq(-798631886), mf, options, sortOrder, 0, -1, true);
 
 
         if (var.Rows.Count == 0)

@@ -39,7 +39,7 @@ internal sealed class ProfileDialog : Form
 
 	private void LoadValues()
 	{
-		this.edName.Text = this.GetProfile().uc();
+		this.edName.Text = this.GetProfile().GetName();
 	}
 
 	private bool TryApply()
@@ -47,23 +47,23 @@ internal sealed class ProfileDialog : Form
 		bool success = false;
 		if (string.IsNullOrEmpty(this.edName.Text.Trim()))
 		{
-			this.GetProfile().ua().bse(StringResources.acq(-798653627), false);
+			this.GetProfile().GetContext().ShowWarning(StringResources.acq(-798653627), false);
 			return false;
 		}
-		this.GetProfile().uc(this.edName.Text.ToUpper().Replace(StringResources.acq(-798634468), string.Empty));
+		this.GetProfile().SetName(this.edName.Text.ToUpper().Replace(StringResources.acq(-798634468), string.Empty));
 		this.Cursor = Cursors.WaitCursor;
-		this.GetProfile().ua().bri().bss();
+		this.GetProfile().GetContext().GetEngineSession().Open();
 		this.FillFromConnection();
 		if (!this.ValidateProfile())
 		{
-			this.GetProfile().ua().bri().bsq();
+			this.GetProfile().GetContext().GetEngineSession().Close();
 			this.Cursor = Cursors.Default;
 			return success;
 		}
-		this.GetProfile().ua().bri().bsq();
-		if (!this.GetProfile().bjv())
+		this.GetProfile().GetContext().GetEngineSession().Close();
+		if (!this.GetProfile().Save())
 		{
-			this.GetProfile().ua().bcw(this.GetProfile().ud(), false);
+			this.GetProfile().GetContext().ShowError(this.GetProfile().GetMessage(), false);
 			this.Cursor = Cursors.Default;
 			return success;
 		}
@@ -99,24 +99,24 @@ internal sealed class ProfileDialog : Form
 
 	private void FillFromConnection()
 	{
-		this.GetProfile().ua(this.GetProfile().ua().bri().bsm().bie().azy);
-		this.GetProfile().ua(this.GetProfile().ua().bri().beg());
-		this.GetProfile().ub(this.GetProfile().ua().bri().bsm().bie().azz);
+		this.GetProfile().SetUserId(this.GetProfile().GetContext().GetEngineSession().GetConnection().GetUser().Id);
+		this.GetProfile().SetDatabase(this.GetProfile().GetContext().GetEngineSession().GetDatabaseName());
+		this.GetProfile().SetLogin(this.GetProfile().GetContext().GetEngineSession().GetConnection().GetUser().Login);
 	}
 
 	private bool ValidateProfile()
 	{
 		bool success = false;
-		ProfileValidator validator = new ProfileValidator(this.GetProfile().ua().brd(), this.GetProfile().ua().bri().bej(), this.GetProfile().ua().bri().bsn(), StringResources.acq(-798653560), this.GetProfile().ua().brd() + StringResources.acq(-798653511));
-		if (!validator.bhx())
+		ProfileValidator validator = new ProfileValidator(this.GetProfile().GetContext().GetProgramFolder(), this.GetProfile().GetContext().GetEngineSession().GetDatabasePath(), this.GetProfile().GetContext().GetEngineSession().GetChannel(), StringResources.acq(-798653560), this.GetProfile().GetContext().GetProgramFolder() + StringResources.acq(-798653511));
+		if (!validator.Validate())
 		{
-			this.GetProfile().ua().bcw(validator.oj(), false);
+			this.GetProfile().GetContext().ShowError(validator.GetMessage(), false);
 			return success;
 		}
-		validator = new ProfileValidator(this.GetProfile().ua().brd(), this.GetProfile().ua().bri().bej(), this.GetProfile().ua().bri().bsn(), StringResources.acq(-798653487), string.Empty);
-		if (!validator.bhx())
+		validator = new ProfileValidator(this.GetProfile().GetContext().GetProgramFolder(), this.GetProfile().GetContext().GetEngineSession().GetDatabasePath(), this.GetProfile().GetContext().GetEngineSession().GetChannel(), StringResources.acq(-798653487), string.Empty);
+		if (!validator.Validate())
 		{
-			this.GetProfile().ua().bcw(validator.oj(), false);
+			this.GetProfile().GetContext().ShowError(validator.GetMessage(), false);
 			return success;
 		}
 		success = true;

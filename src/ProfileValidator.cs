@@ -18,11 +18,11 @@ internal sealed class ProfileValidator
         this.name = name;
     }
 
-    public bool bhx()
+    public bool Validate()
     {
         try
         {
-            QueryExecutor.yh(channel, name, null, null, null, 0, 1);
+            QueryExecutor.Query(channel, name, null, null, null, 0, 1);
             return true;
         }
         catch (InvalidOperationException e)
@@ -35,7 +35,7 @@ internal sealed class ProfileValidator
     /// <summary>
     /// Why the check failed.
     /// </summary>
-    public string oj()
+    public string GetMessage()
     {
         return message;
     }

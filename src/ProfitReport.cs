@@ -109,7 +109,7 @@ internal sealed class ProfitReport
 
 		// If the context check fails, the build stops with a status message before any settings
 		// are read.
-		if (!this.Context.bri().bsj())
+		if (!this.Context.GetEngineSession().CanConnect())
 		{
 			this.StatusMessage = da.acq(-798628520);
 			return false;
@@ -117,21 +117,21 @@ internal sealed class ProfitReport
 
 		m_Xml = new ApiClient(this.Source, false);
 
-		this.IncludeCurrentYear = m_Xml.pp(da.acq(-798629279), da.acq(-798629227), true);
-		this.IncludePreviousYear = m_Xml.pp(da.acq(-798629279), da.acq(-798629189), false);
+		this.IncludeCurrentYear = m_Xml.GetValue(da.acq(-798629279), da.acq(-798629227), true);
+		this.IncludePreviousYear = m_Xml.GetValue(da.acq(-798629279), da.acq(-798629189), false);
 
 		m_MuzuProZmenuObdobi = DateTime.Now;
-		this.Year = m_Xml.pp(da.acq(-798629279), da.acq(-798629214), m_MuzuProZmenuObdobi.Year);
+		this.Year = m_Xml.GetValue(da.acq(-798629279), da.acq(-798629214), m_MuzuProZmenuObdobi.Year);
 		this.PeriodTable.Rows.Clear();
 		this.PeriodTable.AcceptChanges();
 
-		m_XmlAll = m_Xml.pp(da.acq(-798629279), da.acq(-798629164), string.Empty);
+		m_XmlAll = m_Xml.GetValue(da.acq(-798629279), da.acq(-798629164), string.Empty);
 		// With no stored line configuration, four default formula lines are used instead.
 		if (!string.IsNullOrEmpty(m_XmlAll))
 		{
 			ApiClient m_XmlUcl = new ApiClient(m_XmlAll, false);
 
-			m_j = m_XmlUcl.pp(da.acq(-798629127), da.acq(-798629132), 0);
+			m_j = m_XmlUcl.GetValue(da.acq(-798629127), da.acq(-798629132), 0);
 
 			if (m_j > 0)
 			{
@@ -140,16 +140,16 @@ internal sealed class ProfitReport
 					m_DataRow = this.PeriodTable.NewRow();
 					// Row keys are read starting from 1 up to the stored count. A missing or
 					// malformed Guid string makes the Guid constructor throw.
-					m_DataRow[da.acq(-798633314)] = new Guid(m_XmlUcl.pp(da.acq(-798629127), string.Format(da.acq(-798629090), m_i), string.Empty));
-					m_DataRow[da.acq(-798629064)] = m_XmlUcl.pp(da.acq(-798629127), string.Format(da.acq(-798629067), m_i), 0);
-					m_DataRow[da.acq(-798629037)] = m_XmlUcl.pp(da.acq(-798629127), string.Format(da.acq(-798629041), m_i), string.Empty);
-					m_DataRow[da.acq(-798629012)] = m_XmlUcl.pp(da.acq(-798629127), string.Format(da.acq(-798628968), m_i), string.Empty);
+					m_DataRow[da.acq(-798633314)] = new Guid(m_XmlUcl.GetValue(da.acq(-798629127), string.Format(da.acq(-798629090), m_i), string.Empty));
+					m_DataRow[da.acq(-798629064)] = m_XmlUcl.GetValue(da.acq(-798629127), string.Format(da.acq(-798629067), m_i), 0);
+					m_DataRow[da.acq(-798629037)] = m_XmlUcl.GetValue(da.acq(-798629127), string.Format(da.acq(-798629041), m_i), string.Empty);
+					m_DataRow[da.acq(-798629012)] = m_XmlUcl.GetValue(da.acq(-798629127), string.Format(da.acq(-798628968), m_i), string.Empty);
 					this.PeriodTable.Rows.Add(m_DataRow);
 					this.PeriodTable.AcceptChanges();
 				}
 			}
 
-			m_XmlUcl.pq();
+			m_XmlUcl.Close();
 			m_XmlUcl = null;
 		}
 		else
@@ -157,7 +157,7 @@ internal sealed class ProfitReport
 			setDefaultSchema();
 		}
 
-		m_Xml.pq();
+		m_Xml.Close();
 		m_Xml = null;
 
 		FormulaCalculator m_GenericColumnProcessor = new FormulaCalculator(this.Context, null, 0);
@@ -239,28 +239,28 @@ internal sealed class ProfitReport
 			// this order.
 			this._ObdobiKUzavreni = getPeriods().OrderByDescending(m_Period => m_Period.Id).ToList();
 
-			if (this.Context.brv())
+			if (this.Context.GetIsCancelDownload())
 			{
 				return false;
 			}
 
 			if (!loadAccounts()) return false;
 
-			if (this.Context.brv())
+			if (this.Context.GetIsCancelDownload())
 			{
 				return false;
 			}
 
 			if (!loadBalances()) return false;
 
-			if (this.Context.brv())
+			if (this.Context.GetIsCancelDownload())
 			{
 				return false;
 			}
 
 			if (!calculateTotals()) return false;
 
-			if (this.Context.brv())
+			if (this.Context.GetIsCancelDownload())
 			{
 				return false;
 			}
@@ -437,7 +437,7 @@ internal sealed class ProfitReport
 		// never depends on the user's locale.
 		if (Rok <= 5)
 		{
-			m_Month = ch.ci.ya(RoceniID);
+			m_Month = CalendarText.Month.GetName(RoceniID);
 		}
 		else if (Rok <= 8)
 		{
@@ -493,7 +493,7 @@ internal sealed class ProfitReport
 
 		foreach (DataRow m_dt in m_Groups.Rows)
 		{
-			if (this.Context.brv())
+			if (this.Context.GetIsCancelDownload())
 			{
 				return false;
 			}
@@ -507,7 +507,7 @@ internal sealed class ProfitReport
 			// addToParents during this loop are never summed again.
 			foreach (DataRow dtr in m_Rows.Select(string.Format(da.acq(-798622160), ((Guid)m_dt[da.acq(-798633314)]).ToString(), 0, 0)))
 			{
-				if (this.Context.brv())
+				if (this.Context.GetIsCancelDownload())
 				{
 					return false;
 				}
@@ -535,7 +535,7 @@ internal sealed class ProfitReport
 			m_Turnover = 0;
 			foreach (DataRow dtr in m_Rows.Select(string.Format(da.acq(-798622160), ((Guid)m_dt[da.acq(-798633314)]).ToString(), 1, 0)))
 			{
-				if (this.Context.brv())
+				if (this.Context.GetIsCancelDownload())
 				{
 					return false;
 				}
@@ -589,7 +589,7 @@ internal sealed class ProfitReport
 			// The group key has the form "year/month". The part after the slash is read as the
 			// month number and turned into a display name. Any key without a slash would throw
 			// here.
-			m_dt[da.acq(-798629037)] = ch.ci.ya(Convert.ToInt32(m_dt[da.acq(-798625936)].ToString().Split('/')[1]));
+			m_dt[da.acq(-798629037)] = CalendarText.Month.GetName(Convert.ToInt32(m_dt[da.acq(-798625936)].ToString().Split('/')[1]));
 			m_dt[da.acq(-798621920)] = string.Empty;
 
 			this._AmountCosts += (decimal)m_dt[da.acq(-798629496)];
@@ -752,14 +752,14 @@ internal sealed class ProfitReport
 
 		foreach (TimeSlot m_Period in this._ObdobiKUzavreni)
 		{
-			if (this.Context.brv())
+			if (this.Context.GetIsCancelDownload())
 			{
 				return false;
 			}
 
 			foreach (DataRow m_Account in m_Accounts.Rows)
 			{
-				if (this.Context.brv())
+				if (this.Context.GetIsCancelDownload())
 				{
 					return false;
 				}
@@ -773,21 +773,21 @@ internal sealed class ProfitReport
 					m_Conditions = new string[2];
 					m_Conditions[0] = string.Format(da.acq(-798625866), m_Period.Id);
 					m_Conditions[1] = string.Format(da.acq(-798622641), m_Side, m_Account[da.acq(-798626660)].ToString());
-					m_Filter = QueryExecutor.ParamBuilder.yi(m_Conditions);
-					m_Result = QueryExecutor.yh((ConnectionInfo)this.Context.bri().bsn(), da.acq(-798622605), m_Filter, null, null, 0, -1);
+					m_Filter = QueryExecutor.ParamBuilder.AddConditions(m_Conditions);
+					m_Result = QueryExecutor.Query((ConnectionInfo)this.Context.GetEngineSession().GetChannel(), da.acq(-798622605), m_Filter, null, null, 0, -1);
 
 					if (m_Result != null)
 					{
 						do
 						{
-							if (this.Context.brv())
+							if (this.Context.GetIsCancelDownload())
 							{
 								return false;
 							}
 
 							if (isValidRecord(m_Result))
 							{
-								m_Date = m_Result.azo(this._CONST_DATUM).blr();
+								m_Date = m_Result.GetField(this._CONST_DATUM).GetDate();
 								// Records dated after the end of the year are ignored. Records
 								// dated before the start of the year are booked as opening
 								// balance, not as turnover.
@@ -799,7 +799,7 @@ internal sealed class ProfitReport
 									// Records of this special type count only as opening balances,
 									// and only when the period id equals the report year. In any
 									// other period they are skipped completely.
-									if (m_Result.azo(da.acq(-798622623)).blp() == da.acq(-798622563))
+									if (m_Result.GetField(da.acq(-798622623)).GetText() == da.acq(-798622563))
 									{
 										if (m_Period.Id == this._DatumDo.Year)
 										{
@@ -823,17 +823,17 @@ internal sealed class ProfitReport
 										m_Row.BeginEdit();
 										if (m_Opening)
 										{
-											m_Row[string.Format(da.acq(-798622570), m_Side)] = (decimal)m_Row[string.Format(da.acq(-798622570), m_Side)] + m_Result.azo(da.acq(-798625894)).blo();
+											m_Row[string.Format(da.acq(-798622570), m_Side)] = (decimal)m_Row[string.Format(da.acq(-798622570), m_Side)] + m_Result.GetField(da.acq(-798625894)).GetDecimal();
 										}
 										else
 										{
-											m_Row[string.Format(da.acq(-798622590), m_Side)] = (decimal)m_Row[string.Format(da.acq(-798622590), m_Side)] + m_Result.azo(da.acq(-798625894)).blo();
+											m_Row[string.Format(da.acq(-798622590), m_Side)] = (decimal)m_Row[string.Format(da.acq(-798622590), m_Side)] + m_Result.GetField(da.acq(-798625894)).GetDecimal();
 										}
 										m_Row.AcceptChanges();
 									}
 								}
 							}
-						} while (m_Result.azo());
+						} while (m_Result.Read());
 					}
 				}
 			}
@@ -845,7 +845,7 @@ internal sealed class ProfitReport
 	private DataRow findOrCreateAccountRow(QueryResult aResult, string aSide, DataRow aGroupRow, DataTable aRows, DataTable aAccounts)
 	{
 		DataRow m_Return = null;
-		DataRow[] m_dts = aAccounts.Select(string.Format(da.acq(-798622530), aResult.azo(string.Format(da.acq(-798622559), aSide)).blp()));
+		DataRow[] m_dts = aAccounts.Select(string.Format(da.acq(-798622530), aResult.GetField(string.Format(da.acq(-798622559), aSide)).GetText()));
 
 		if (m_dts.Length == 0)
 		{
@@ -890,7 +890,7 @@ internal sealed class ProfitReport
 	{
 		string m_Return = aNumber;
 
-		if (this.Context.bri().bsk() > 3)
+		if (this.Context.GetEngineSession().GetAccountLength() > 3)
 		{
 			// Only six-character numbers are padded when the configured length is more than 3.
 			// Zeros are added either in the middle or at the end, depending on the setting, and
@@ -898,13 +898,13 @@ internal sealed class ProfitReport
 			// kept as they are.
 			if (aNumber.Length == 6)
 			{
-				if (this.Context.bri().bsr())
+				if (this.Context.GetEngineSession().GetZerosInMiddle())
 				{
-					m_Return = string.Format(da.acq(-798622482), aNumber.Substring(0, 3), new string('0', this.Context.bri().bsk() - 3), aNumber.Substring(3, 3));
+					m_Return = string.Format(da.acq(-798622482), aNumber.Substring(0, 3), new string('0', this.Context.GetEngineSession().GetAccountLength() - 3), aNumber.Substring(3, 3));
 				}
 				else
 				{
-					m_Return = string.Format(da.acq(-798622482), aNumber.Substring(0, 3), aNumber.Substring(3, 3), new string('0', this.Context.bri().bsk() - 3));
+					m_Return = string.Format(da.acq(-798622482), aNumber.Substring(0, 3), aNumber.Substring(3, 3), new string('0', this.Context.GetEngineSession().GetAccountLength() - 3));
 				}
 			}
 		}
@@ -917,7 +917,7 @@ internal sealed class ProfitReport
 		DataRow[] m_dts = null;
 		string m_Key = string.Empty;
 
-		m_Key = string.Format(da.acq(-798622434), aResult.azo(this._CONST_DATUM).blr().Year, aResult.azo(this._CONST_DATUM).blr().ToString(da.acq(-798622452)));
+		m_Key = string.Format(da.acq(-798622434), aResult.GetField(this._CONST_DATUM).GetDate().Year, aResult.GetField(this._CONST_DATUM).GetDate().ToString(da.acq(-798622452)));
 		m_dts = aGroups.Select(string.Format(da.acq(-798625817), m_Key));
 		if (m_dts.Length == 0)
 		{
@@ -953,19 +953,19 @@ internal sealed class ProfitReport
 
 	private bool isValidRecord(QueryResult aResult)
 	{
-		if (aResult.azo(da.acq(-798622459)).blq())
+		if (aResult.GetField(da.acq(-798622459)).IsNull())
 		{
 			return false;
 		}
-		if (aResult.azo(da.acq(-798622401)).blq())
+		if (aResult.GetField(da.acq(-798622401)).IsNull())
 		{
 			return false;
 		}
-		if (aResult.azo(da.acq(-798622623)).blp() != da.acq(-798622563) && string.IsNullOrEmpty(aResult.azo(da.acq(-798626741)).blp()))
+		if (aResult.GetField(da.acq(-798622623)).GetText() != da.acq(-798622563) && string.IsNullOrEmpty(aResult.GetField(da.acq(-798626741)).GetText()))
 		{
 			return false;
 		}
-		if (this.ExcludesPending && aResult.azo(da.acq(-798622623)).blp() == da.acq(-798622422))
+		if (this.ExcludesPending && aResult.GetField(da.acq(-798622623)).GetText() == da.acq(-798622422))
 		{
 			return false;
 		}
@@ -983,7 +983,7 @@ internal sealed class ProfitReport
 
 		foreach (TimeSlot m_Period in this._ObdobiKUzavreni)
 		{
-			if (this.Context.brv())
+			if (this.Context.GetIsCancelDownload())
 			{
 				return false;
 			}
@@ -992,8 +992,8 @@ internal sealed class ProfitReport
 			m_Conditions[0] = string.Format(da.acq(-798625866), m_Period.Id);
 			m_Conditions[1] = da.acq(-798622429);
 			m_Conditions[2] = da.acq(-798622378);
-			m_Filter = QueryExecutor.ParamBuilder.yi(m_Conditions);
-			m_Result = QueryExecutor.yh((ConnectionInfo)this.Context.bri().bsn(), da.acq(-798622393), m_Filter, null, null, 0, -1);
+			m_Filter = QueryExecutor.ParamBuilder.AddConditions(m_Conditions);
+			m_Result = QueryExecutor.Query((ConnectionInfo)this.Context.GetEngineSession().GetChannel(), da.acq(-798622393), m_Filter, null, null, 0, -1);
 			if (m_Result == null)
 			{
 				continue;
@@ -1001,18 +1001,18 @@ internal sealed class ProfitReport
 
 			do
 			{
-				if (this.Context.brv())
+				if (this.Context.GetIsCancelDownload())
 				{
 					return false;
 				}
 
 				// Accounts default to the cost kind. Only the value 4 marks an account as revenue.
 				m_IsCost = true;
-				if (m_Result.azo(da.acq(-798622346)).blm() == 3)
+				if (m_Result.GetField(da.acq(-798622346)).GetInt() == 3)
 				{
 					m_IsCost = true;
 				}
-				if (m_Result.azo(da.acq(-798622346)).blm() == 4)
+				if (m_Result.GetField(da.acq(-798622346)).GetInt() == 4)
 				{
 					m_IsCost = false;
 				}
@@ -1023,20 +1023,20 @@ internal sealed class ProfitReport
 					{
 						// The same account may be returned for several periods, but it is added
 						// only once, matched by its number.
-						if (m_Accounts.Select(string.Format(da.acq(-798622530), m_Result.azo(da.acq(-798626660)).blp())).Length == 0)
+						if (m_Accounts.Select(string.Format(da.acq(-798622530), m_Result.GetField(da.acq(-798626660)).GetText())).Length == 0)
 						{
 							m_row = m_Accounts.NewRow();
 							m_row[da.acq(-798633314)] = Guid.NewGuid();
-							m_row[da.acq(-798626660)] = m_Result.azo(da.acq(-798626660)).blp();
-							m_row[da.acq(-798629037)] = m_Result.azo(da.acq(-798629037)).blp();
-							m_row[da.acq(-798621772)] = (int)(m_Result.azo(da.acq(-798622361)).blm() == 3 ? AccountKind.Nakladovy : AccountKind.Revenue);
+							m_row[da.acq(-798626660)] = m_Result.GetField(da.acq(-798626660)).GetText();
+							m_row[da.acq(-798629037)] = m_Result.GetField(da.acq(-798629037)).GetText();
+							m_row[da.acq(-798621772)] = (int)(m_Result.GetField(da.acq(-798622361)).GetInt() == 3 ? AccountKind.Nakladovy : AccountKind.Revenue);
 							m_row[da.acq(-798622315)] = m_IsCost;
-							m_row[da.acq(-798621920)] = m_Result.azo(da.acq(-798622329)).blp();
+							m_row[da.acq(-798621920)] = m_Result.GetField(da.acq(-798622329)).GetText();
 							m_Accounts.Rows.Add(m_row);
 						}
 					}
 				}
-			} while (m_Result.azo());
+			} while (m_Result.Read());
 		}
 
 		return true;
@@ -1047,7 +1047,7 @@ internal sealed class ProfitReport
 		List<TimeSlot> m_Return = new List<TimeSlot>();
 		bool m_Add;
 
-		foreach (TimeSlot m_Period in this.Context.bri().bsn().ReadRecords())
+		foreach (TimeSlot m_Period in this.Context.GetEngineSession().GetChannel().ReadRecords())
 		{
 			m_Add = true;
 			if (m_Period.Start > this._DatumDo)
@@ -1069,7 +1069,7 @@ internal sealed class ProfitReport
 		// loaders always have at least one query to run.
 		if (m_Return.Count == 0)
 		{
-			m_Return.Add(this.Context.bri().bsp());
+			m_Return.Add(this.Context.GetEngineSession().GetCurrentPeriod());
 		}
 		return m_Return;
 	}

@@ -22,7 +22,7 @@ internal static class Program
         Form screen = OpenScreen(context, Settings.GetDefault(), args[0]);
         if (screen == null)
         {
-            context.get_Logger().error("No screen is named " + args[0]);
+            context.GetLogger().Error("No screen is named " + args[0]);
             return 1;
         }
         screen.ShowDialog();
@@ -58,7 +58,7 @@ internal static class Program
     /// </summary>
     internal static bool RunSync(AppContext context)
     {
-        StatusForm loader = context.get_Loader();
+        StatusForm loader = context.GetLoader();
         loader.LinkVisible(true);
         loader.Show();
         SyncJob job = new SyncJob(context, loader.InfoLabel());
@@ -71,7 +71,7 @@ internal static class Program
         }
         catch (AggregateException e)
         {
-            context.get_Logger().error(e.InnerException.ToString());
+            context.GetLogger().Error(e.InnerException.ToString());
             return false;
         }
     }

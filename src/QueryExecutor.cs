@@ -10,25 +10,25 @@ internal static class QueryExecutor
     /// <summary>
     /// The rows as a result that starts on the first of them, or null when there is none.
     /// </summary>
-    public static QueryResult yh(ConnectionInfo connection, string table, FilterSet filters, QueryOptions options, QueryParameters parameters, int offset, int count)
+    public static QueryResult Query(ConnectionInfo connection, string table, FilterSet filters, QueryOptions options, QueryParameters parameters, int offset, int count)
     {
-        QueryResult result = connection.afp(table, options, filters, parameters, offset, count);
-        return result.azo() ? result : null;
+        QueryResult result = connection.Query(table, options, filters, parameters, offset, count);
+        return result.Read() ? result : null;
     }
 
     /// <summary>
     /// The rows as a table; with typed set its columns take the types that the engine declares,
     /// otherwise every column is text.
     /// </summary>
-    public static DataTable yh(ConnectionInfo connection, string table, FilterSet filters, QueryOptions options, QueryParameters parameters, int offset, int count, bool typed)
+    public static DataTable QueryTable(ConnectionInfo connection, string table, FilterSet filters, QueryOptions options, QueryParameters parameters, int offset, int count, bool typed)
     {
-        return connection.afp(table, options, filters, parameters, offset, count).ToTable(table, typed);
+        return connection.Query(table, options, filters, parameters, offset, count).ToTable(table, typed);
     }
 
     /// <summary>
     /// The engine's period of that name, or null.
     /// </summary>
-    public static TimeSlot yh(ConnectionInfo connection, string periodName)
+    public static TimeSlot FindPeriod(ConnectionInfo connection, string periodName)
     {
         foreach (TimeSlot slot in ((RemoteDataChannel)connection).ReadRecords())
         {
@@ -42,14 +42,14 @@ internal static class QueryExecutor
 
     internal static class ParamBuilder
     {
-        public static FilterSet yi(string[] conditions)
+        public static FilterSet AddConditions(string[] conditions)
         {
             FilterSet filters = new FilterSet();
-            yi(ref filters, conditions);
+            AddConditions(ref filters, conditions);
             return filters;
         }
 
-        public static void yi(ref FilterSet filters, string[] conditions)
+        public static void AddConditions(ref FilterSet filters, string[] conditions)
         {
             if (filters == null)
             {
@@ -64,7 +64,7 @@ internal static class QueryExecutor
         /// <summary>
         /// A date as a literal for a condition text, for example '2024-05-17'.
         /// </summary>
-        public static string yj(DateTime date)
+        public static string DateLiteral(DateTime date)
         {
             return "'" + date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "'";
         }

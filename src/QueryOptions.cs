@@ -8,7 +8,7 @@ public sealed class QueryOptions
     /// <summary>
     /// Back to the default: every column.
     /// </summary>
-    public void pd()
+    public void Reset()
     {
         columns = "*";
     }

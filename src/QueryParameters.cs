@@ -9,7 +9,7 @@ public sealed class QueryParameters
     private readonly List<string> columns = new List<string>();
     private readonly List<ParameterKind> kinds = new List<ParameterKind>();
 
-    public void ym(string column, ParameterKind kind)
+    public void Add(string column, ParameterKind kind)
     {
         columns.Add(column);
         kinds.Add(kind);
@@ -17,11 +17,11 @@ public sealed class QueryParameters
 
     internal void Write(BinaryRecordWriter writer)
     {
-        writer.aod(columns.Count);
+        writer.Write(columns.Count);
         for (int i = 0; i < columns.Count; i++)
         {
-            writer.aod(columns[i]);
-            writer.aod((int)kinds[i]);
+            writer.Write(columns[i]);
+            writer.Write((int)kinds[i]);
         }
     }
 }

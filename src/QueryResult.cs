@@ -4,7 +4,7 @@ using System.Data;
 
 /// <summary>
 /// The rows of a query as the engine gives them, read one at a time. The result starts before its
-/// first row; azo() moves to the next row and says whether there was one.
+/// first row; Read() moves to the next row and says whether there was one.
 /// </summary>
 public sealed class QueryResult
 {
@@ -15,19 +15,19 @@ public sealed class QueryResult
 
     internal QueryResult(BinaryRecordWriter answer)
     {
-        uint columnCount = answer.bnk();
+        uint columnCount = answer.ReadUInt32();
         for (uint i = 0; i < columnCount; i++)
         {
-            names.Add(answer.bng());
-            types.Add(answer.bng().ToUpperInvariant());
+            names.Add(answer.ReadString());
+            types.Add(answer.ReadString().ToUpperInvariant());
         }
-        uint rowCount = answer.bnk();
+        uint rowCount = answer.ReadUInt32();
         for (uint r = 0; r < rowCount; r++)
         {
             string[] row = new string[columnCount];
             for (int i = 0; i < columnCount; i++)
             {
-                row[i] = answer.bna() == 0 ? null : answer.bng();
+                row[i] = answer.ReadByte() == 0 ? null : answer.ReadString();
             }
             rows.Add(row);
         }
@@ -36,12 +36,12 @@ public sealed class QueryResult
     /// <summary>
     /// The number of rows.
     /// </summary>
-    public int azn
+    public int Count
     {
         get { return rows.Count; }
     }
 
-    public bool azo()
+    public bool Read()
     {
         if (current + 1 >= rows.Count)
         {
@@ -51,7 +51,7 @@ public sealed class QueryResult
         return true;
     }
 
-    public FieldValue azo(string name)
+    public FieldValue GetField(string name)
     {
         string text = rows[current][GetIndex(name)];
         return new FieldValue(text == null ? 0 : 1, text);
@@ -122,20 +122,20 @@ public sealed class QueryResult
     {
         if (type == typeof(DateTime))
         {
-            return value.blr();
+            return value.GetDate();
         }
         if (type == typeof(int))
         {
-            return value.blm();
+            return value.GetInt();
         }
         if (type == typeof(decimal))
         {
-            return value.blo();
+            return value.GetDecimal();
         }
         if (type == typeof(bool))
         {
-            return value.blm() != 0;
+            return value.GetInt() != 0;
         }
-        return value.blp();
+        return value.GetText();
     }
 }

@@ -145,23 +145,23 @@ internal sealed class ReceivablesReport
 		// setting to its filter, so keep it as written.
 		try
 		{
-			SetIncludeDueToday(client.pp("FormMain", "PosledniDatumSplatnostiAndVariantResult", false));
-			SetExcludeBlocked(client.pp("FormMain", "ZobrazitPouzePresneVysledky", false));
-			SetExcludeCredited(client.pp("FormMain", "ZobrazitPoznamkuKZadosti", false));
-			SetMaxDaysOverdue(client.pp("FormMain", "NejvetsiPoradoveCislo", 0));
+			SetIncludeDueToday(client.GetValue("FormMain", "PosledniDatumSplatnostiAndVariantResult", false));
+			SetExcludeBlocked(client.GetValue("FormMain", "ZobrazitPouzePresneVysledky", false));
+			SetExcludeCredited(client.GetValue("FormMain", "ZobrazitPoznamkuKZadosti", false));
+			SetMaxDaysOverdue(client.GetValue("FormMain", "NejvetsiPoradoveCislo", 0));
 			// Parsed with the invariant culture, so the stored text must use a dot as the decimal
 			// separator or Convert throws.
-			SetMinimumAmount(Convert.ToDecimal(client.pp("FormMain", "ErazeAGrafCastka", StringResources.acq(-798634493)), System.Globalization.CultureInfo.InvariantCulture));
-			SetListLimit(client.pp("FormMain", "ErazeAGrafNejvetsiPoradovaFirma", 0));
-			SetShowZeroBalances(client.pp("FormMain", "RozdelovatPoradoveFirmyAzbyku", false));
+			SetMinimumAmount(Convert.ToDecimal(client.GetValue("FormMain", "ErazeAGrafCastka", StringResources.acq(-798634493)), System.Globalization.CultureInfo.InvariantCulture));
+			SetListLimit(client.GetValue("FormMain", "ErazeAGrafNejvetsiPoradovaFirma", 0));
+			SetShowZeroBalances(client.GetValue("FormMain", "RozdelovatPoradoveFirmyAzbyku", false));
 			// When nothing is stored, the default is DateTime.MinValue written and read back with the
 			// same invariant culture, so the round trip parses.
-			SetReportDate(Convert.ToDateTime(client.pp("FormMain", "DatumSplatnostiKTerozFirmyAzbyku", Convert.ToString(DateTime.MinValue, System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.CultureInfo.InvariantCulture));
+			SetReportDate(Convert.ToDateTime(client.GetValue("FormMain", "DatumSplatnostiKTerozFirmyAzbyku", Convert.ToString(DateTime.MinValue, System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.CultureInfo.InvariantCulture));
 		}
 		finally
 		{
 			// The client is closed after all reads, and also when one of them throws.
-			client.pq();
+			client.Close();
 		}
 		client = null;
 		return true;
@@ -172,23 +172,23 @@ internal sealed class ReceivablesReport
 		string result = string.Empty;
 		string dateText = StringResources.acq(-798623687);
 		QueryParameters parameters = new QueryParameters();
-		parameters.ym("Splatnost", ParameterKind.DateTime);
-		RemoteDataChannel channel = GetSession().bri().bsn();
+		parameters.Add("Splatnost", ParameterKind.DateTime);
+		RemoteDataChannel channel = GetSession().GetEngineSession().GetChannel();
 		string SemenoTabulky = "FormMain";
 		string[] conditions = new string[]
 		{
-		string.Format("PouzivatelskaAplikaceID={0}", GetSession().bri().bsp().Id),
+		string.Format("PouzivatelskaAplikaceID={0}", GetSession().GetEngineSession().GetCurrentPeriod().Id),
 		"KlicAPoradi=\'FormMain/PosledniDatumSplatnosti\'",
 		"(KdoVlozil=\'na stitku=UzivatelskeNastaveni\' OR KdoVlozil LIKE \'na strance=FormMain.aspx%\')"
 		};
 		// Asks for at most one row (the last two arguments); when none is found the default date
 		// text is kept.
-		QueryResult found = QueryExecutor.yh(channel, SemenoTabulky, QueryExecutor.ParamBuilder.yi(conditions), null, parameters, 0, 1);
+		QueryResult found = QueryExecutor.Query(channel, SemenoTabulky, QueryExecutor.ParamBuilder.AddConditions(conditions), null, parameters, 0, 1);
 		if (found != null)
 		{
 			// The date is formatted as yyyy-MM-dd so the attribute value does not depend on the
 			// current culture.
-			dateText = found.azo("Splatnost").blr().ToString("yyyy-MM-dd");
+			dateText = found.GetField("Splatnost").GetDate().ToString("yyyy-MM-dd");
 		}
 		result = string.Format("<UzivatelskeNastaveni Hodnota=\"{0}\" PredVychozi=\"0\"/>", dateText);
 		return result;
@@ -243,7 +243,7 @@ internal sealed class ReceivablesReport
 		DataRow bucketRow = null;
 		decimal totalAmount = new decimal(0);
 
-		foreach (DataRow drwTabulkaRadek in argdb.bpk().Rows)
+		foreach (DataRow drwTabulkaRadek in argdb.GetReceivables().Rows)
 		{
 			string companyKey;
 			if (!GetIncludeDueToday())

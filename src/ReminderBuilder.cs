@@ -153,15 +153,15 @@ internal sealed class ReminderBuilder
 		ApiClient client = new ApiClient(GetConnectionString(), false);
 		// The defaults here differ from the FormMain section, for example exclude-disputed is true
 		// and the grace period is 365 days.
-		SetExcludeDisputed(client.pp("Fakturace", "ZobrazitPouzePresneVysledky", true));
-		SetExcludeCredited(client.pp("Fakturace", "ZobrazitPoznamkuKZadosti", false));
-		SetIncludeLateFee(client.pp("Fakturace", "DotazKohoPlatime", false));
-		SetUseReferenceDate(client.pp("Fakturace", "PouzeStavajiciPohledavky", true));
-		SetGraceDays(client.pp("Fakturace", "PosledniPocetDnuKStazeni", 365));
-		SetMinimumAmount(Convert.ToDecimal(client.pp("Fakturace", "ErazeAGrafCastka", StringResources.acq(-798634493)), System.Globalization.CultureInfo.InvariantCulture));
-		SetSkipSent(client.pp("Fakturace", "RozdelovatPoradoveFirmyAzbyku", false));
-		SetReportDate(Convert.ToDateTime(client.pp("Fakturace", "DatumSplatnostiKTerozFirmyAzbyku", Convert.ToString(DateTime.MinValue, System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.CultureInfo.InvariantCulture));
-		client.pq();
+		SetExcludeDisputed(client.GetValue("Fakturace", "ZobrazitPouzePresneVysledky", true));
+		SetExcludeCredited(client.GetValue("Fakturace", "ZobrazitPoznamkuKZadosti", false));
+		SetIncludeLateFee(client.GetValue("Fakturace", "DotazKohoPlatime", false));
+		SetUseReferenceDate(client.GetValue("Fakturace", "PouzeStavajiciPohledavky", true));
+		SetGraceDays(client.GetValue("Fakturace", "PosledniPocetDnuKStazeni", 365));
+		SetMinimumAmount(Convert.ToDecimal(client.GetValue("Fakturace", "ErazeAGrafCastka", StringResources.acq(-798634493)), System.Globalization.CultureInfo.InvariantCulture));
+		SetSkipSent(client.GetValue("Fakturace", "RozdelovatPoradoveFirmyAzbyku", false));
+		SetReportDate(Convert.ToDateTime(client.GetValue("Fakturace", "DatumSplatnostiKTerozFirmyAzbyku", Convert.ToString(DateTime.MinValue, System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.CultureInfo.InvariantCulture));
+		client.Close();
 		client = null;
 		return true;
 	}
@@ -172,17 +172,17 @@ internal sealed class ReminderBuilder
 		string res = string.Empty;
 		string dateText = StringResources.acq(-798623687);
 		parameters = new QueryParameters();
-		parameters.ym("Splatnost", ParameterKind.DateTime);
-		RemoteDataChannel WS = GetSession().bri().bsn();
+		parameters.Add("Splatnost", ParameterKind.DateTime);
+		RemoteDataChannel WS = GetSession().GetEngineSession().GetChannel();
 		string SemenoTabulky = "FormMain";
 		string[] Columns = new string[3];
-		Columns[0] = string.Format("PouzivatelskaAplikaceID={0}", GetSession().bri().bsp().Id);
+		Columns[0] = string.Format("PouzivatelskaAplikaceID={0}", GetSession().GetEngineSession().GetCurrentPeriod().Id);
 		Columns[1] = "KlicAPoradi=\'FormMain/PosledniDatumSplatnosti\'";
 		Columns[2] = "(KdoVlozil=\'na stitku=UzivatelskeNastaveni\' OR KdoVlozil LIKE \'na strance=FormMain.aspx%\')";
-		QueryResult settingResult = QueryExecutor.yh(WS, SemenoTabulky, QueryExecutor.ParamBuilder.yi(Columns), null, parameters, 0, 1);
+		QueryResult settingResult = QueryExecutor.Query(WS, SemenoTabulky, QueryExecutor.ParamBuilder.AddConditions(Columns), null, parameters, 0, 1);
 		if (settingResult != null)
 		{
-			System.DateTime settingDate = settingResult.azo("Splatnost").blr();
+			System.DateTime settingDate = settingResult.GetField("Splatnost").GetDate();
 			dateText = settingDate.ToString("yyyy-MM-dd");
 		}
 		string lateFeeValue = GetIncludeLateFee() ? "1" : string.Empty;
@@ -194,16 +194,16 @@ internal sealed class ReminderBuilder
 		{
 			// If no invoice row is found, invoiceDate stays empty, as when the fee is off.
 			parameters = new QueryParameters();
-			parameters.ym("Faktury_1", ParameterKind.DateTime);
-			RemoteDataChannel WS0 = GetSession().bri().bsn();
+			parameters.Add("Faktury_1", ParameterKind.DateTime);
+			RemoteDataChannel WS0 = GetSession().GetEngineSession().GetChannel();
 			SemenoTabulky = "MMHOTOVECPODNIKY_ZAKL_VZORFAKTURY";
 			string[] instance = new string[2];
-			instance[0] = string.Format("PouzivatelskaAplikaceID={0}", GetSession().bri().bsp().Id);
+			instance[0] = string.Format("PouzivatelskaAplikaceID={0}", GetSession().GetEngineSession().GetCurrentPeriod().Id);
 			instance[1] = "lfaktura_1.ID=x.Faktura_1";
-			QueryResult invoiceResult = QueryExecutor.yh(WS0, SemenoTabulky, QueryExecutor.ParamBuilder.yi(instance), null, parameters, 0, 1);
+			QueryResult invoiceResult = QueryExecutor.Query(WS0, SemenoTabulky, QueryExecutor.ParamBuilder.AddConditions(instance), null, parameters, 0, 1);
 			if (invoiceResult != null)
 			{
-				invoiceDate = invoiceResult.azo("Faktury_1").blr().ToString("yyyy-MM-dd");
+				invoiceDate = invoiceResult.GetField("Faktury_1").GetDate().ToString("yyyy-MM-dd");
 			}
 		}
 		string format = StringResources.acq(-798646311);
@@ -230,11 +230,11 @@ internal sealed class ReminderBuilder
 		lineNumber = 0;
 		int lngMaxPocetZaznamu = 50;
 		int matched = 0;
-		foreach (DataRow drwTabulka in argdb.bpn().Select(text, "PodminkovanaPolozkaPorovnavani"))
+		foreach (DataRow drwTabulka in argdb.GetAgingDocuments().Select(text, "PodminkovanaPolozkaPorovnavani"))
 		{
 			// When this returns true, the method stops with false, and the lines already added are
 			// left in the output list.
-			if (GetSession().brv())
+			if (GetSession().GetIsCancelDownload())
 			{
 				return res;
 			}
@@ -279,7 +279,7 @@ internal sealed class ReminderBuilder
 							line.CisloUctu = drwTabulka["BankSpojeniUcet"].ToString();
 							line.Castka = amount;
 							// An empty currency falls back to the session's currency.
-							line.Mena = string.IsNullOrEmpty(drwTabulka["BankSpojeniCastkaPlatbyMena"].ToString()) ? GetSession().bri().beo() : drwTabulka["BankSpojeniCastkaPlatbyMena"].ToString();
+							line.Mena = string.IsNullOrEmpty(drwTabulka["BankSpojeniCastkaPlatbyMena"].ToString()) ? GetSession().GetEngineSession().GetCurrency() : drwTabulka["BankSpojeniCastkaPlatbyMena"].ToString();
 							argclsFirmyDetail.Add(line);
 						}
 					}

@@ -6,20 +6,20 @@ public sealed class RemoteDataChannel : ConnectionInfo
     {
         BinaryRecordWriter writer;
 
-        // The call is sent only by bnt after the payload is written.
-        writer = this.afp(StringResources.acq(-798634445), false);
-        writer.aod(fieldsKindaAsXML);
-        writer.bnt();
+        // The call is sent only by Send after the payload is written.
+        writer = this.CreateCall(StringResources.acq(-798634445), false);
+        writer.Write(fieldsKindaAsXML);
+        writer.Send();
     }
 
     public ValueResult ReadValue()
     {
         BinaryRecordWriter fiReader;
 
-        fiReader = this.afp(StringResources.acq(-798634461), false);
-        fiReader.bnt();
+        fiReader = this.CreateCall(StringResources.acq(-798634461), false);
+        fiReader.Send();
 
-        return this.afp(fiReader);
+        return this.ReadResult(fiReader);
     }
 
     public RecordList ReadRecords()
@@ -28,21 +28,21 @@ public sealed class RemoteDataChannel : ConnectionInfo
         BinaryRecordWriter readerVS;
         UInt32 pocetPeriody;
 
-        readerVS = this.afp(StringResources.acq(-798634419), false);
-        readerVS.bnt();
+        readerVS = this.CreateCall(StringResources.acq(-798634419), false);
+        readerVS.Send();
         // The count arrives first, then the five fields for each record, read in this order: int,
         // start, end, kind and name.
-        pocetPeriody = readerVS.bnk();
+        pocetPeriody = readerVS.ReadUInt32();
         vysledek = new RecordList();
         // A count above Int32.MaxValue would turn negative here and throw.
         vysledek.Capacity = (Int32)pocetPeriody;
         for (Int32 a = 0; a < pocetPeriody; a++)
         {
-            Int32 uloha = readerVS.bnb();
-            DateTime casOd = readerVS.bnh();
-            DateTime casDo = readerVS.bnh();
-            FieldDefinition typPeriody = (FieldDefinition)readerVS.bna();
-            String nazev = readerVS.bng();
+            Int32 uloha = readerVS.ReadInt32();
+            DateTime casOd = readerVS.ReadDate();
+            DateTime casDo = readerVS.ReadDate();
+            FieldDefinition typPeriody = (FieldDefinition)readerVS.ReadByte();
+            String nazev = readerVS.ReadString();
 
             TimeSlot svatek = new TimeSlot(uloha, casOd, casDo, typPeriody, nazev);
 

@@ -211,29 +211,29 @@ internal sealed class ReportBuilder {
     public bool LoadSettings() {
         ApiClient settings = new ApiClient(GetSourcePath(), false);
         string section = StringResources.acq(-798652026);
-        SetYear(settings.pp(section, StringResources.acq(-798627514), DateTime.Now.Year));
-        SetModuleMode(settings.pp(section, StringResources.acq(-798627478), 0));
-        SetModuleName(settings.pp(section, StringResources.acq(-798627428), string.Empty));
-        SetSearchTerm(settings.pp(section, StringResources.acq(-798651991), string.Empty));
-        SetQuoteTerms(settings.pp(section, StringResources.acq(-798651942), false));
-        SetMatchCase(settings.pp(section, StringResources.acq(-798651953), false));
+        SetYear(settings.GetValue(section, StringResources.acq(-798627514), DateTime.Now.Year));
+        SetModuleMode(settings.GetValue(section, StringResources.acq(-798627478), 0));
+        SetModuleName(settings.GetValue(section, StringResources.acq(-798627428), string.Empty));
+        SetSearchTerm(settings.GetValue(section, StringResources.acq(-798651991), string.Empty));
+        SetQuoteTerms(settings.GetValue(section, StringResources.acq(-798651942), false));
+        SetMatchCase(settings.GetValue(section, StringResources.acq(-798651953), false));
         // The stored number is cast to MatchMode without a range check. A number outside the enum
         // makes Matches return false for every document.
-        SetMatchMode((MatchMode)settings.pp(section, StringResources.acq(-798651914), 0));
-        SetCheckOwner(settings.pp(section, StringResources.acq(-798627442), false));
-        SetCheckDelivery(settings.pp(section, StringResources.acq(-798627402), false));
-        SetCheckSupplier(settings.pp(section, StringResources.acq(-798627363), false));
-        SetCheckPayment(settings.pp(section, StringResources.acq(-798627336), false));
-        SetCheckCarrier(settings.pp(section, StringResources.acq(-798627358), false));
-        SetCheckReturns(settings.pp(section, StringResources.acq(-798628339), false));
-        SetCheckWarranty(settings.pp(section, StringResources.acq(-798628297), false));
-        SetCheckGift(settings.pp(section, StringResources.acq(-798628263), false));
-        SetCheckSurcharge(settings.pp(section, StringResources.acq(-798628287), false));
-        SetCheckDiscount(settings.pp(section, StringResources.acq(-798628248), false));
-        SetCheckExport(settings.pp(section, StringResources.acq(-798628207), false));
-        // pq() is called after all values are read. The method returns true whenever no exception
+        SetMatchMode((MatchMode)settings.GetValue(section, StringResources.acq(-798651914), 0));
+        SetCheckOwner(settings.GetValue(section, StringResources.acq(-798627442), false));
+        SetCheckDelivery(settings.GetValue(section, StringResources.acq(-798627402), false));
+        SetCheckSupplier(settings.GetValue(section, StringResources.acq(-798627363), false));
+        SetCheckPayment(settings.GetValue(section, StringResources.acq(-798627336), false));
+        SetCheckCarrier(settings.GetValue(section, StringResources.acq(-798627358), false));
+        SetCheckReturns(settings.GetValue(section, StringResources.acq(-798628339), false));
+        SetCheckWarranty(settings.GetValue(section, StringResources.acq(-798628297), false));
+        SetCheckGift(settings.GetValue(section, StringResources.acq(-798628263), false));
+        SetCheckSurcharge(settings.GetValue(section, StringResources.acq(-798628287), false));
+        SetCheckDiscount(settings.GetValue(section, StringResources.acq(-798628248), false));
+        SetCheckExport(settings.GetValue(section, StringResources.acq(-798628207), false));
+        // Close() is called after all values are read. The method returns true whenever no exception
         // is raised.
-        settings.pq();
+        settings.Close();
         return true;
     }
 
@@ -244,9 +244,9 @@ internal sealed class ReportBuilder {
         // Slots are searched newest first by Id. Since all matches are re-sorted before output,
         // this order only decides which slot is searched first if the build is stopped partway.
         timeSlots = slots.OrderByDescending(slot => slot.Id).ToList();
-        // When the context's brv() reports true, the build returns false before any search runs
+        // When the context's GetIsCancelDownload() reports true, the build returns false before any search runs
         // and hands back empty records and header.
-        if (this.GetContext().brv()) {
+        if (this.GetContext().GetIsCancelDownload()) {
             return false;
         }
         searchTerms = new List<string>();
@@ -280,10 +280,10 @@ internal sealed class ReportBuilder {
                 }
             }
         }
-        // Each slot is searched in turn. A false result from SearchSlot or a raised brv() ends the
+        // Each slot is searched in turn. A false result from SearchSlot or a raised GetIsCancelDownload() ends the
         // build with false, and the rows collected so far are not turned into records.
         foreach (TimeSlot slot in timeSlots) {
-            if (this.GetContext().brv()) {
+            if (this.GetContext().GetIsCancelDownload()) {
                 return false;
             }
             if (!SearchSlot(slot.Id)) {
@@ -395,7 +395,7 @@ internal sealed class ReportBuilder {
         fields.Add(StringResources.acq(-798652639));
         fields.Add(StringResources.acq(-798652592));
         // The two branches add different party and address fields. The field list must match the
-        // columns the chosen table returns, or azo is asked for fields that table lacks.
+        // columns the chosen table returns, or Read is asked for fields that table lacks.
         if (issued) {
             fields.Add(StringResources.acq(-798652608));
             fields.Add(StringResources.acq(-798652546));
@@ -468,31 +468,31 @@ internal sealed class ReportBuilder {
             // With module mode 0 only the slot condition applies. Any other mode adds a condition
             // built from the mode number itself.
             if (GetModuleMode() == 0) {
-                channel = this.GetContext().bri().bsn();
+                channel = this.GetContext().GetEngineSession().GetChannel();
                 table = issued ? StringResources.acq(-798627877) : StringResources.acq(-798627924);
                 conditions = new string[1];
                 conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
-                result = QueryExecutor.yh(channel, table, QueryExecutor.ParamBuilder.yi(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
+                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
             } else {
-                channel = this.GetContext().bri().bsn();
+                channel = this.GetContext().GetEngineSession().GetChannel();
                 table = issued ? StringResources.acq(-798627877) : StringResources.acq(-798627924);
                 conditions = new string[2];
                 conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
                 conditions[1] = string.Format(StringResources.acq(-798627894), issued ? StringResources.acq(-798627862) : StringResources.acq(-798627846), GetModuleMode());
-                result = QueryExecutor.yh(channel, table, QueryExecutor.ParamBuilder.yi(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
+                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
             }
             if (result == null) {
                 break;
             }
-            _ = result.azn;
+            _ = result.Count;
             do {
-                if (this.GetContext().brv()) {
+                if (this.GetContext().GetIsCancelDownload()) {
                     break;
                 }
                 // A header is searched only when its number field is non-empty, the flag read by
-                // blq() is false, and the field read by blm() is 0.
-                if (!string.IsNullOrEmpty(result.azo(StringResources.acq(-798626741)).blp()) && !result.azo(StringResources.acq(-798628838)).blq() && result.azo(StringResources.acq(-798626589)).blm() == 0) {
-                    documentKind = result.azo(StringResources.acq(-798628856)).blp();
+                // IsNull() is false, and the field read by GetInt() is 0.
+                if (!string.IsNullOrEmpty(result.GetField(StringResources.acq(-798626741)).GetText()) && !result.GetField(StringResources.acq(-798628838)).IsNull() && result.GetField(StringResources.acq(-798626589)).GetInt() == 0) {
+                    documentKind = result.GetField(StringResources.acq(-798628856)).GetText();
                     if (documentKind != null) {
                         // One document kind is searched together with its own items. Four kinds
                         // are searched through a linked document. Any other kind is skipped, and
@@ -512,7 +512,7 @@ internal sealed class ReportBuilder {
                         found = this.Matches(text);
                         if (!found) {
                             if (isLinked) {
-                                channel = this.GetContext().bri().bsn();
+                                channel = this.GetContext().GetEngineSession().GetChannel();
                                 table = StringResources.acq(-798628666);
                                 conditions = new string[3];
                                 conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
@@ -520,38 +520,38 @@ internal sealed class ReportBuilder {
                                 // issued, together with this header's id. Only the first row of
                                 // that result is used for the item lookup.
                                 conditions[1] = string.Format(StringResources.acq(-798628619), issued ? StringResources.acq(-798653174) : StringResources.acq(-798628813));
-                                conditions[2] = string.Format(StringResources.acq(-798653182), result.azo(StringResources.acq(-798628773)).blm());
+                                conditions[2] = string.Format(StringResources.acq(-798653182), result.GetField(StringResources.acq(-798628773)).GetInt());
                                 // Offset 0 with size -1 is the form used throughout for fetching
                                 // every matching row in one query, without paging.
-                                linkedDocument = QueryExecutor.yh(channel, table, QueryExecutor.ParamBuilder.yi(conditions), (QueryOptions)null, (QueryParameters)null, 0, -1);
+                                linkedDocument = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, 0, -1);
                                 if (linkedDocument != null) {
-                                    channel = this.GetContext().bri().bsn();
+                                    channel = this.GetContext().GetEngineSession().GetChannel();
                                     table = StringResources.acq(-798653131);
                                     conditions = new string[2];
                                     conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
-                                    conditions[1] = string.Format(StringResources.acq(-798653148), linkedDocument.azo(StringResources.acq(-798628773)).blm());
-                                    items = QueryExecutor.yh(channel, table, QueryExecutor.ParamBuilder.yi(conditions), (QueryOptions)null, (QueryParameters)null, 0, -1);
+                                    conditions[1] = string.Format(StringResources.acq(-798653148), linkedDocument.GetField(StringResources.acq(-798628773)).GetInt());
+                                    items = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, 0, -1);
                                     if (items != null) {
                                         // A do-while reads the current row before advancing, so
                                         // the first item row is included. The loop relies on a
                                         // non-null result already being on its first row.
                                         do {
                                             this.AppendFields(ref text, items, linkedItemFields);
-                                        } while (items.azo());
+                                        } while (items.Read());
                                         found = this.Matches(text);
                                     }
                                 }
                             } else {
-                                channel = this.GetContext().bri().bsn();
+                                channel = this.GetContext().GetEngineSession().GetChannel();
                                 table = issued ? StringResources.acq(-798653115) : StringResources.acq(-798653098);
                                 conditions = new string[2];
                                 conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
-                                conditions[1] = string.Format(StringResources.acq(-798653148), result.azo(StringResources.acq(-798628773)).blm());
-                                items = QueryExecutor.yh(channel, table, QueryExecutor.ParamBuilder.yi(conditions), (QueryOptions)null, (QueryParameters)null, 0, -1);
+                                conditions[1] = string.Format(StringResources.acq(-798653148), result.GetField(StringResources.acq(-798628773)).GetInt());
+                                items = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, 0, -1);
                                 if (items != null) {
                                     do {
                                         this.AppendFields(ref text, items, itemFields);
-                                    } while (items.azo());
+                                    } while (items.Read());
                                     found = this.Matches(text);
                                 }
                             }
@@ -560,34 +560,34 @@ internal sealed class ReportBuilder {
                             // A document with its own currency takes its total from one amount
                             // field and its currency code from the row. Without a currency,
                             // another amount field is used and the currency comes from the
-                            // context's bri().beo().
-                            bool hasCurrency = !string.IsNullOrEmpty(result.azo(StringResources.acq(-798630925)).blp());
+                            // context's GetEngineSession().GetCurrency().
+                            bool hasCurrency = !string.IsNullOrEmpty(result.GetField(StringResources.acq(-798630925)).GetText());
                             row = resultTable.NewRow();
                             // A fresh Guid makes each result row distinct, so the same document
                             // found by two searches is added twice rather than rejected as a
                             // duplicate.
                             row[StringResources.acq(-798633314)] = Guid.NewGuid();
-                            row[StringResources.acq(-798628189)] = result.azo(StringResources.acq(-798628821)).blr();
-                            row[StringResources.acq(-798625938)] = result.azo(StringResources.acq(-798625938)).blp();
+                            row[StringResources.acq(-798628189)] = result.GetField(StringResources.acq(-798628821)).GetDate();
+                            row[StringResources.acq(-798625938)] = result.GetField(StringResources.acq(-798625938)).GetText();
                             row[StringResources.acq(-798628152)] = issued ? 0 : 1;
-                            row[StringResources.acq(-798628103)] = result.azo(StringResources.acq(-798628773)).blm();
+                            row[StringResources.acq(-798628103)] = result.GetField(StringResources.acq(-798628773)).GetInt();
                             // The slot id is stored as the record's year, so records carry the
                             // slot they were found in.
                             row[StringResources.acq(-798628120)] = slotId;
                             // Math.Round with two decimals rounds midpoints to even by default.
                             // For example, 1234.565 becomes 1234.56 and 1234.575 becomes 1234.58.
-                            row[StringResources.acq(-798628071)] = Math.Round(result.azo(hasCurrency ? StringResources.acq(-798626665) : StringResources.acq(-798628777)).blo(), 2);
-                            row[StringResources.acq(-798628082)] = result.azo(StringResources.acq(-798626741)).blp();
-                            row[StringResources.acq(-798630925)] = hasCurrency ? result.azo(StringResources.acq(-798630925)).blp() : this.GetContext().bri().beo();
+                            row[StringResources.acq(-798628071)] = Math.Round(result.GetField(hasCurrency ? StringResources.acq(-798626665) : StringResources.acq(-798628777)).GetDecimal(), 2);
+                            row[StringResources.acq(-798628082)] = result.GetField(StringResources.acq(-798626741)).GetText();
+                            row[StringResources.acq(-798630925)] = hasCurrency ? result.GetField(StringResources.acq(-798630925)).GetText() : this.GetContext().GetEngineSession().GetCurrency();
                             // The name shown comes from a different party field for issued and for
                             // other invoices, matching the extra fields added for each.
-                            row[StringResources.acq(-798652906)] = result.azo(issued ? StringResources.acq(-798652546) : StringResources.acq(-798653291)).blp();
+                            row[StringResources.acq(-798652906)] = result.GetField(issued ? StringResources.acq(-798652546) : StringResources.acq(-798653291)).GetText();
                             resultTable.Rows.Add(row);
                         }
                     }
                 }
-            } while (result.azo());
-            // The next page is requested even when brv() ended reading this page early. Only a
+            } while (result.Read());
+            // The next page is requested even when GetIsCancelDownload() ended reading this page early. Only a
             // null result ends the paging loop.
             offset += pageSize;
         }
@@ -652,63 +652,63 @@ internal sealed class ReportBuilder {
         int offset = 0;
         while (true) {
             if (GetModuleMode() == 0) {
-                channel = this.GetContext().bri().bsn();
+                channel = this.GetContext().GetEngineSession().GetChannel();
                 table = StringResources.acq(-798628744);
                 conditions = new string[2];
                 conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
                 conditions[1] = string.Format(StringResources.acq(-798628745), documentType);
-                result = QueryExecutor.yh(channel, table, QueryExecutor.ParamBuilder.yi(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
+                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
             } else {
-                channel = this.GetContext().bri().bsn();
+                channel = this.GetContext().GetEngineSession().GetChannel();
                 table = StringResources.acq(-798628744);
                 conditions = new string[3];
                 conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
                 conditions[1] = string.Format(StringResources.acq(-798628745), documentType);
                 conditions[2] = string.Format(StringResources.acq(-798628711), GetModuleMode());
-                result = QueryExecutor.yh(channel, table, QueryExecutor.ParamBuilder.yi(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
+                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
             }
             if (result == null) {
                 break;
             }
-            _ = result.azn;
+            _ = result.Count;
             do {
-                if (this.GetContext().brv()) {
+                if (this.GetContext().GetIsCancelDownload()) {
                     break;
                 }
                 // Rows with an empty document number are skipped entirely and are never tested or
                 // reported.
-                if (!string.IsNullOrEmpty(result.azo(StringResources.acq(-798628723)).blp())) {
+                if (!string.IsNullOrEmpty(result.GetField(StringResources.acq(-798628723)).GetText())) {
                     StringBuilder text = new StringBuilder();
                     this.AppendFields(ref text, result, fields);
                     found = this.Matches(text);
                     if (!found) {
                         // Items are looked up by the first id field when it is non-zero, and
                         // otherwise by the second. A row with both ids 0 looks up items with id 0.
-                        linkedId = result.azo(StringResources.acq(-798652972)).blm() != 0 ? result.azo(StringResources.acq(-798652972)).blm() : result.azo(StringResources.acq(-798628697)).blm();
-                        channel = this.GetContext().bri().bsn();
+                        linkedId = result.GetField(StringResources.acq(-798652972)).GetInt() != 0 ? result.GetField(StringResources.acq(-798652972)).GetInt() : result.GetField(StringResources.acq(-798628697)).GetInt();
+                        channel = this.GetContext().GetEngineSession().GetChannel();
                         table = StringResources.acq(-798652989);
                         conditions = new string[3];
                         conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
                         // The item query also filters on a text field of the current row, so items
                         // are matched by both that value and linkedId.
-                        conditions[1] = string.Format(StringResources.acq(-798652942), result.azo(StringResources.acq(-798653925)).blp());
+                        conditions[1] = string.Format(StringResources.acq(-798652942), result.GetField(StringResources.acq(-798653925)).GetText());
                         conditions[2] = string.Format(StringResources.acq(-798653940), linkedId);
-                        items = QueryExecutor.yh(channel, table, QueryExecutor.ParamBuilder.yi(conditions), (QueryOptions)null, (QueryParameters)null, 0, -1);
+                        items = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, 0, -1);
                         if (items != null) {
                             do {
                                 this.AppendFields(ref text, items, itemFields);
-                            } while (items.azo());
+                            } while (items.Read());
                             found = this.Matches(text);
                         }
                     }
                     if (found) {
-                        bool hasCurrency = !string.IsNullOrEmpty(result.azo(StringResources.acq(-798630925)).blp());
+                        bool hasCurrency = !string.IsNullOrEmpty(result.GetField(StringResources.acq(-798630925)).GetText());
                         row = resultTable.NewRow();
                         row[StringResources.acq(-798633314)] = Guid.NewGuid();
                         // Ledger rows take their date, description and number from different
                         // fields than invoices, but fill the same result columns.
-                        row[StringResources.acq(-798628189)] = result.azo(StringResources.acq(-798628674)).blr();
-                        row[StringResources.acq(-798625938)] = result.azo(StringResources.acq(-798628694)).blp();
+                        row[StringResources.acq(-798628189)] = result.GetField(StringResources.acq(-798628674)).GetDate();
+                        row[StringResources.acq(-798625938)] = result.GetField(StringResources.acq(-798628694)).GetText();
                         // Warranty is the starting value, so a type that matches none of the three
                         // checks is reported as Warranty.
                         kind = ModuleKind.Warranty;
@@ -722,18 +722,18 @@ internal sealed class ReportBuilder {
                         row[StringResources.acq(-798628152)] = (int)kind;
                         // The reported id is always the second id field, even when items were
                         // looked up through the first.
-                        row[StringResources.acq(-798628103)] = result.azo(StringResources.acq(-798628697)).blm();
+                        row[StringResources.acq(-798628103)] = result.GetField(StringResources.acq(-798628697)).GetInt();
                         row[StringResources.acq(-798628120)] = slotId;
                         // Amount fields here differ from the invoice ones. The currency rule is
                         // the same: a row's own currency or the context default.
-                        row[StringResources.acq(-798628071)] = Math.Round(result.azo(hasCurrency ? StringResources.acq(-798628650) : StringResources.acq(-798626632)).blo(), 2);
-                        row[StringResources.acq(-798628082)] = result.azo(StringResources.acq(-798628723)).blp();
-                        row[StringResources.acq(-798630925)] = hasCurrency ? result.azo(StringResources.acq(-798630925)).blp() : this.GetContext().bri().beo();
-                        row[StringResources.acq(-798652906)] = result.azo(StringResources.acq(-798652546)).blp();
+                        row[StringResources.acq(-798628071)] = Math.Round(result.GetField(hasCurrency ? StringResources.acq(-798628650) : StringResources.acq(-798626632)).GetDecimal(), 2);
+                        row[StringResources.acq(-798628082)] = result.GetField(StringResources.acq(-798628723)).GetText();
+                        row[StringResources.acq(-798630925)] = hasCurrency ? result.GetField(StringResources.acq(-798630925)).GetText() : this.GetContext().GetEngineSession().GetCurrency();
+                        row[StringResources.acq(-798652906)] = result.GetField(StringResources.acq(-798652546)).GetText();
                         resultTable.Rows.Add(row);
                     }
                 }
-            } while (result.azo());
+            } while (result.Read());
             offset += pageSize;
         }
         return true;
@@ -798,14 +798,14 @@ internal sealed class ReportBuilder {
         int offset = 0;
         while (true) {
             if (GetModuleMode() == 0) {
-                channel = this.GetContext().bri().bsn();
+                channel = this.GetContext().GetEngineSession().GetChannel();
                 table = StringResources.acq(-798628666);
                 conditions = new string[2];
                 conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
                 conditions[1] = string.Format(StringResources.acq(-798628619), documentType);
-                result = QueryExecutor.yh(channel, table, QueryExecutor.ParamBuilder.yi(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
+                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
             } else {
-                channel = this.GetContext().bri().bsn();
+                channel = this.GetContext().GetEngineSession().GetChannel();
                 table = StringResources.acq(-798628666);
                 conditions = new string[3];
                 conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
@@ -813,40 +813,40 @@ internal sealed class ReportBuilder {
                 // The module filter uses a different condition pattern than the invoice and ledger
                 // searches, and it is filled with the module-mode number.
                 conditions[2] = string.Format(StringResources.acq(-798628580), GetModuleMode());
-                result = QueryExecutor.yh(channel, table, QueryExecutor.ParamBuilder.yi(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
+                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
             }
             if (result == null) {
                 break;
             }
-            _ = result.azn;
+            _ = result.Count;
             do {
-                if (this.GetContext().brv()) {
+                if (this.GetContext().GetIsCancelDownload()) {
                     break;
                 }
-                if (!string.IsNullOrEmpty(result.azo(StringResources.acq(-798626741)).blp())) {
+                if (!string.IsNullOrEmpty(result.GetField(StringResources.acq(-798626741)).GetText())) {
                     StringBuilder text = new StringBuilder();
                     this.AppendFields(ref text, result, fields);
                     found = this.Matches(text);
                     if (!found) {
-                        channel = this.GetContext().bri().bsn();
+                        channel = this.GetContext().GetEngineSession().GetChannel();
                         table = StringResources.acq(-798653131);
                         conditions = new string[2];
                         conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
-                        conditions[1] = string.Format(StringResources.acq(-798653148), result.azo(StringResources.acq(-798628773)).blm());
-                        items = QueryExecutor.yh(channel, table, QueryExecutor.ParamBuilder.yi(conditions), (QueryOptions)null, (QueryParameters)null, 0, -1);
+                        conditions[1] = string.Format(StringResources.acq(-798653148), result.GetField(StringResources.acq(-798628773)).GetInt());
+                        items = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, 0, -1);
                         if (items != null) {
                             do {
                                 this.AppendFields(ref text, items, itemFields);
-                            } while (items.azo());
+                            } while (items.Read());
                             found = this.Matches(text);
                         }
                     }
                     if (found) {
-                        bool hasCurrency = !string.IsNullOrEmpty(result.azo(StringResources.acq(-798630925)).blp());
+                        bool hasCurrency = !string.IsNullOrEmpty(result.GetField(StringResources.acq(-798630925)).GetText());
                         row = resultTable.NewRow();
                         row[StringResources.acq(-798633314)] = Guid.NewGuid();
-                        row[StringResources.acq(-798628189)] = result.azo(StringResources.acq(-798628821)).blr();
-                        row[StringResources.acq(-798625938)] = result.azo(StringResources.acq(-798625938)).blp();
+                        row[StringResources.acq(-798628189)] = result.GetField(StringResources.acq(-798628821)).GetDate();
+                        row[StringResources.acq(-798625938)] = result.GetField(StringResources.acq(-798625938)).GetText();
                         // Supplier is the starting value, so a type string outside the six checked
                         // is reported as Supplier.
                         kind = ModuleKind.Supplier;
@@ -864,16 +864,16 @@ internal sealed class ReportBuilder {
                             kind = ModuleKind.Export;
                         }
                         row[StringResources.acq(-798628152)] = (int)kind;
-                        row[StringResources.acq(-798628103)] = result.azo(StringResources.acq(-798628773)).blm();
+                        row[StringResources.acq(-798628103)] = result.GetField(StringResources.acq(-798628773)).GetInt();
                         row[StringResources.acq(-798628120)] = slotId;
-                        row[StringResources.acq(-798628071)] = Math.Round(result.azo(hasCurrency ? StringResources.acq(-798628650) : StringResources.acq(-798626632)).blo(), 2);
-                        row[StringResources.acq(-798628082)] = result.azo(StringResources.acq(-798626741)).blp();
-                        row[StringResources.acq(-798630925)] = hasCurrency ? result.azo(StringResources.acq(-798630925)).blp() : this.GetContext().bri().beo();
-                        row[StringResources.acq(-798652906)] = result.azo(StringResources.acq(-798652546)).blp();
+                        row[StringResources.acq(-798628071)] = Math.Round(result.GetField(hasCurrency ? StringResources.acq(-798628650) : StringResources.acq(-798626632)).GetDecimal(), 2);
+                        row[StringResources.acq(-798628082)] = result.GetField(StringResources.acq(-798626741)).GetText();
+                        row[StringResources.acq(-798630925)] = hasCurrency ? result.GetField(StringResources.acq(-798630925)).GetText() : this.GetContext().GetEngineSession().GetCurrency();
+                        row[StringResources.acq(-798652906)] = result.GetField(StringResources.acq(-798652546)).GetText();
                         resultTable.Rows.Add(row);
                     }
                 }
-            } while (result.azo());
+            } while (result.Read());
             offset += pageSize;
         }
         return true;
@@ -885,15 +885,15 @@ internal sealed class ReportBuilder {
     /// </summary>
     private List<TimeSlot> GetTimeSlots() {
         List<TimeSlot> slots = new List<TimeSlot>();
-        foreach (TimeSlot slot in this.GetContext().bri().bsn().ReadRecords()) {
+        foreach (TimeSlot slot in this.GetContext().GetEngineSession().GetChannel().ReadRecords()) {
             if (!(slot.End < new DateTime(GetYear(), 1, 1))) {
                 slots.Add(slot);
             }
         }
-        // When no slot qualifies, the single slot from the context's bri().bsp() is searched
+        // When no slot qualifies, the single slot from the context's GetEngineSession().GetCurrentPeriod() is searched
         // instead, so the search never runs over zero slots.
         if (slots.Count == 0) {
-            slots.Add(this.GetContext().bri().bsp());
+            slots.Add(this.GetContext().GetEngineSession().GetCurrentPeriod());
         }
         return slots;
     }
@@ -906,13 +906,13 @@ internal sealed class ReportBuilder {
     private void AppendFields(ref StringBuilder text, QueryResult result, List<string> fields) {
         foreach (string field in fields) {
             // An empty or null value adds nothing, so it can never produce a match on its own.
-            if (string.IsNullOrEmpty(result.azo(field).blp())) {
+            if (string.IsNullOrEmpty(result.GetField(field).GetText())) {
                 continue;
             }
             if (IsMatchCase()) {
-                text.AppendLine(string.Format(StringResources.acq(-798652902), result.azo(field).blp()));
+                text.AppendLine(string.Format(StringResources.acq(-798652902), result.GetField(field).GetText()));
             } else {
-                text.AppendLine(string.Format(StringResources.acq(-798652902), result.azo(field).blp().ToLower()));
+                text.AppendLine(string.Format(StringResources.acq(-798652902), result.GetField(field).GetText().ToLower()));
             }
         }
     }

@@ -18,7 +18,7 @@ internal sealed partial class ReportController
     private int m_PeriodUnit;
     private int m_PeriodYear;
 
-    private void auq(AppContext goSite)
+    private void SetProvider(AppContext goSite)
     {
         m_Provider = goSite;
     }
@@ -26,7 +26,7 @@ internal sealed partial class ReportController
     /// <summary>
     /// Nothing is loaded yet, so no reuse check can pass.
     /// </summary>
-    private void bpi()
+    private void ResetLoads()
     {
         m_DetailIsNull = true;
         m_VazbyIsNull = true;
@@ -42,7 +42,7 @@ internal sealed partial class ReportController
     /// <summary>
     /// The receivables that LoadReceivables loaded.
     /// </summary>
-    public DataTable bpk()
+    public DataTable GetReceivables()
     {
         return m_SumaDPHTab;
     }
@@ -89,7 +89,7 @@ internal sealed partial class ReportController
     /// <summary>
     /// The documents that LoadAging loaded, for the aging and the reminder reports.
     /// </summary>
-    public DataTable bpn()
+    public DataTable GetAgingDocuments()
     {
         return m_VazbyTab;
     }
@@ -152,7 +152,7 @@ internal sealed partial class ReportController
         DataTable documents;
         try
         {
-            documents = QueryExecutor.yh(m_Provider.bri().bsn(), OpenDocuments, null, null, null, 0, -1, true);
+            documents = QueryExecutor.QueryTable(m_Provider.GetEngineSession().GetChannel(), OpenDocuments, null, null, null, 0, -1, true);
         }
         catch (InvalidOperationException e)
         {
@@ -215,10 +215,10 @@ internal sealed partial class ReportController
     {
         DataTable documents;
         QueryParameters byDate = new QueryParameters();
-        byDate.ym("Datum", ParameterKind.Ascending);
+        byDate.Add("Datum", ParameterKind.Ascending);
         try
         {
-            documents = QueryExecutor.yh(m_Provider.bri().bsn(), PeriodDocuments, null, null, byDate, 0, -1, true);
+            documents = QueryExecutor.QueryTable(m_Provider.GetEngineSession().GetChannel(), PeriodDocuments, null, null, byDate, 0, -1, true);
         }
         catch (InvalidOperationException e)
         {

@@ -6,7 +6,7 @@ internal sealed partial class ReportController
 {
     #region Variables
 
-    private dh m_DocumentType;
+    private DocumentType m_DocumentType;
     private TimeSlot m_TimeSlot;
     private AppContext m_Provider;
     private DataTable m_DetailTab;
@@ -39,12 +39,12 @@ internal sealed partial class ReportController
     #region Konstruktor
 
     /// <summary>
-    /// auq receives the context first, then bpi runs, and that order is kept here.
+    /// SetProvider receives the context first, then ResetLoads runs, and that order is kept here.
     /// </summary>
     public ReportController(AppContext goSite)
     {
-        auq(goSite);
-        bpi();
+        SetProvider(goSite);
+        ResetLoads();
     }
 
     #endregion
@@ -54,7 +54,7 @@ internal sealed partial class ReportController
     /// </summary>
     private sealed class ReportState
     {
-        private fw m_Kind;
+        private ReportStateKind m_Kind;
         private string m_Title;
         private bool m_IsActive;
         private string m_Text01;

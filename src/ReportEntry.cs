@@ -3,6 +3,6 @@
 /// </summary>
 public sealed class ReportEntry
 {
-    public be ts;
-    public string tr;
+    public EntryState State;
+    public string LowerName;
 }

@@ -180,22 +180,22 @@ internal sealed class ReportGenerator
 	public bool LoadConfiguration()
 	{
 		ApiClient client = new ApiClient(this.GetConnectionString(), false);
-		int configuredYear = client.pp("角度", "スケール", DateTime.Now.Year);
+		int configuredYear = client.GetValue("角度", "スケール", DateTime.Now.Year);
 		this.SetYear(configuredYear);
-		SetModuleId(client.pp("角度", "角度", 0));
-		SetReportTitle(client.pp("角度", "重力加速度", string.Empty));
-		this.SetFilterByAccount(client.pp("角度", "その他円柱", false));
-		SetFilterByCashDesk(client.pp("角度", "収納容器", false));
-		SetRequireVatDocuments(client.pp("角度", "受皿", false));
-		SetRequireCreditNotes(client.pp("角度", "上下", false));
-		SetRequireProforma(client.pp("角度", "a軸回転", false));
-		SetRequireAdvancePayments(client.pp("角度", "b軸回転", false));
-		SetRequireInvoices(client.pp("角度", "c軸回転", false));
-		SetRequireReceipts(client.pp("角度", "x軸回転", false));
-		SetRequireOrders(client.pp("角度", "y軸回転", false));
-		SetRequireDeliveryNotes(client.pp("角度", "z軸回転", false));
-		SetRequireLedgerEntries(client.pp("角度", "無回転", false));
-		client.pq();
+		SetModuleId(client.GetValue("角度", "角度", 0));
+		SetReportTitle(client.GetValue("角度", "重力加速度", string.Empty));
+		this.SetFilterByAccount(client.GetValue("角度", "その他円柱", false));
+		SetFilterByCashDesk(client.GetValue("角度", "収納容器", false));
+		SetRequireVatDocuments(client.GetValue("角度", "受皿", false));
+		SetRequireCreditNotes(client.GetValue("角度", "上下", false));
+		SetRequireProforma(client.GetValue("角度", "a軸回転", false));
+		SetRequireAdvancePayments(client.GetValue("角度", "b軸回転", false));
+		SetRequireInvoices(client.GetValue("角度", "c軸回転", false));
+		SetRequireReceipts(client.GetValue("角度", "x軸回転", false));
+		SetRequireOrders(client.GetValue("角度", "y軸回転", false));
+		SetRequireDeliveryNotes(client.GetValue("角度", "z軸回転", false));
+		SetRequireLedgerEntries(client.GetValue("角度", "無回転", false));
+		client.Close();
 		return true;
 	}
 	public bool BuildReport(out List<InvoiceRecord> rows, out ReportHeader2 header)
@@ -209,13 +209,13 @@ internal sealed class ReportGenerator
 			.ToList();
 		// When the context signals cancellation, the method returns false with empty rows and a
 		// blank header, so callers must check the result before using the output.
-		if (this.GetContext().brv())
+		if (this.GetContext().GetIsCancelDownload())
 		{
 			return result;
 		}
 		foreach (TimeSlot slot in this.timeSlots)
 		{
-			if (this.GetContext().brv())
+			if (this.GetContext().GetIsCancelDownload())
 			{
 				return result;
 			}
@@ -333,55 +333,55 @@ internal sealed class ReportGenerator
 		int offset = 0;
 		do
 		{
-			RemoteDataChannel channel = this.GetContext().bri().bsn();
+			RemoteDataChannel channel = this.GetContext().GetEngineSession().GetChannel();
 			// The view name is chosen again on every page, so a given call always reads from a
 			// single view.
 			string strViewName = (cashDesk ? "vwFA_OutInvCashDocs" : "vwFA_Invoices");
 			filters[0] = string.Format("InfoModuleYear={0}", slotId);
 			// The configured module id is formatted straight into the filter text.
 			filters[1] = string.Format("({0} AND (CashDocType_ID = 11)) AND (Type <> 2) AND ((InfoModuleYear > 0 AND InfoModuleYear <> 2155) OR InfoModuleYear Is Null OR ({1} AND FullRegisterAmounts <> 0)) AND TransferTo_ID=11", (cashDesk ? "InfoModuleType Is Not Null" : "CashDocType_ID = 11"), GetModuleId());
-			QueryResult queryResult = QueryExecutor.yh(channel, strViewName, QueryExecutor.ParamBuilder.yi(filters), null, null, offset, pageSize);
+			QueryResult queryResult = QueryExecutor.Query(channel, strViewName, QueryExecutor.ParamBuilder.AddConditions(filters), null, null, offset, pageSize);
 			if (queryResult == null)
 			{
 				break;
 			}
-			_ = queryResult.azn;
+			_ = queryResult.Count;
 			do
 			{
-				if (this.GetContext().brv())
+				if (this.GetContext().GetIsCancelDownload())
 				{
 					break;
 				}
 				// Rows without a document number or date are skipped, so the non-null
 				// DatumVystaveni key below always receives a value.
-				if (!string.IsNullOrEmpty(queryResult.azo("CisloDokladu").blp()) && !queryResult.azo("Datum").blq() && queryResult.azo("InfoModuleYear").blm() == 0)
+				if (!string.IsNullOrEmpty(queryResult.GetField("CisloDokladu").GetText()) && !queryResult.GetField("Datum").IsNull() && queryResult.GetField("InfoModuleYear").GetInt() == 0)
 				{
-					string transferType = queryResult.azo("TransferType").blp();
+					string transferType = queryResult.GetField("TransferType").GetText();
 					if (transferType != null && (transferType == "ReceivedProformaInvoice" || transferType == "SalesOrder" || transferType == "SalesProformaInvoice" || transferType == "PurchaseInvoice" || transferType == "SalesInvoice"))
 					{
 						// When the row has no currency, the amount is taken from the
 						// registered-currency column and the context's default currency code is
 						// stored instead.
-						bool hasCurrency = !string.IsNullOrEmpty(queryResult.azo("Měna").blp());
+						bool hasCurrency = !string.IsNullOrEmpty(queryResult.GetField("Měna").GetText());
 						DataRow dataRow = this.resultTable.NewRow();
 						// A new Guid paired with the date forms the primary key, so two documents
 						// with the same date never collide on insert.
 						dataRow["ID"] = Guid.NewGuid();
-						dataRow["DatumVystaveni"] = queryResult.azo("Datum").blr();
-						dataRow["Popis"] = queryResult.azo("Popis").blp();
+						dataRow["DatumVystaveni"] = queryResult.GetField("Datum").GetDate();
+						dataRow["Popis"] = queryResult.GetField("Popis").GetText();
 						dataRow["ModuleType"] = ((!cashDesk) ? 1 : 0);
-						dataRow["ModuleID"] = queryResult.azo("InfoModuleType").blm();
+						dataRow["ModuleID"] = queryResult.GetField("InfoModuleType").GetInt();
 						dataRow["ModuleYear"] = slotId;
 						// Rounding to 2 decimals: 12.345 becomes 12.34, because Math.Round on a
 						// decimal rounds halves to the even digit by default.
-						dataRow["CenaCelkemSDPH"] = Math.Round(queryResult.azo((!hasCurrency) ? "RegTotalTotalValue" : "TotalTotalValue").blo(), 2);
-						dataRow["CisloDokladu"] = queryResult.azo("CisloDokladu").blp();
-						dataRow["Měna"] = (hasCurrency ? queryResult.azo("Měna").blp() : this.GetContext().bri().beo());
+						dataRow["CenaCelkemSDPH"] = Math.Round(queryResult.GetField((!hasCurrency) ? "RegTotalTotalValue" : "TotalTotalValue").GetDecimal(), 2);
+						dataRow["CisloDokladu"] = queryResult.GetField("CisloDokladu").GetText();
+						dataRow["Měna"] = (hasCurrency ? queryResult.GetField("Měna").GetText() : this.GetContext().GetEngineSession().GetCurrency());
 						this.resultTable.Rows.Add(dataRow);
 					}
 				}
 			}
-			while (queryResult.azo());
+			while (queryResult.Read());
 			offset += pageSize;
 		}
 		while (true);
@@ -398,30 +398,30 @@ internal sealed class ReportGenerator
 		int offset = 0;
 		do
 		{
-			RemoteDataChannel channel = this.GetContext().bri().bsn();
+			RemoteDataChannel channel = this.GetContext().GetEngineSession().GetChannel();
 			string compositeModel = "vwFA_InfoClients";
 			filters[0] = string.Format("InfoModuleYear={0}", slotId);
 			filters[1] = string.Format("InfoModuleType='{0}'", documentType);
 			filters[2] = string.Format("{0} AND InfoFirstTransferModuleId = InfoModuleId", GetModuleId());
-			QueryResult queryResult = QueryExecutor.yh(channel, compositeModel, QueryExecutor.ParamBuilder.yi(filters), null, null, offset, pageSize);
+			QueryResult queryResult = QueryExecutor.Query(channel, compositeModel, QueryExecutor.ParamBuilder.AddConditions(filters), null, null, offset, pageSize);
 			if (queryResult == null)
 			{
 				break;
 			}
-			_ = queryResult.azn;
+			_ = queryResult.Count;
 			do
 			{
-				if (this.GetContext().brv())
+				if (this.GetContext().GetIsCancelDownload())
 				{
 					break;
 				}
-				if (!string.IsNullOrEmpty(queryResult.azo("InfoModuleName").blp()))
+				if (!string.IsNullOrEmpty(queryResult.GetField("InfoModuleName").GetText()))
 				{
-					bool hasCurrency = !string.IsNullOrEmpty(queryResult.azo("Měna").blp());
+					bool hasCurrency = !string.IsNullOrEmpty(queryResult.GetField("Měna").GetText());
 					DataRow dataRow = this.resultTable.NewRow();
 					dataRow["ID"] = Guid.NewGuid();
-					dataRow["DatumVystaveni"] = queryResult.azo("Datum").blr();
-					dataRow["Popis"] = queryResult.azo("RoleClientName").blp();
+					dataRow["DatumVystaveni"] = queryResult.GetField("Datum").GetDate();
+					dataRow["Popis"] = queryResult.GetField("RoleClientName").GetText();
 					// A documentType outside the three cases keeps the SalesInvoice kind.
 					ModuleKind moduleKind = ModuleKind.SalesInvoice;
 					switch (documentType)
@@ -437,15 +437,15 @@ internal sealed class ReportGenerator
 							break;
 					}
 					dataRow["ModuleType"] = (int)moduleKind;
-					dataRow["ModuleID"] = queryResult.azo("InfoModuleId").blm();
+					dataRow["ModuleID"] = queryResult.GetField("InfoModuleId").GetInt();
 					dataRow["ModuleYear"] = slotId;
-					dataRow["CenaCelkemSDPH"] = Math.Round(queryResult.azo((!hasCurrency) ? "RegCelkem" : "CelkemVal").blo(), 2);
-					dataRow["CisloDokladu"] = queryResult.azo("InfoModuleName").blp();
-					dataRow["Měna"] = (hasCurrency ? queryResult.azo("Měna").blp() : this.GetContext().bri().beo());
+					dataRow["CenaCelkemSDPH"] = Math.Round(queryResult.GetField((!hasCurrency) ? "RegCelkem" : "CelkemVal").GetDecimal(), 2);
+					dataRow["CisloDokladu"] = queryResult.GetField("InfoModuleName").GetText();
+					dataRow["Měna"] = (hasCurrency ? queryResult.GetField("Měna").GetText() : this.GetContext().GetEngineSession().GetCurrency());
 					this.resultTable.Rows.Add(dataRow);
 				}
 			}
-			while (queryResult.azo());
+			while (queryResult.Read());
 			offset += pageSize;
 		}
 		while (true);
@@ -462,30 +462,30 @@ internal sealed class ReportGenerator
 		int offset = 0;
 		do
 		{
-			RemoteDataChannel channel = this.GetContext().bri().bsn();
+			RemoteDataChannel channel = this.GetContext().GetEngineSession().GetChannel();
 			string compositeModel = "vwFA_ApChronology";
 			filters[0] = string.Format("InfoModuleYear={0}", slotId);
 			filters[1] = string.Format("InfoModuleType='{0}'", documentType);
 			filters[2] = string.Format("{0} AND InfoFirstTransferModuleId = InfoModuleId", GetModuleId());
-			QueryResult queryResult = QueryExecutor.yh(channel, compositeModel, QueryExecutor.ParamBuilder.yi(filters), null, null, offset, pageSize);
+			QueryResult queryResult = QueryExecutor.Query(channel, compositeModel, QueryExecutor.ParamBuilder.AddConditions(filters), null, null, offset, pageSize);
 			if (queryResult == null)
 			{
 				break;
 			}
-			_ = queryResult.azn;
+			_ = queryResult.Count;
 			do
 			{
-				if (this.GetContext().brv())
+				if (this.GetContext().GetIsCancelDownload())
 				{
 					break;
 				}
-				if (!string.IsNullOrEmpty(queryResult.azo("CisloDokladu").blp()))
+				if (!string.IsNullOrEmpty(queryResult.GetField("CisloDokladu").GetText()))
 				{
-					bool hasCurrency = !string.IsNullOrEmpty(queryResult.azo("Měna").blp());
+					bool hasCurrency = !string.IsNullOrEmpty(queryResult.GetField("Měna").GetText());
 					DataRow dataRow = this.resultTable.NewRow();
 					dataRow["ID"] = Guid.NewGuid();
-					dataRow["DatumVystaveni"] = queryResult.azo("Datum").blr();
-					dataRow["Popis"] = queryResult.azo("Popis").blp();
+					dataRow["DatumVystaveni"] = queryResult.GetField("Datum").GetDate();
+					dataRow["Popis"] = queryResult.GetField("Popis").GetText();
 					ModuleKind moduleKind = ModuleKind.PurchaseInvoice;
 					switch (documentType)
 					{
@@ -511,15 +511,15 @@ internal sealed class ReportGenerator
 							break;
 					}
 					dataRow["ModuleType"] = (int)moduleKind;
-					dataRow["ModuleID"] = queryResult.azo("InfoModuleId").blm();
+					dataRow["ModuleID"] = queryResult.GetField("InfoModuleId").GetInt();
 					dataRow["ModuleYear"] = slotId;
-					dataRow["CenaCelkemSDPH"] = Math.Round(queryResult.azo((!hasCurrency) ? "RegCelkem" : "CelkemVal").blo(), 2);
-					dataRow["CisloDokladu"] = queryResult.azo("CisloDokladu").blp();
-					dataRow["Měna"] = (hasCurrency ? queryResult.azo("Měna").blp() : this.GetContext().bri().beo());
+					dataRow["CenaCelkemSDPH"] = Math.Round(queryResult.GetField((!hasCurrency) ? "RegCelkem" : "CelkemVal").GetDecimal(), 2);
+					dataRow["CisloDokladu"] = queryResult.GetField("CisloDokladu").GetText();
+					dataRow["Měna"] = (hasCurrency ? queryResult.GetField("Měna").GetText() : this.GetContext().GetEngineSession().GetCurrency());
 					this.resultTable.Rows.Add(dataRow);
 				}
 			}
-			while (queryResult.azo());
+			while (queryResult.Read());
 			offset += pageSize;
 		}
 		while (true);
@@ -533,7 +533,7 @@ internal sealed class ReportGenerator
 	private List<TimeSlot> GetTimeSlots()
 	{
 		List<TimeSlot> list = new List<TimeSlot>();
-		foreach (TimeSlot item in this.GetContext().bri().bsn()
+		foreach (TimeSlot item in this.GetContext().GetEngineSession().GetChannel()
 			.ReadRecords())
 		{
 			bool include = !(item.End < new DateTime(this.GetYear(), 1, 1));
@@ -544,7 +544,7 @@ internal sealed class ReportGenerator
 		}
 		if (list.Count == 0)
 		{
-			list.Add(this.GetContext().bri().bsp());
+			list.Add(this.GetContext().GetEngineSession().GetCurrentPeriod());
 		}
 		return list;
 	}

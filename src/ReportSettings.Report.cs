@@ -6,12 +6,12 @@ internal sealed partial class ReportSettings
 {
     private string m_WofoVoucherServiceErrorMessage;
 
-    private void axg(AppContext goSite)
+    private void SetSite(AppContext goSite)
     {
         m_WofoVoucherServiceSite = goSite;
     }
 
-    private void axg(string strFilter)
+    private void SetOrgID(string strFilter)
     {
         m_WofoVoucherServiceFilter = strFilter;
     }
@@ -24,16 +24,16 @@ internal sealed partial class ReportSettings
     public bool LoadSettings()
     {
         ApiClient settings = new ApiClient(m_WofoVoucherServiceFilter, false);
-        m_WofoVoucherServiceTokenKey = settings.pp("Nastaveni", "Nazev", "Nastavení");
-        m_WofoVoucherServiceJVP = settings.pp("Nastaveni", "JVP", true);
-        m_WofoVoucherServiceIV = settings.pp("Nastaveni", "IV", true);
-        m_WofoVoucherServiceLpp = settings.pp("Nastaveni", "LPP", true);
-        m_WofoVoucherServiceDop = settings.pp("Nastaveni", "DOP", true);
-        m_WofoVoucherServiceRvp = settings.pp("Nastaveni", "RVP", true);
-        m_WofoVoucherServicePp = settings.pp("Nastaveni", "PP", true);
-        m_WofoVoucherServiceCasyAsk_Tik = settings.pp("Nastaveni", "Jednotka", 1);
-        m_WofoVoucherServiceCasOdes = settings.pp("Nastaveni", "Rok", DateTime.Now.Year);
-        settings.pq();
+        m_WofoVoucherServiceTokenKey = settings.GetValue("Nastaveni", "Nazev", "Nastavení");
+        m_WofoVoucherServiceJVP = settings.GetValue("Nastaveni", "JVP", true);
+        m_WofoVoucherServiceIV = settings.GetValue("Nastaveni", "IV", true);
+        m_WofoVoucherServiceLpp = settings.GetValue("Nastaveni", "LPP", true);
+        m_WofoVoucherServiceDop = settings.GetValue("Nastaveni", "DOP", true);
+        m_WofoVoucherServiceRvp = settings.GetValue("Nastaveni", "RVP", true);
+        m_WofoVoucherServicePp = settings.GetValue("Nastaveni", "PP", true);
+        m_WofoVoucherServiceCasyAsk_Tik = settings.GetValue("Nastaveni", "Jednotka", 1);
+        m_WofoVoucherServiceCasOdes = settings.GetValue("Nastaveni", "Rok", DateTime.Now.Year);
+        settings.Close();
         if (ReportController.GetUnitMonths(m_WofoVoucherServiceCasyAsk_Tik) == 0)
         {
             m_WofoVoucherServiceErrorMessage = string.Format("Jednotka {0} není měsíc (1), čtvrtletí (2) ani rok (3).", m_WofoVoucherServiceCasyAsk_Tik);

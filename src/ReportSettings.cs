@@ -22,11 +22,11 @@ internal sealed partial class ReportSettings
     #region Konstruktor
 
     /// <summary>
-    /// axg is called twice: once with the context, once with the filter string.
+    /// SetSite is called twice: once with the context, once with the filter string.
     /// </summary>
     public ReportSettings(AppContext goSite, string strFilter)
     {
-        axg(goSite); axg(strFilter);
+        SetSite(goSite); SetOrgID(strFilter);
     }
 
     #endregion

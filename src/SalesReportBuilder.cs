@@ -92,11 +92,11 @@ internal sealed class SalesReportBuilder
         DateTime md = DateTime.Now;
         ApiClient settingsReader = new ApiClient(GetIniPath(), false);
 
-        SetYear(settingsReader.pp("SoftKontrola", StringResources.acq(-798627514), md.Year));
-        SetBranchId(settingsReader.pp("SoftKontrola", "den_zacatku", 0));
-        SetReportCode(settingsReader.pp("SoftKontrola", "den_konce", string.Empty));
+        SetYear(settingsReader.GetValue("SoftKontrola", StringResources.acq(-798627514), md.Year));
+        SetBranchId(settingsReader.GetValue("SoftKontrola", "den_zacatku", 0));
+        SetReportCode(settingsReader.GetValue("SoftKontrola", "den_konce", string.Empty));
 
-        settingsReader.pq();
+        settingsReader.Close();
         settingsReader = null;
 
         return true;
@@ -112,8 +112,8 @@ internal sealed class SalesReportBuilder
         // which re-sorts by date.
         _timeSlots = GetTimeSlots().OrderByDescending(GetSlotId).ToList();
 
-        // A true result from brv() aborts the whole build with false, before or between slots.
-        if (this.GetContext().brv())
+        // A true result from GetIsCancelDownload() aborts the whole build with false, before or between slots.
+        if (this.GetContext().GetIsCancelDownload())
         {
             return false;
         }
@@ -122,7 +122,7 @@ internal sealed class SalesReportBuilder
 
         foreach (TimeSlot slot in _timeSlots)
         {
-            if (this.GetContext().brv())
+            if (this.GetContext().GetIsCancelDownload())
             {
                 return false;
             }
@@ -212,18 +212,18 @@ internal sealed class SalesReportBuilder
         // null result leaves the empty strings set above.
         foreach (ProductSalesRow item in rows)
         {
-            RemoteDataChannel channel = this.GetContext().bri().bsn();
+            RemoteDataChannel channel = this.GetContext().GetEngineSession().GetChannel();
             string[] conditions = new string[1];
             conditions[0] = string.Format("cc_k_miteval={0}", item.CisloKmKarty);
-            QueryResult queryResult = QueryExecutor.yh(channel, "cc_m_miteval", QueryExecutor.ParamBuilder.yi(conditions), null, null, 0, -1);
+            QueryResult queryResult = QueryExecutor.Query(channel, "cc_m_miteval", QueryExecutor.ParamBuilder.AddConditions(conditions), null, null, 0, -1);
             if (queryResult != null)
             {
-                item.Popis = queryResult.azo("cstrtext").blp();
-                item.Katalog = queryResult.azo("cstrkatalogcis").blp();
-                item.CarovyKod = queryResult.azo("cstreancislo").blp();
-                item.Zkratka = queryResult.azo("cstrzkracenik").blp();
-                item.PLU = queryResult.azo("cintpluminimzaloha").blp();
-                item.TextMJ = queryResult.azo("cstrmjnazev").blp();
+                item.Popis = queryResult.GetField("cstrtext").GetText();
+                item.Katalog = queryResult.GetField("cstrkatalogcis").GetText();
+                item.CarovyKod = queryResult.GetField("cstreancislo").GetText();
+                item.Zkratka = queryResult.GetField("cstrzkracenik").GetText();
+                item.PLU = queryResult.GetField("cintpluminimzaloha").GetText();
+                item.TextMJ = queryResult.GetField("cstrmjnazev").GetText();
             }
         }
 
@@ -281,33 +281,33 @@ internal sealed class SalesReportBuilder
 
         while (true)
         {
-            RemoteDataChannel channel = this.GetContext().bri().bsn();
+            RemoteDataChannel channel = this.GetContext().GetEngineSession().GetChannel();
             conditions = new string[2];
             conditions[0] = string.Format("cc_k_karty={0}", slotId);
             conditions[1] = string.Format("ce > {0}", GetBranchId());
-            queryResult = QueryExecutor.yh(channel, "cc_m_miteval", QueryExecutor.ParamBuilder.yi(conditions), null, null, offset, pageSize);
+            queryResult = QueryExecutor.Query(channel, "cc_m_miteval", QueryExecutor.ParamBuilder.AddConditions(conditions), null, null, offset, pageSize);
 
             if (queryResult == null) { break; }
 
             do
             {
                 // A cancel ends the paging at once with false, as it does between slots.
-                if (this.GetContext().brv()) { return result; }
+                if (this.GetContext().GetIsCancelDownload()) { return result; }
                 // Only movements with a document type, a non-internal movement, a zero count and
                 // the expected comment value, plus a card number present, pull document lines.
-                if (!string.IsNullOrEmpty(queryResult.azo("cstrtypdokladu").blp())
-                  && !queryResult.azo("cintertypinternihopohybu").blq()
-                  && queryResult.azo("cnintkvyratypdokladu").blm() == 0
-                  && queryResult.azo("cstrpromennakoment").blp() == StringResources.acq(-798627908)
-                  && !queryResult.azo("mcislokarty").blq()
+                if (!string.IsNullOrEmpty(queryResult.GetField("cstrtypdokladu").GetText())
+                  && !queryResult.GetField("cintertypinternihopohybu").IsNull()
+                  && queryResult.GetField("cnintkvyratypdokladu").GetInt() == 0
+                  && queryResult.GetField("cstrpromennakoment").GetText() == StringResources.acq(-798627908)
+                  && !queryResult.GetField("mcislokarty").IsNull()
                   )
                 {
-                    if (!LoadDocumentLines(StringResources.acq(-798653174), queryResult.azo("mint64karta").blm(), slotId))
+                    if (!LoadDocumentLines(StringResources.acq(-798653174), queryResult.GetField("mint64karta").GetInt(), slotId))
                     {
                         return result;
                     }
                 }
-            } while (queryResult.azo());
+            } while (queryResult.Read());
 
             offset += pageSize;
         }
@@ -331,27 +331,27 @@ internal sealed class SalesReportBuilder
 
         while (true)
         {
-            RemoteDataChannel channel = this.GetContext().bri().bsn();
+            RemoteDataChannel channel = this.GetContext().GetEngineSession().GetChannel();
             conditions = new string[3];
             conditions[0] = string.Format("cc_k_karty={0}", slotId);
             conditions[1] = string.Format("cstrzkracenikovc='{0}'", kind);
             conditions[2] = string.Format("ce > {0}", GetBranchId());
-            queryResult = QueryExecutor.yh(channel, "cc_m_skupvelko", QueryExecutor.ParamBuilder.yi(conditions), null, null, offset, pageSize);
+            queryResult = QueryExecutor.Query(channel, "cc_m_skupvelko", QueryExecutor.ParamBuilder.AddConditions(conditions), null, null, offset, pageSize);
 
             if (queryResult == null) { break; }
 
             do
             {
-                if (this.GetContext().brv()) { return result; }
+                if (this.GetContext().GetIsCancelDownload()) { return result; }
 
-                if (!string.IsNullOrEmpty(queryResult.azo("cstrcisloradkuc").blp()))
+                if (!string.IsNullOrEmpty(queryResult.GetField("cstrcisloradkuc").GetText()))
                 {
-                    if (!LoadDocumentLines(StringResources.acq(-798652195), queryResult.azo("mnint64docasperado").blm(), slotId))
+                    if (!LoadDocumentLines(StringResources.acq(-798652195), queryResult.GetField("mnint64docasperado").GetInt(), slotId))
                     {
                         return result;
                     }
                 }
-            } while (queryResult.azo());
+            } while (queryResult.Read());
 
             offset += pageSize;
         }
@@ -368,30 +368,30 @@ internal sealed class SalesReportBuilder
     {
         int cardId = 0;
 
-        RemoteDataChannel channel = this.GetContext().bri().bsn();
+        RemoteDataChannel channel = this.GetContext().GetEngineSession().GetChannel();
         string[] conditions = new string[3];
         conditions[0] = string.Format("cc_k_karty={0}", slotId);
         conditions[1] = string.Format(StringResources.acq(-798652942), kind);
         conditions[2] = string.Format("cc_k_doklad={0}", recordId);
-        QueryResult queryResult = QueryExecutor.yh(channel, "cc_m_doklad", QueryExecutor.ParamBuilder.yi(conditions), null, null, 0, -1);
+        QueryResult queryResult = QueryExecutor.Query(channel, "cc_m_doklad", QueryExecutor.ParamBuilder.AddConditions(conditions), null, null, 0, -1);
         if (queryResult != null)
         {
             do
             {
-                if (queryResult.azo(StringResources.acq(-798642810)).blm() == 0)
+                if (queryResult.GetField(StringResources.acq(-798642810)).GetInt() == 0)
                 {
-                    cardId = queryResult.azo(StringResources.acq(-798642761)).blm();
+                    cardId = queryResult.GetField(StringResources.acq(-798642761)).GetInt();
 
                     System.Data.DataRow newRow = _salesTable.NewRow();
                     // A fresh GUID completes the primary key, so two lines for the same card and
                     // date never collide.
                     newRow["cguidradap"] = System.Guid.NewGuid();
                     newRow["cc_k_miteval"] = cardId;
-                    newRow["ddniddoklad"] = queryResult.azo("ddniddoklad").blr();
-                    newRow["mcenamj"] = queryResult.azo("mcena").blo();
-                    newRow["mcenamjtypceny"] = (VatType)queryResult.azo("cintertypceny").blm();
-                    newRow["msmnozstvi"] = queryResult.azo("msmnozstvi").blo();
-                    newRow["cstrcislodokladu"] = queryResult.azo("cstrcislodokladu").blp();
+                    newRow["ddniddoklad"] = queryResult.GetField("ddniddoklad").GetDate();
+                    newRow["mcenamj"] = queryResult.GetField("mcena").GetDecimal();
+                    newRow["mcenamjtypceny"] = (VatType)queryResult.GetField("cintertypceny").GetInt();
+                    newRow["msmnozstvi"] = queryResult.GetField("msmnozstvi").GetDecimal();
+                    newRow["cstrcislodokladu"] = queryResult.GetField("cstrcislodokladu").GetText();
                     // The record id is stored as the line number and the slot id as the year, and
                     // the report reads them back under those names.
                     newRow["mcisloradkuvtabulce"] = recordId;
@@ -405,7 +405,7 @@ internal sealed class SalesReportBuilder
                         _cardSales.Add(cardId, 0);
                     }
                 }
-            } while (queryResult.azo());
+            } while (queryResult.Read());
         }
         return true;
     }
@@ -415,7 +415,7 @@ internal sealed class SalesReportBuilder
         bool include;
 
         List<TimeSlot> slots = new List<TimeSlot>();
-        foreach (TimeSlot slot in this.GetContext().bri().bsn().ReadRecords())
+        foreach (TimeSlot slot in this.GetContext().GetEngineSession().GetChannel().ReadRecords())
         {
             include = true;
             if (slot.End < new DateTime(GetYear(), 1, 1))
@@ -431,7 +431,7 @@ internal sealed class SalesReportBuilder
 
         if (slots.Count == 0)
         {
-            slots.Add(this.GetContext().bri().bsp());
+            slots.Add(this.GetContext().GetEngineSession().GetCurrentPeriod());
         }
 
         return slots;

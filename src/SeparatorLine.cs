@@ -7,15 +7,15 @@ using System.Windows.Forms;
 /// </summary>
 internal sealed class SeparatorLine : Control
 {
-    public BorderKind bgg { get; set; }
-    public FlatKind bgh { get; set; }
-    public Color bgi { get; set; }
-    public Color bgj { get; set; }
+    public BorderKind Border { get; set; }
+    public FlatKind Flat { get; set; }
+    public Color LightColor { get; set; }
+    public Color DarkColor { get; set; }
 
     protected override void OnPaint(PaintEventArgs e)
     {
-        using (Pen dark = new Pen(bgj))
-        using (Pen light = new Pen(bgi))
+        using (Pen dark = new Pen(DarkColor))
+        using (Pen light = new Pen(LightColor))
         {
             e.Graphics.DrawRectangle(dark, 0, 0, Width - 2, Height - 2);
             e.Graphics.DrawRectangle(light, 1, 1, Width - 2, Height - 2);

@@ -18,7 +18,7 @@ internal sealed class SettingsStore
 		this.SetProcedureName(procedureName);
 		this.SetOwnerId(ownerId);
 		this.queryOptions = new QueryOptions();
-		this.queryOptions.pd();
+		this.queryOptions.Reset();
 		this.filters = new FilterSet();
 		this.entries = new EntryList();
 	}
@@ -50,18 +50,18 @@ internal sealed class SettingsStore
 	{
 		string text = defaultValue;
 		this.filters.Clear();
-		this.filters.md("ModuleName", FilterOperator.Equal, FieldValue.bly(moduleName));
-		this.filters.md("RecordPrefix", FilterOperator.Equal, FieldValue.bly(prefix));
+		this.filters.Add("ModuleName", FilterOperator.Equal, FieldValue.FromText(moduleName));
+		this.filters.Add("RecordPrefix", FilterOperator.Equal, FieldValue.FromText(prefix));
 		if (this.GetOwnerId() != 0)
 		{
-			this.filters.md("ModuleType", FilterOperator.Equal, FieldValue.blv(this.GetOwnerId()));
+			this.filters.Add("ModuleType", FilterOperator.Equal, FieldValue.FromInt(this.GetOwnerId()));
 		}
-		QueryResult result = this.GetConnection().afp(this.GetProcedureName(), this.queryOptions, this.filters, null, 0, -1);
+		QueryResult result = this.GetConnection().Query(this.GetProcedureName(), this.queryOptions, this.filters, null, 0, -1);
 		// Only the first matching record is read, and any further matches are ignored.
-		if (result.azn > 0)
+		if (result.Count > 0)
 		{
-			result.azo();
-			text = result.azo("RecordValue").blp();
+			result.Read();
+			text = result.GetField("RecordValue").GetText();
 		}
 		else
 		{
@@ -143,29 +143,29 @@ internal sealed class SettingsStore
 		try
 		{
 			this.filters.Clear();
-			this.filters.md("ModuleName", FilterOperator.Equal, FieldValue.bly(moduleName));
-			this.filters.md("RecordPrefix", FilterOperator.Equal, FieldValue.bly(prefix));
+			this.filters.Add("ModuleName", FilterOperator.Equal, FieldValue.FromText(moduleName));
+			this.filters.Add("RecordPrefix", FilterOperator.Equal, FieldValue.FromText(prefix));
 			if (this.GetOwnerId() != 0)
 			{
-				this.filters.md("ModuleType", FilterOperator.Equal, FieldValue.blv(this.GetOwnerId()));
+				this.filters.Add("ModuleType", FilterOperator.Equal, FieldValue.FromInt(this.GetOwnerId()));
 			}
-			if (this.GetConnection().afp(this.GetProcedureName(), this.filters))
+			if (this.GetConnection().Exists(this.GetProcedureName(), this.filters))
 			{
 				this.entries.Clear();
-				this.entries.AddEntry("RecordValue", FieldValue.bly(value));
-				result = this.GetConnection().afp(this.GetProcedureName(), this.entries, this.filters) > 0;
+				this.entries.AddEntry("RecordValue", FieldValue.FromText(value));
+				result = this.GetConnection().Update(this.GetProcedureName(), this.entries, this.filters) > 0;
 			}
 			else
 			{
 				this.entries.Clear();
-				this.entries.AddEntry("ModuleName", FieldValue.bly(moduleName));
-				this.entries.AddEntry("RecordPrefix", FieldValue.bly(prefix));
-				this.entries.AddEntry("RecordValue", FieldValue.bly(value));
+				this.entries.AddEntry("ModuleName", FieldValue.FromText(moduleName));
+				this.entries.AddEntry("RecordPrefix", FieldValue.FromText(prefix));
+				this.entries.AddEntry("RecordValue", FieldValue.FromText(value));
 				if (this.GetOwnerId() != 0)
 				{
-					this.entries.AddEntry("ModuleType", FieldValue.blv(this.GetOwnerId()));
+					this.entries.AddEntry("ModuleType", FieldValue.FromInt(this.GetOwnerId()));
 				}
-				this.GetConnection().afp(this.GetProcedureName(), this.entries);
+				this.GetConnection().Insert(this.GetProcedureName(), this.entries);
 				result = true;
 			}
 		}

@@ -58,7 +58,7 @@ internal sealed class StatusForm : Form
     /// </summary>
     private void linkHideFrmSyn_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-        Provider().bcz(true);
+        Provider().SetIsCancelDownload(true);
     }
 
     private void WofoSplashForm_Shown(object sender, EventArgs e)

@@ -91,7 +91,7 @@ sealed class SyncJob
         // The loader is shown before any report is built and hidden only after the upload attempt,
         // so a failure anywhere still reaches Hide; the finally block brings an exception thrown
         // inside RunFullSyncAsync there too.
-        GetSettings().get_Loader().Show();
+        GetSettings().GetLoader().Show();
         bool succeeded = false;
         try
         {
@@ -105,11 +105,11 @@ sealed class SyncJob
             SetIsBusy(!succeeded);
             // The cancel message is logged after the run whether or not the run succeeded, because
             // it depends only on the cancel flag in the settings.
-            if (GetSettings().brv() && GetSettings().get_Logger() != null)
+            if (GetSettings().GetIsCancelDownload() && GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(GetString(-798625707));
+                GetSettings().GetLogger().Error(GetString(-798625707));
             }
-            GetSettings().get_Loader().Hide();
+            GetSettings().GetLoader().Hide();
         }
         bool result = !GetIsBusy();
         return result;
@@ -124,11 +124,11 @@ sealed class SyncJob
         // receivables or aging data loaded by one builder is seen by the next builder handed the
         // same instance.
         ReportController request = new ReportController(GetSettings());
-        ApiClient session = new ApiClient(GetSettings().get_Data().getOrgID(), false);
+        ApiClient session = new ApiClient(GetSettings().GetData().GetOrgID(), false);
         // The step read from the session picks exactly one report per run; 0 is the fallback when
         // no value is stored, and a value matching no case builds nothing but still uploads
         // whatever the document holds.
-        ReportType step = (ReportType)session.pp(GetString(-798629127), GetString(-798625648), 0);
+        ReportType step = (ReportType)session.GetValue(GetString(-798629127), GetString(-798625648), 0);
         switch (step)
         {
             case ReportType.Import:
@@ -203,7 +203,7 @@ sealed class SyncJob
         apiClient.Finish();
         // The debug copy holds the plain JSON before compression and encryption; any failure
         // writing it is swallowed so that a bad folder or locked file never stops the upload.
-        if (GetSettings().get_SaveDebugFile())
+        if (GetSettings().GetSaveDebugFile())
         {
             try
             {
@@ -211,7 +211,7 @@ sealed class SyncJob
                 // The timestamp is built from local time to the second, so two runs within the
                 // same second format the same name and the later write replaces the earlier file.
                 string stamp = string.Format(GetString(-798625663), now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second);
-                File.WriteAllText(string.Format(GetString(-798625617), GetSettings().get_DebugFolder(), stamp), apiClient.ToJson());
+                File.WriteAllText(string.Format(GetString(-798625617), GetSettings().GetDebugFolder(), stamp), apiClient.ToJson());
             }
             catch
             {
@@ -220,7 +220,7 @@ sealed class SyncJob
         // Order matters: the JSON is gzip-compressed first, then XTEA-encrypted with the key from
         // the security settings and base64-encoded, and only then cut into pieces of at most 10000
         // characters. For example a 25000-character payload gives pieces of 10000, 10000 and 5000.
-        List<string> chunks = SplitIntoChunks(XteaCipher.EncryptTextToBase64ByTextKey(GzipText.Compress(apiClient.ToJson()), GetSettings().get_Security().get_Key()), 10000);
+        List<string> chunks = SplitIntoChunks(XteaCipher.EncryptTextToBase64ByTextKey(GzipText.Compress(apiClient.ToJson()), GetSettings().GetSecurity().GetKey()), 10000);
         PageUploader pageClient = new PageUploader(GetSettings());
         // Chunk numbers sent to the service start at 1, while the list index starts at 0, hence
         // the chunkIndex - 1 lookup.
@@ -228,11 +228,11 @@ sealed class SyncJob
         {
             // The token is parsed as a Guid on every send, so a token that is not a valid Guid
             // throws a FormatException here instead of returning false.
-            if (!await pageClient.SendAsync(new Guid(GetSettings().get_Data().getToken()), chunks[chunkIndex - 1], chunkIndex))
+            if (!await pageClient.SendAsync(new Guid(GetSettings().GetData().GetToken()), chunks[chunkIndex - 1], chunkIndex))
             {
-                if (GetSettings().get_Logger() != null)
+                if (GetSettings().GetLogger() != null)
                 {
-                    GetSettings().get_Logger().error(pageClient.GetLastError());
+                    GetSettings().GetLogger().Error(pageClient.GetLastError());
                 }
                 // The first failed chunk stops the upload; the chunks already sent are not
                 // withdrawn and the closing call below is never made.
@@ -241,11 +241,11 @@ sealed class SyncJob
         }
         // After all chunks succeed, a closing call passes the total chunk count and an empty
         // payload; the run counts as successful only if this call also succeeds.
-        if (!await pageClient.SendAsync(new Guid(GetSettings().get_Data().getToken()), 2, chunks.Count, string.Empty))
+        if (!await pageClient.SendAsync(new Guid(GetSettings().GetData().GetToken()), 2, chunks.Count, string.Empty))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(pageClient.GetLastError());
+                GetSettings().GetLogger().Error(pageClient.GetLastError());
             }
             return succeeded;
         }
@@ -293,9 +293,9 @@ sealed class SyncJob
         // The step title is written through the error logger even though it marks progress, so the
         // log shows which report was in work before a later failure.
         string text = GetString(-798625572);
-        if (GetSettings().get_Logger() != null)
+        if (GetSettings().GetLogger() != null)
         {
-            GetSettings().get_Logger().error(text);
+            GetSettings().GetLogger().Error(text);
         }
         if (GetStatusLabel() != null)
         {
@@ -307,12 +307,12 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        ProfitReport gd = new ProfitReport(GetSettings(), GetSettings().get_Data().getOrgID());
+        ProfitReport gd = new ProfitReport(GetSettings(), GetSettings().GetData().GetOrgID());
         if (!gd.Build())
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(gd.StatusMessage);
+                GetSettings().GetLogger().Error(gd.StatusMessage);
             }
             return false;
         }
@@ -326,9 +326,9 @@ sealed class SyncJob
         // literal null rather than as an empty array.
         if (!gd.BuildReport(out list, out list2, out list3))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(gd.StatusMessage);
+                GetSettings().GetLogger().Error(gd.StatusMessage);
             }
             return false;
         }
@@ -343,9 +343,9 @@ sealed class SyncJob
     {
         bool flag = false;
         string text = GetString(-798625424);
-        if (GetSettings().get_Logger() != null)
+        if (GetSettings().GetLogger() != null)
         {
-            GetSettings().get_Logger().error(text);
+            GetSettings().GetLogger().Error(text);
         }
         if (GetStatusLabel() != null)
         {
@@ -354,12 +354,12 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        ImportContext ez = new ImportContext(GetSettings(), GetSettings().get_Data().getOrgID());
+        ImportContext ez = new ImportContext(GetSettings(), GetSettings().GetData().GetOrgID());
         if (!ez.LoadSettings())
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(ez.GetErrorMessage());
+                GetSettings().GetLogger().Error(ez.GetErrorMessage());
             }
             return false;
         }
@@ -388,9 +388,9 @@ sealed class SyncJob
         // read from the controller rather than from the report.
         if (!flag2 && !request.LoadPeriod(periodStart, periodEnd, ez.GetUnit(), ez.GetYear(), ez.GetOffset()))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(request.GetErrorMessage());
+                GetSettings().GetLogger().Error(request.GetErrorMessage());
             }
             return false;
         }
@@ -399,9 +399,9 @@ sealed class SyncJob
         List<ImportTotal> list3 = null;
         if (!ez.BuildReport(request, out list, out list2, out list3))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(ez.GetErrorMessage());
+                GetSettings().GetLogger().Error(ez.GetErrorMessage());
             }
             return false;
         }
@@ -416,9 +416,9 @@ sealed class SyncJob
     {
         bool flag = false;
         string text = GetString(-798650774);
-        if (GetSettings().get_Logger() != null)
+        if (GetSettings().GetLogger() != null)
         {
-            GetSettings().get_Logger().error(text);
+            GetSettings().GetLogger().Error(text);
         }
         if (GetStatusLabel() != null)
         {
@@ -427,12 +427,12 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        ReportSettings ga = new ReportSettings(GetSettings(), GetSettings().get_Data().getOrgID());
+        ReportSettings ga = new ReportSettings(GetSettings(), GetSettings().GetData().GetOrgID());
         if (!ga.LoadSettings())
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(ga.GetErrorMessage());
+                GetSettings().GetLogger().Error(ga.GetErrorMessage());
             }
             return false;
         }
@@ -451,9 +451,9 @@ sealed class SyncJob
         // Unlike the import report, this load always passes an offset of 0.
         if (!flag2 && !request.LoadPeriod(periodStart, periodEnd, ga.GetUnit(), ga.GetYear(), 0))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(request.GetErrorMessage());
+                GetSettings().GetLogger().Error(request.GetErrorMessage());
             }
             return false;
         }
@@ -461,9 +461,9 @@ sealed class SyncJob
         List<SettingEntry> list2 = null;
         if (!ga.BuildReport(request, out list, out list2))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(ga.GetErrorMessage());
+                GetSettings().GetLogger().Error(ga.GetErrorMessage());
             }
             return false;
         }
@@ -477,9 +477,9 @@ sealed class SyncJob
     {
         bool flag = false;
         string text = GetString(-798650623);
-        if (GetSettings().get_Logger() != null)
+        if (GetSettings().GetLogger() != null)
         {
-            GetSettings().get_Logger().error(text);
+            GetSettings().GetLogger().Error(text);
         }
         if (GetStatusLabel() != null)
         {
@@ -488,12 +488,12 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        ReceivablesReport ai = new ReceivablesReport(GetSettings(), GetSettings().get_Data().getOrgID());
+        ReceivablesReport ai = new ReceivablesReport(GetSettings(), GetSettings().GetData().GetOrgID());
         if (!ai.LoadSettings())
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(ai.GetReportTitle());
+                GetSettings().GetLogger().Error(ai.GetReportTitle());
             }
             return false;
         }
@@ -507,9 +507,9 @@ sealed class SyncJob
         }
         if (!flag2 && !request.LoadReceivables(ai.GetShowZeroBalances(), ai.GetReportDate(), ai.GetMinimumAmount()))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(request.GetErrorMessage());
+                GetSettings().GetLogger().Error(request.GetErrorMessage());
             }
             return false;
         }
@@ -517,9 +517,9 @@ sealed class SyncJob
         List<ReportRecord> list2 = null;
         if (!ai.BuildAgingReport(request, out list, out list2))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(ai.GetReportTitle());
+                GetSettings().GetLogger().Error(ai.GetReportTitle());
             }
             return false;
         }
@@ -533,9 +533,9 @@ sealed class SyncJob
     {
         bool flag = false;
         string text = GetString(-798650482);
-        if (GetSettings().get_Logger() != null)
+        if (GetSettings().GetLogger() != null)
         {
-            GetSettings().get_Logger().error(text);
+            GetSettings().GetLogger().Error(text);
         }
         if (GetStatusLabel() != null)
         {
@@ -544,12 +544,12 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        AgingReport dp = new AgingReport(GetSettings(), GetSettings().get_Data().getOrgID());
+        AgingReport dp = new AgingReport(GetSettings(), GetSettings().GetData().GetOrgID());
         if (!dp.LoadSettings())
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(dp.GetCurrency());
+                GetSettings().GetLogger().Error(dp.GetCurrency());
             }
             return false;
         }
@@ -563,9 +563,9 @@ sealed class SyncJob
         }
         if (!flag2 && !request.LoadAging(dp.GetIsEnabled(), dp.GetReportDate(), dp.GetThreshold()))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(request.GetErrorMessage());
+                GetSettings().GetLogger().Error(request.GetErrorMessage());
             }
             return false;
         }
@@ -573,9 +573,9 @@ sealed class SyncJob
         List<PaymentItem> list2 = null;
         if (!dp.BuildAgingReport(request, out list, out list2))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(dp.GetCurrency());
+                GetSettings().GetLogger().Error(dp.GetCurrency());
             }
             return false;
         }
@@ -589,9 +589,9 @@ sealed class SyncJob
     {
         bool flag = false;
         string text = GetString(-798651381);
-        if (GetSettings().get_Logger() != null)
+        if (GetSettings().GetLogger() != null)
         {
-            GetSettings().get_Logger().error(text);
+            GetSettings().GetLogger().Error(text);
         }
         if (GetStatusLabel() != null)
         {
@@ -600,12 +600,12 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        ReminderBuilder ak = new ReminderBuilder(GetSettings(), GetSettings().get_Data().getOrgID());
+        ReminderBuilder ak = new ReminderBuilder(GetSettings(), GetSettings().GetData().GetOrgID());
         if (!ak.LoadSettings())
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(ak.GetReminderTitle());
+                GetSettings().GetLogger().Error(ak.GetReminderTitle());
             }
             return false;
         }
@@ -622,18 +622,18 @@ sealed class SyncJob
         // as in the other reports.
         if (!flag2 && !request.LoadAging(ak.GetSkipSent(), ak.GetReportDate(), ak.GetMinimumAmount()))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(ak.GetReminderTitle());
+                GetSettings().GetLogger().Error(ak.GetReminderTitle());
             }
             return false;
         }
         List<ReminderLine> list = null;
         if (!ak.BuildReminderList(request, out list))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(ak.GetReminderTitle());
+                GetSettings().GetLogger().Error(ak.GetReminderTitle());
             }
             return false;
         }
@@ -649,9 +649,9 @@ sealed class SyncJob
     {
         bool flag = false;
         string text = GetString(-798651184);
-        if (GetSettings().get_Logger() != null)
+        if (GetSettings().GetLogger() != null)
         {
-            GetSettings().get_Logger().error(text);
+            GetSettings().GetLogger().Error(text);
         }
         if (GetStatusLabel() != null)
         {
@@ -660,12 +660,12 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        LedgerSummary gn = new LedgerSummary(GetSettings(), GetSettings().get_Data().getOrgID());
+        LedgerSummary gn = new LedgerSummary(GetSettings(), GetSettings().GetData().GetOrgID());
         if (!gn.LoadCredentials())
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(gn.Login());
+                GetSettings().GetLogger().Error(gn.Login());
             }
             return false;
         }
@@ -675,9 +675,9 @@ sealed class SyncJob
         // settings.
         if (!gn.BuildSummary(DateTime.Now, out list, out list2))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(gn.Login());
+                GetSettings().GetLogger().Error(gn.Login());
             }
             return false;
         }
@@ -691,9 +691,9 @@ sealed class SyncJob
     {
         bool flag = false;
         string text = GetString(-798651032);
-        if (GetSettings().get_Logger() != null)
+        if (GetSettings().GetLogger() != null)
         {
-            GetSettings().get_Logger().error(text);
+            GetSettings().GetLogger().Error(text);
         }
         if (GetStatusLabel() != null)
         {
@@ -702,21 +702,21 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        DocumentListLoader fm = new DocumentListLoader(GetSettings(), GetSettings().get_Data().getOrgID());
+        DocumentListLoader fm = new DocumentListLoader(GetSettings(), GetSettings().GetData().GetOrgID());
         if (!fm.LoadSettings())
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(fm.SectionName());
+                GetSettings().GetLogger().Error(fm.SectionName());
             }
             return false;
         }
         List<DocumentRecord> list = null;
         if (!fm.LoadDocuments(out list))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(fm.SectionName());
+                GetSettings().GetLogger().Error(fm.SectionName());
             }
             return false;
         }
@@ -729,9 +729,9 @@ sealed class SyncJob
     {
         bool flag = false;
         string text = GetString(-798650882);
-        if (GetSettings().get_Logger() != null)
+        if (GetSettings().GetLogger() != null)
         {
-            GetSettings().get_Logger().error(text);
+            GetSettings().GetLogger().Error(text);
         }
         if (GetStatusLabel() != null)
         {
@@ -740,12 +740,12 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        SalesReportBuilder gs = new SalesReportBuilder(GetSettings(), GetSettings().get_Data().getOrgID());
+        SalesReportBuilder gs = new SalesReportBuilder(GetSettings(), GetSettings().GetData().GetOrgID());
         if (!gs.LoadSettings())
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(gs.GetSectionCode());
+                GetSettings().GetLogger().Error(gs.GetSectionCode());
             }
             return false;
         }
@@ -753,9 +753,9 @@ sealed class SyncJob
         ReportHeader2 br = null;
         if (!gs.BuildReport(out list, out br))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(gs.GetSectionCode());
+                GetSettings().GetLogger().Error(gs.GetSectionCode());
             }
             return false;
         }
@@ -769,9 +769,9 @@ sealed class SyncJob
     {
         bool flag = false;
         string text = GetString(-798651791);
-        if (GetSettings().get_Logger() != null)
+        if (GetSettings().GetLogger() != null)
         {
-            GetSettings().get_Logger().error(text);
+            GetSettings().GetLogger().Error(text);
         }
         if (GetStatusLabel() != null)
         {
@@ -780,12 +780,12 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        ReportGenerator di = new ReportGenerator(GetSettings(), GetSettings().get_Data().getOrgID());
+        ReportGenerator di = new ReportGenerator(GetSettings(), GetSettings().GetData().GetOrgID());
         if (!di.LoadConfiguration())
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(di.GetReportCode());
+                GetSettings().GetLogger().Error(di.GetReportCode());
             }
             return false;
         }
@@ -793,9 +793,9 @@ sealed class SyncJob
         ReportHeader2 fd = null;
         if (!di.BuildReport(out list, out fd))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(di.GetReportCode());
+                GetSettings().GetLogger().Error(di.GetReportCode());
             }
             return false;
         }
@@ -809,9 +809,9 @@ sealed class SyncJob
     {
         bool flag = false;
         string text = GetString(-798651618);
-        if (GetSettings().get_Logger() != null)
+        if (GetSettings().GetLogger() != null)
         {
-            GetSettings().get_Logger().error(text);
+            GetSettings().GetLogger().Error(text);
         }
         if (GetStatusLabel() != null)
         {
@@ -820,12 +820,12 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        ReportBuilder gm = new ReportBuilder(GetSettings(), GetSettings().get_Data().getOrgID());
+        ReportBuilder gm = new ReportBuilder(GetSettings(), GetSettings().GetData().GetOrgID());
         if (!gm.LoadSettings())
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(gm.GetSubtitle());
+                GetSettings().GetLogger().Error(gm.GetSubtitle());
             }
             return false;
         }
@@ -833,9 +833,9 @@ sealed class SyncJob
         ReportHeader2 cr = null;
         if (!gm.BuildReport(out list, out cr))
         {
-            if (GetSettings().get_Logger() != null)
+            if (GetSettings().GetLogger() != null)
             {
-                GetSettings().get_Logger().error(gm.GetSubtitle());
+                GetSettings().GetLogger().Error(gm.GetSubtitle());
             }
             return false;
         }

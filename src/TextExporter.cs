@@ -2,8 +2,8 @@ public sealed class TextExporter : ConnectionInfo
 {
 	public void ExportText(string text)
 	{
-		BinaryRecordWriter writer = afp(StringResources.acq(-798634445), false);
-		writer.aod(text);
-		writer.bnt();
+		BinaryRecordWriter writer = CreateCall(StringResources.acq(-798634445), false);
+		writer.Write(text);
+		writer.Send();
 	}
 }

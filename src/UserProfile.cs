@@ -2,7 +2,7 @@ using System.IO;
 
 /// <summary>
 /// The profile that ProfileDialog edits: the name, and the engine's user and database that it was
-/// checked against. bjv() keeps it, encrypted, in the program's folder, where the next start
+/// checked against. Save() keeps it, encrypted, in the program's folder, where the next start
 /// finds it.
 /// </summary>
 internal sealed class UserProfile
@@ -18,7 +18,7 @@ internal sealed class UserProfile
     public UserProfile(AppContext context)
     {
         this.context = context;
-        path = Path.Combine(context.brd(), "profile.dat");
+        path = Path.Combine(context.GetProgramFolder(), "profile.dat");
         string kept;
         if (CryptoUtil.TryReadEncryptedFile(path, out kept))
         {
@@ -26,32 +26,32 @@ internal sealed class UserProfile
         }
     }
 
-    public AppContext ua()
+    public AppContext GetContext()
     {
         return context;
     }
 
-    public void ua(int userId)
+    public void SetUserId(int userId)
     {
         this.userId = userId;
     }
 
-    public void ua(string database)
+    public void SetDatabase(string database)
     {
         this.database = database;
     }
 
-    public void ub(string login)
+    public void SetLogin(string login)
     {
         this.login = login;
     }
 
-    public string uc()
+    public string GetName()
     {
         return name;
     }
 
-    public void uc(string name)
+    public void SetName(string name)
     {
         this.name = name;
     }
@@ -59,12 +59,12 @@ internal sealed class UserProfile
     /// <summary>
     /// Why the profile could not be kept.
     /// </summary>
-    public string ud()
+    public string GetMessage()
     {
         return message;
     }
 
-    public bool bjv()
+    public bool Save()
     {
         if (!CryptoUtil.TryWriteEncryptedFile(path, string.Join("\n", name, database, login, userId)))
         {

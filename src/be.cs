@@ -1,7 +1,7 @@
 /// <summary>
 /// State of a report entry; FindActive looks for Active.
 /// </summary>
-public enum be
+public enum EntryState
 {
     Inactive = 0,
     Active = 1

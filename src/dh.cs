@@ -1,7 +1,7 @@
 /// <summary>
 /// Kind of document that the report controller holds.
 /// </summary>
-internal enum dh
+internal enum DocumentType
 {
     None = 0
 }

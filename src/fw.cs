@@ -1,7 +1,7 @@
 /// <summary>
 /// Kind of the report controller's state.
 /// </summary>
-internal enum fw
+internal enum ReportStateKind
 {
     None = 0
 }

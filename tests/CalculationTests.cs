@@ -69,8 +69,8 @@ public class CalculationTests
         Assert.Null(columns.FindByCode("banka"));
 
         ItemList2 entries = new ItemList2();
-        ReportEntry inactive = new ReportEntry { ts = be.Inactive, tr = "mesicni" };
-        ReportEntry active = new ReportEntry { ts = be.Active, tr = "rocni" };
+        ReportEntry inactive = new ReportEntry { State = EntryState.Inactive, LowerName = "mesicni" };
+        ReportEntry active = new ReportEntry { State = EntryState.Active, LowerName = "rocni" };
         Assert.Null(entries.FindActive());
         entries.Add(inactive);
         entries.Add(active);

@@ -12,9 +12,9 @@ public class EngineTests
         {
             do
             {
-                ids.Add(result.azo("Id").blm());
+                ids.Add(result.GetField("Id").GetInt());
             }
-            while (result.azo());
+            while (result.Read());
         }
         return ids;
     }
@@ -38,8 +38,8 @@ public class EngineTests
         Assert.True(store.SetIntValue("Sync", "Pages", 13));
         Assert.Equal(13, store.GetIntValue("Sync", "Pages", 0));
         FilterSet pages = new FilterSet();
-        pages.md("RecordPrefix", FilterOperator.Equal, FieldValue.bly("Pages"));
-        Assert.Equal(1, connection.afp("Settings", null, pages, null, 0, -1).azn);
+        pages.Add("RecordPrefix", FilterOperator.Equal, FieldValue.FromText("Pages"));
+        Assert.Equal(1, connection.Query("Settings", null, pages, null, 0, -1).Count);
 
         Assert.Equal("none", store.GetStringValue("Sync", "Missing", "none"));
         Assert.Equal(7, store.GetIntValue("Other", "Pages", 7));
@@ -96,8 +96,8 @@ public class EngineTests
         Assert.Equal(new DateTime(2025, 1, 1), periods[1].Start);
         Assert.Equal(new DateTime(2025, 12, 31), periods[1].End);
         Assert.Equal("2025", periods[1].Label);
-        Assert.Equal(2026, QueryExecutor.yh(channel, "2026").Id);
-        Assert.Null(QueryExecutor.yh(channel, "1999"));
+        Assert.Equal(2026, QueryExecutor.FindPeriod(channel, "2026").Id);
+        Assert.Null(QueryExecutor.FindPeriod(channel, "1999"));
     }
 
     [Fact]
@@ -105,37 +105,37 @@ public class EngineTests
     {
         ConnectionInfo connection = Engine.Connect<ConnectionInfo>();
         QueryParameters byId = new QueryParameters();
-        byId.ym("Id", ParameterKind.Ascending);
+        byId.Add("Id", ParameterKind.Ascending);
 
-        Assert.Equal(new[] { 2025, 2026 }, Ids(QueryExecutor.yh(connection, "Periods", null, null, byId, 1, 2)));
-        Assert.Equal(new[] { 2027 }, Ids(QueryExecutor.yh(connection, "Periods", null, null, byId, 3, 2)));
-        Assert.Null(QueryExecutor.yh(connection, "Periods", null, null, byId, 4, 2));
-        Assert.Null(QueryExecutor.yh(connection, "Periods", QueryExecutor.ParamBuilder.yi(new[] { "Id > 3000" }), null, null, 0, -1));
+        Assert.Equal(new[] { 2025, 2026 }, Ids(QueryExecutor.Query(connection, "Periods", null, null, byId, 1, 2)));
+        Assert.Equal(new[] { 2027 }, Ids(QueryExecutor.Query(connection, "Periods", null, null, byId, 3, 2)));
+        Assert.Null(QueryExecutor.Query(connection, "Periods", null, null, byId, 4, 2));
+        Assert.Null(QueryExecutor.Query(connection, "Periods", QueryExecutor.ParamBuilder.AddConditions(new[] { "Id > 3000" }), null, null, 0, -1));
 
-        FilterSet joined = QueryExecutor.ParamBuilder.yi(new[] { "Id = 2024 OR Id = 2025", "Id <> 2024" });
-        Assert.Equal(new[] { 2025 }, Ids(QueryExecutor.yh(connection, "Periods", joined, null, null, 0, -1)));
-        joined.mf();
-        QueryExecutor.ParamBuilder.yi(ref joined, new[] { "Kind = 2" });
-        Assert.Null(QueryExecutor.yh(connection, "Periods", joined, null, null, 0, -1));
+        FilterSet joined = QueryExecutor.ParamBuilder.AddConditions(new[] { "Id = 2024 OR Id = 2025", "Id <> 2024" });
+        Assert.Equal(new[] { 2025 }, Ids(QueryExecutor.Query(connection, "Periods", joined, null, null, 0, -1)));
+        joined.Group();
+        QueryExecutor.ParamBuilder.AddConditions(ref joined, new[] { "Kind = 2" });
+        Assert.Null(QueryExecutor.Query(connection, "Periods", joined, null, null, 0, -1));
 
         QueryParameters newestFirst = new QueryParameters();
-        newestFirst.ym("Start", ParameterKind.Date);
-        Assert.Equal(new[] { 2027 }, Ids(QueryExecutor.yh(connection, "Periods", null, null, newestFirst, 0, 1)));
+        newestFirst.Add("Start", ParameterKind.Date);
+        Assert.Equal(new[] { 2027 }, Ids(QueryExecutor.Query(connection, "Periods", null, null, newestFirst, 0, 1)));
         QueryParameters sum = new QueryParameters();
-        sum.ym("Id", ParameterKind.Sum);
-        Assert.Equal(2024 + 2025 + 2026 + 2027, QueryExecutor.yh(connection, "Periods", null, null, sum, 0, 1).azo("Id").blm());
+        sum.Add("Id", ParameterKind.Sum);
+        Assert.Equal(2024 + 2025 + 2026 + 2027, QueryExecutor.Query(connection, "Periods", null, null, sum, 0, 1).GetField("Id").GetInt());
 
         EntryList entries = new EntryList();
-        entries.AddEntry("ModuleName", FieldValue.bly("Zákazník 'A'"));
-        entries.AddEntry("ModuleType", FieldValue.blv(3));
-        connection.afp("Settings", entries);
+        entries.AddEntry("ModuleName", FieldValue.FromText("Zákazník 'A'"));
+        entries.AddEntry("ModuleType", FieldValue.FromInt(3));
+        connection.Insert("Settings", entries);
         FilterSet quoted = new FilterSet();
-        quoted.md("ModuleName", FilterOperator.Equal, FieldValue.bly("Zákazník 'A'"));
-        QueryResult found = QueryExecutor.yh(connection, "Settings", quoted, null, null, 0, -1);
-        Assert.Equal(3, found.azo("ModuleType").blm());
-        Assert.True(found.azo("RecordValue").blq());
-        Assert.False(connection.afp("Settings", QueryExecutor.ParamBuilder.yi(new[] { "ModuleName = 'Zákazník ''B'''" })));
+        quoted.Add("ModuleName", FilterOperator.Equal, FieldValue.FromText("Zákazník 'A'"));
+        QueryResult found = QueryExecutor.Query(connection, "Settings", quoted, null, null, 0, -1);
+        Assert.Equal(3, found.GetField("ModuleType").GetInt());
+        Assert.True(found.GetField("RecordValue").IsNull());
+        Assert.False(connection.Exists("Settings", QueryExecutor.ParamBuilder.AddConditions(new[] { "ModuleName = 'Zákazník ''B'''" })));
 
-        Assert.Throws<InvalidOperationException>(() => QueryExecutor.yh(connection, "NoSuchTable", null, null, null, 0, -1));
+        Assert.Throws<InvalidOperationException>(() => QueryExecutor.Query(connection, "NoSuchTable", null, null, null, 0, -1));
     }
 }

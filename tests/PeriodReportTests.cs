@@ -60,13 +60,13 @@ public class PeriodReportTests
         DateTime start;
         DateTime end;
 
-        ImportContext month = new ImportContext(null, Run.Context(string.Empty, Import(1, 0)).get_Data().getOrgID());
+        ImportContext month = new ImportContext(null, Run.Context(string.Empty, Import(1, 0)).GetData().GetOrgID());
         Assert.True(month.LoadSettings());
         month.GetPeriod(out start, out end);
         Assert.Equal(new DateTime(today.Year, today.Month, 1), start);
         Assert.Equal(start.AddMonths(1).AddDays(-1), end);
 
-        ImportContext lastQuarter = new ImportContext(null, Run.Context(string.Empty, Import(2, -1)).get_Data().getOrgID());
+        ImportContext lastQuarter = new ImportContext(null, Run.Context(string.Empty, Import(2, -1)).GetData().GetOrgID());
         Assert.True(lastQuarter.LoadSettings());
         lastQuarter.GetPeriod(out start, out end);
         Assert.Equal(1, start.Day);
@@ -75,14 +75,14 @@ public class PeriodReportTests
         Assert.Equal(start.AddMonths(3).AddDays(-1), end);
         Assert.Equal("-1", lastQuarter.GetOffsetText());
 
-        ImportContext nextYear = new ImportContext(null, Run.Context(string.Empty, Import(3, 1)).get_Data().getOrgID());
+        ImportContext nextYear = new ImportContext(null, Run.Context(string.Empty, Import(3, 1)).GetData().GetOrgID());
         Assert.True(nextYear.LoadSettings());
         nextYear.GetPeriod(out start, out end);
         Assert.Equal(new DateTime(today.Year + 1, 1, 1), start);
         Assert.Equal(new DateTime(today.Year + 1, 12, 31), end);
         Assert.Equal(today.Year + 1, nextYear.GetYear());
 
-        ImportContext week = new ImportContext(null, Run.Context(string.Empty, Import(4, 0)).get_Data().getOrgID());
+        ImportContext week = new ImportContext(null, Run.Context(string.Empty, Import(4, 0)).GetData().GetOrgID());
         Assert.False(week.LoadSettings());
         Assert.Contains("4", week.GetErrorMessage());
     }

@@ -22,7 +22,7 @@ public class ReceivablesTests
     private static void Build(AppContext context, out List<InvoiceGroup> lines, out List<ReportRecord> records)
     {
         ReportController controller = new ReportController(context);
-        ReceivablesReport report = new ReceivablesReport(context, context.get_Data().getOrgID());
+        ReceivablesReport report = new ReceivablesReport(context, context.GetData().GetOrgID());
         Assert.True(report.LoadSettings());
         Assert.True(controller.LoadReceivables(report.GetShowZeroBalances(), report.GetReportDate(), report.GetMinimumAmount()));
         Assert.True(report.BuildAgingReport(controller, out lines, out records));
@@ -101,22 +101,22 @@ public class ReceivablesTests
         for (int i = 1; i <= 49; i++)
         {
             EntryList document = new EntryList();
-            document.AddEntry("PrijemceNazev", FieldValue.blv(200 + i));
-            document.AddEntry("NazevFirmy", FieldValue.bly("Firma " + i));
-            document.AddEntry("BankSpojeniCastka_DM_1", FieldValue.bly("FX-" + i));
-            document.AddEntry("DatumVystaveni", FieldValue.bly("2026-01-01"));
-            document.AddEntry("PotrebaRozhodnoutDatum", FieldValue.bly("2026-02-01"));
-            document.AddEntry("BankSpojeniCastkaPlatby_DM", FieldValue.blv(100 + i));
-            document.AddEntry("ZbyvaPredepsatUhraditCelkem_DM", FieldValue.blv(i == 1 ? 0 : 100 + i));
-            document.AddEntry("PrimarniNabidkaMS", FieldValue.blv(0));
-            document.AddEntry("BankSpojeniOverenoIS", FieldValue.blv(0));
-            document.AddEntry("BankSpojeniCastkaPlatbyMena", FieldValue.bly("EUR"));
-            document.AddEntry("PodminkovanaPolozkaPorovnavani", FieldValue.bly("Z" + i.ToString("00")));
-            document.AddEntry("UpominkaOdeslana", FieldValue.blv(0));
-            context.bri().bsm().afp("Pohledavky", document);
+            document.AddEntry("PrijemceNazev", FieldValue.FromInt(200 + i));
+            document.AddEntry("NazevFirmy", FieldValue.FromText("Firma " + i));
+            document.AddEntry("BankSpojeniCastka_DM_1", FieldValue.FromText("FX-" + i));
+            document.AddEntry("DatumVystaveni", FieldValue.FromText("2026-01-01"));
+            document.AddEntry("PotrebaRozhodnoutDatum", FieldValue.FromText("2026-02-01"));
+            document.AddEntry("BankSpojeniCastkaPlatby_DM", FieldValue.FromInt(100 + i));
+            document.AddEntry("ZbyvaPredepsatUhraditCelkem_DM", FieldValue.FromInt(i == 1 ? 0 : 100 + i));
+            document.AddEntry("PrimarniNabidkaMS", FieldValue.FromInt(0));
+            document.AddEntry("BankSpojeniOverenoIS", FieldValue.FromInt(0));
+            document.AddEntry("BankSpojeniCastkaPlatbyMena", FieldValue.FromText("EUR"));
+            document.AddEntry("PodminkovanaPolozkaPorovnavani", FieldValue.FromText("Z" + i.ToString("00")));
+            document.AddEntry("UpominkaOdeslana", FieldValue.FromInt(0));
+            context.GetEngineSession().GetConnection().Insert("Pohledavky", document);
         }
         ReportController controller = new ReportController(context);
-        ReminderBuilder reminders = new ReminderBuilder(context, context.get_Data().getOrgID());
+        ReminderBuilder reminders = new ReminderBuilder(context, context.GetData().GetOrgID());
         Assert.True(reminders.LoadSettings());
         Assert.True(controller.LoadAging(reminders.GetSkipSent(), reminders.GetReportDate(), reminders.GetMinimumAmount()));
         List<ReminderLine> lines;
@@ -140,14 +140,14 @@ public class ReceivablesTests
 
         Assert.False(controller.HasAgingData());
         Assert.True(controller.LoadAging(true, new DateTime(2026, 6, 30), 100m));
-        System.Data.DataTable loaded = controller.bpn();
+        System.Data.DataTable loaded = controller.GetAgingDocuments();
         Assert.True((bool)reminders.Invoke(job, new object[] { controller }));
-        Assert.Same(loaded, controller.bpn());
+        Assert.Same(loaded, controller.GetAgingDocuments());
 
         Assert.True(controller.LoadAging(true, new DateTime(2026, 6, 30), 200m));
-        loaded = controller.bpn();
+        loaded = controller.GetAgingDocuments();
         Assert.True((bool)reminders.Invoke(job, new object[] { controller }));
-        Assert.NotSame(loaded, controller.bpn());
+        Assert.NotSame(loaded, controller.GetAgingDocuments());
         Assert.Equal(100m, controller.GetAgingThreshold());
     }
 }

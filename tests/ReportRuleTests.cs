@@ -89,16 +89,16 @@ public class ReportRuleTests
         for (int i = 0; i < 1001; i++)
         {
             EntryList document = new EntryList();
-            document.AddEntry("InfoModuleYear", FieldValue.blv(2025));
-            document.AddEntry("InfoModuleType", FieldValue.bly("PurchaseInvoice"));
-            document.AddEntry("InfoFirstTransferModuleId", FieldValue.blv(1000 + i));
-            document.AddEntry("InfoModuleId", FieldValue.blv(1000 + i));
-            document.AddEntry("CisloDokladu", FieldValue.bly("X-" + i));
-            document.AddEntry("Datum", FieldValue.bly(new DateTime(2025, 1, 1).AddDays(i % 300).ToString("yyyy-MM-dd")));
-            document.AddEntry("RegCelkem", FieldValue.blv(i));
-            context.bri().bsm().afp("vwFA_ApChronology", document);
+            document.AddEntry("InfoModuleYear", FieldValue.FromInt(2025));
+            document.AddEntry("InfoModuleType", FieldValue.FromText("PurchaseInvoice"));
+            document.AddEntry("InfoFirstTransferModuleId", FieldValue.FromInt(1000 + i));
+            document.AddEntry("InfoModuleId", FieldValue.FromInt(1000 + i));
+            document.AddEntry("CisloDokladu", FieldValue.FromText("X-" + i));
+            document.AddEntry("Datum", FieldValue.FromText(new DateTime(2025, 1, 1).AddDays(i % 300).ToString("yyyy-MM-dd")));
+            document.AddEntry("RegCelkem", FieldValue.FromInt(i));
+            context.GetEngineSession().GetConnection().Insert("vwFA_ApChronology", document);
         }
-        ReportGenerator generator = new ReportGenerator(context, context.get_Data().getOrgID());
+        ReportGenerator generator = new ReportGenerator(context, context.GetData().GetOrgID());
         Assert.True(generator.LoadConfiguration());
         List<InvoiceRecord> rows;
         ReportHeader2 header;

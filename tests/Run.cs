@@ -34,7 +34,7 @@ internal static class Run
 
     public static string Log(AppContext context)
     {
-        return File.ReadAllText(Path.Combine(Path.GetDirectoryName(context.get_Data().getOrgID()), "run.log"));
+        return File.ReadAllText(Path.Combine(Path.GetDirectoryName(context.GetData().GetOrgID()), "run.log"));
     }
 
     /// <summary>

@@ -51,7 +51,7 @@ public class ScreenTests
         File.WriteAllText(Path.Combine(folder, "seed.sql"), "CREATE TABLE Uzivatele (Id INTEGER, Login TEXT); CREATE TABLE Periods (Id INTEGER, Start DATE, End DATE, Kind INTEGER, Name TEXT);");
         File.WriteAllText(Path.Combine(folder, "engine.ini"), "[Engine]\nLibrary=" + Path.Combine(Path.GetDirectoryName(Engine.IniPath()), "libengine.so") + "\nDatabase=seed.sql\n");
         AppContext context = Run.Context(string.Empty, "{}");
-        typeof(EngineSession).GetField("iniPath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(context.bri(), Path.Combine(folder, "engine.ini"));
+        typeof(EngineSession).GetField("iniPath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(context.GetEngineSession(), Path.Combine(folder, "engine.ini"));
         return context;
     }
 
@@ -65,7 +65,7 @@ public class ScreenTests
             ((TextBox)Field(dialog, "edName")).Text = "Novák";
             Handle(dialog, "btnOk_Click", EventArgs.Empty);
             Assert.Equal(DialogResult.OK, dialog.DialogResult);
-            Assert.Equal("NOVÁK", dialog.GetProfile().uc());
+            Assert.Equal("NOVÁK", dialog.GetProfile().GetName());
         }
         using (ProfileDialog restarted = (ProfileDialog)Program.OpenScreen(context, new Settings(), "profile"))
         {
@@ -83,7 +83,7 @@ public class ScreenTests
             refused.Show();
             ((TextBox)Field(refused, "edName")).Text = "Dvořák";
             Assert.Single(Messages(() => Handle(refused, "btnOk_Click", EventArgs.Empty)));
-            Assert.Contains("no such table: -798653560", Run.Log(refused.GetProfile().ua()));
+            Assert.Contains("no such table: -798653560", Run.Log(refused.GetProfile().GetContext()));
             Assert.NotEqual(DialogResult.OK, refused.DialogResult);
         }
     }
@@ -106,10 +106,10 @@ public class ScreenTests
             Assert.True(options.Visible);
 
             Handle(dialog, "firstOptionButton_Click", EventArgs.Empty);
-            Assert.Equal(!first, new AppSession(new Settings()).brp());
+            Assert.Equal(!first, new AppSession(new Settings()).GetFirstOption());
             Assert.Equal(first ? "-798633144" : "-798633146", ((Button)Field(dialog, "firstOptionButton")).Text);
             Handle(dialog, "firstOptionButton_Click", EventArgs.Empty);
-            Assert.Equal(first, new AppSession(new Settings()).brp());
+            Assert.Equal(first, new AppSession(new Settings()).GetFirstOption());
 
             Handle(dialog, "InfoDialog_KeyDown", new KeyEventArgs(Keys.Escape));
             Assert.Equal(DialogResult.Cancel, dialog.DialogResult);

@@ -29,7 +29,7 @@ public class SyncRunTests
             Assert.Equal("解析結果\u3000(Přijaté)", (string)header["ReportCaption"]);
             Assert.Equal("分類：2025", (string)header["SubReportCaption"]);
             Assert.Contains("-798651791", Run.Log(context));
-            Assert.Equal("-798651791", context.get_Loader().InfoLabel().Text);
+            Assert.Equal("-798651791", context.GetLoader().InfoLabel().Text);
         }
     }
 
@@ -44,7 +44,7 @@ public class SyncRunTests
             Assert.Contains("no such upload", Run.Log(refused));
 
             AppContext stopped = Run.Context(upload.Url, Generated);
-            StatusForm loader = stopped.get_Loader();
+            StatusForm loader = stopped.GetLoader();
             typeof(StatusForm).GetMethod("linkHideFrmSyn_LinkClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(loader, new object[] { null, null });
             Assert.False(Program.RunSync(stopped));
             Assert.Contains("-798625707", Run.Log(stopped));

@@ -77,8 +77,8 @@ namespace selvario
 			// The options panel starts hidden on every load. Only the typed key sequence in
 			// InfoDialog_KeyPress makes it visible.
 			optionsPanel.Visible = false;
-			productLabel.Text = Session().bdh();
-			versionLabel.Text = string.Format(StringResources.acq(-798633258), Session().bdg());
+			productLabel.Text = Session().GetProductName();
+			versionLabel.Text = string.Format(StringResources.acq(-798633258), Session().GetProductVersion());
 		}
 
 		private void closeButton_Click(object sender, EventArgs e)
@@ -133,7 +133,7 @@ namespace selvario
 			ProcessStartInfo startInfo = new ProcessStartInfo();
 			startInfo.UseShellExecute = true;
 			// Format arguments in order: contact link text, product name, version.
-			startInfo.FileName = string.Format(StringResources.acq(-798633201), contactLink.Text, Session().bdh(), Session().bdg());
+			startInfo.FileName = string.Format(StringResources.acq(-798633201), contactLink.Text, Session().GetProductName(), Session().GetProductVersion());
 			Process.Start(startInfo);
 		}
 
@@ -153,8 +153,8 @@ namespace selvario
 		{
 			// Button captions are read back from the stored setting, not toggled locally, so they
 			// always reflect the saved state.
-			firstOptionButton.Text = Session().brp() ? StringResources.acq(-798633146) : StringResources.acq(-798633144);
-			secondOptionButton.Text = Session().brs() ? StringResources.acq(-798633146) : StringResources.acq(-798633144);
+			firstOptionButton.Text = Session().GetFirstOption() ? StringResources.acq(-798633146) : StringResources.acq(-798633144);
+			secondOptionButton.Text = Session().GetSecondOption() ? StringResources.acq(-798633146) : StringResources.acq(-798633144);
 			optionsPanel.Visible = true;
 		}
 
@@ -165,10 +165,10 @@ namespace selvario
 
 		private void ToggleFirstOption()
 		{
-			// Order matters: flip the value, persist it with brt, then refresh the captions from
+			// Order matters: flip the value, persist it with Save, then refresh the captions from
 			// the stored value.
-			Session().bcw(!Session().brp());
-			Session().brt();
+			Session().SetFirstOption(!Session().GetFirstOption());
+			Session().Save();
 			ShowOptions();
 		}
 
@@ -179,8 +179,8 @@ namespace selvario
 
 		private void ToggleSecondOption()
 		{
-			Session().bcx(!Session().brs());
-			Session().brt();
+			Session().SetSecondOption(!Session().GetSecondOption());
+			Session().Save();
 			ShowOptions();
 		}
 
@@ -309,21 +309,21 @@ namespace selvario
 			firstOptionLabel.Size = new Size(208, 15);
 			firstOptionLabel.TabIndex = 0;
 			firstOptionLabel.Text = StringResources.acq(-798633651);
-			bannerFrame.bgg = BorderKind.None;
-			bannerFrame.bgh = FlatKind.None;
-			bannerFrame.bgi = SystemColors.ButtonHighlight;
+			bannerFrame.Border = BorderKind.None;
+			bannerFrame.Flat = FlatKind.None;
+			bannerFrame.LightColor = SystemColors.ButtonHighlight;
 			bannerFrame.Location = new Point(16, 181);
 			bannerFrame.Name = StringResources.acq(-798633552);
-			bannerFrame.bgj = SystemColors.ButtonShadow;
+			bannerFrame.DarkColor = SystemColors.ButtonShadow;
 			bannerFrame.Size = new Size(360, 238);
 			bannerFrame.TabIndex = 27;
 			bannerFrame.Text = StringResources.acq(-798633552);
-			topSeparator.bgg = BorderKind.None;
-			topSeparator.bgh = FlatKind.None;
-			topSeparator.bgi = SystemColors.ButtonHighlight;
+			topSeparator.Border = BorderKind.None;
+			topSeparator.Flat = FlatKind.None;
+			topSeparator.LightColor = SystemColors.ButtonHighlight;
 			topSeparator.Location = new Point(16, 92);
 			topSeparator.Name = StringResources.acq(-798633564);
-			topSeparator.bgj = SystemColors.ButtonShadow;
+			topSeparator.DarkColor = SystemColors.ButtonShadow;
 			topSeparator.Size = new Size(358, 3);
 			topSeparator.TabIndex = 19;
 			topSeparator.Text = StringResources.acq(-798633564);
