@@ -12,9 +12,9 @@ internal sealed class AgingReport
 {
     private AppContext context;
 
-    private string userName;
+    private string orgID;
 
-    private string currency;
+    private string errorMessage;
 
     private bool includeNotDue;
 
@@ -32,10 +32,10 @@ internal sealed class AgingReport
 
     private int topDebtorCount;
 
-    public AgingReport(AppContext context, string userName)
+    public AgingReport(AppContext context, string orgID)
     {
         SetContext(context);
-        SetUserName(userName);
+        SetOrgID(orgID);
     }
 
     public AppContext GetContext()
@@ -48,24 +48,24 @@ internal sealed class AgingReport
         this.context = value;
     }
 
-    public string GetUserName()
+    public string GetOrgID()
     {
-        return this.userName;
+        return this.orgID;
     }
 
-    public void SetUserName(string value)
+    public void SetOrgID(string value)
     {
-        this.userName = value;
+        this.orgID = value;
     }
 
-    public string GetCurrency()
+    public string GetErrorMessage()
     {
-        return this.currency;
+        return this.errorMessage;
     }
 
-    private void SetCurrency(string value)
+    private void SetErrorMessage(string value)
     {
-        this.currency = value;
+        this.errorMessage = value;
     }
 
     public bool GetIncludeNotDue()
@@ -155,7 +155,7 @@ internal sealed class AgingReport
     /// </summary>
     public bool LoadSettings()
     {
-        ApiClient apiClient = new ApiClient(this.GetUserName(), false);
+        ApiClient apiClient = new ApiClient(this.GetOrgID(), false);
         this.SetIncludeNotDue(apiClient.GetValue(StringResources.acq(-798622938), StringResources.acq(-798622890), false));
         this.SetIncludeInactive(apiClient.GetValue(StringResources.acq(-798622938), StringResources.acq(-798622867), true));
         this.SetIncludeDisputed(apiClient.GetValue(StringResources.acq(-798622938), StringResources.acq(-798622826), false));
@@ -210,49 +210,49 @@ internal sealed class AgingReport
         items = new List<PaymentItem>();
         // Per-debtor accumulator keyed by the debtor value in string form, so each debtor gets
         // exactly one row.
-        DataTable dataTable = new DataTable(StringResources.acq(-798623327));
-        dataTable.Columns.Add(StringResources.acq(-798623275), typeof(string));
-        dataTable.Columns.Add(StringResources.acq(-798623294), typeof(string));
-        dataTable.Columns.Add(StringResources.acq(-798623245), typeof(decimal));
-        dataTable.Columns.Add(StringResources.acq(-798624225), typeof(int));
-        dataTable.Columns.Add(StringResources.acq(-798624253), typeof(int));
-        DataColumn[] array = new DataColumn[1];
-        array[0] = dataTable.Columns[StringResources.acq(-798623275)];
-        dataTable.PrimaryKey = array;
+        DataTable debtors = new DataTable(StringResources.acq(-798623327));
+        debtors.Columns.Add(StringResources.acq(-798623275), typeof(string));
+        debtors.Columns.Add(StringResources.acq(-798623294), typeof(string));
+        debtors.Columns.Add(StringResources.acq(-798623245), typeof(decimal));
+        debtors.Columns.Add(StringResources.acq(-798624225), typeof(int));
+        debtors.Columns.Add(StringResources.acq(-798624253), typeof(int));
+        DataColumn[] keyColumns = new DataColumn[1];
+        keyColumns[0] = debtors.Columns[StringResources.acq(-798623275)];
+        debtors.PrimaryKey = keyColumns;
         // Fixed band table keyed 1 to 3; all three rows exist up front so a band with no documents
         // still reports a zero total.
-        DataTable groupTable = new DataTable(StringResources.acq(-798624202));
-        groupTable.Columns.Add(StringResources.acq(-798624174), typeof(int));
-        groupTable.Columns.Add(StringResources.acq(-798629037), typeof(string));
-        groupTable.Columns.Add(StringResources.acq(-798623245), typeof(decimal));
-        groupTable.Columns.Add(StringResources.acq(-798624253), typeof(int));
-        array = new DataColumn[1];
-        array[0] = groupTable.Columns[StringResources.acq(-798624174)];
-        groupTable.PrimaryKey = array;
-        DataRow dataRow = groupTable.NewRow();
-        dataRow[StringResources.acq(-798624174)] = 1;
-        dataRow[StringResources.acq(-798629037)] = StringResources.acq(-798624185);
-        dataRow[StringResources.acq(-798623245)] = 0m;
-        dataRow[StringResources.acq(-798624253)] = 0;
-        groupTable.Rows.Add(dataRow);
-        dataRow = groupTable.NewRow();
-        dataRow[StringResources.acq(-798624174)] = 2;
-        dataRow[StringResources.acq(-798629037)] = StringResources.acq(-798624108);
-        dataRow[StringResources.acq(-798623245)] = 0m;
-        dataRow[StringResources.acq(-798624253)] = 0;
-        groupTable.Rows.Add(dataRow);
-        dataRow = groupTable.NewRow();
-        dataRow[StringResources.acq(-798624174)] = 3;
-        dataRow[StringResources.acq(-798629037)] = StringResources.acq(-798624094);
-        dataRow[StringResources.acq(-798623245)] = 0m;
-        dataRow[StringResources.acq(-798624253)] = 0;
-        groupTable.Rows.Add(dataRow);
-        DataRow[] array2 = null;
-        DataRow dataRow2 = null;
-        int num = 0;
-        DataRow dataRow3 = null;
-        decimal d = 0m;
-        foreach (DataRow dataRow4 in controller.GetAgingDocuments().Rows)
+        DataTable bands = new DataTable(StringResources.acq(-798624202));
+        bands.Columns.Add(StringResources.acq(-798624174), typeof(int));
+        bands.Columns.Add(StringResources.acq(-798629037), typeof(string));
+        bands.Columns.Add(StringResources.acq(-798623245), typeof(decimal));
+        bands.Columns.Add(StringResources.acq(-798624253), typeof(int));
+        keyColumns = new DataColumn[1];
+        keyColumns[0] = bands.Columns[StringResources.acq(-798624174)];
+        bands.PrimaryKey = keyColumns;
+        DataRow newBand = bands.NewRow();
+        newBand[StringResources.acq(-798624174)] = 1;
+        newBand[StringResources.acq(-798629037)] = StringResources.acq(-798624185);
+        newBand[StringResources.acq(-798623245)] = 0m;
+        newBand[StringResources.acq(-798624253)] = 0;
+        bands.Rows.Add(newBand);
+        newBand = bands.NewRow();
+        newBand[StringResources.acq(-798624174)] = 2;
+        newBand[StringResources.acq(-798629037)] = StringResources.acq(-798624108);
+        newBand[StringResources.acq(-798623245)] = 0m;
+        newBand[StringResources.acq(-798624253)] = 0;
+        bands.Rows.Add(newBand);
+        newBand = bands.NewRow();
+        newBand[StringResources.acq(-798624174)] = 3;
+        newBand[StringResources.acq(-798629037)] = StringResources.acq(-798624094);
+        newBand[StringResources.acq(-798623245)] = 0m;
+        newBand[StringResources.acq(-798624253)] = 0;
+        bands.Rows.Add(newBand);
+        DataRow[] found = null;
+        DataRow debtorRow = null;
+        int band = 0;
+        DataRow bandRow = null;
+        decimal total = 0m;
+        foreach (DataRow document in controller.GetAgingDocuments().Rows)
         {
             // Checked once per source row so a long run can stop promptly.
             if (this.GetContext().GetIsCancelDownload())
@@ -261,7 +261,7 @@ internal sealed class AgingReport
             }
             if (!GetIncludeNotDue())
             {
-                DateTime dateTime = (DateTime)dataRow4[StringResources.acq(-798624007)];
+                DateTime dateTime = (DateTime)document[StringResources.acq(-798624007)];
                 // Compares dates only, so a document due today counts as not yet overdue and is
                 // skipped.
                 if (dateTime.Date >= DateTime.Now.Date)
@@ -272,157 +272,157 @@ internal sealed class AgingReport
             // Documents overdue by 1 to daysLimit days are skipped; a limit of 0 turns this filter
             // off. Example: with a limit of 5, a document 3 days overdue is skipped and one 6 days
             // overdue is kept.
-            if ((int)dataRow4[StringResources.acq(-798624009)] > 0 && GetDaysLimit() > 0 && (int)dataRow4[StringResources.acq(-798624009)] <= this.GetDaysLimit())
+            if ((int)document[StringResources.acq(-798624009)] > 0 && GetDaysLimit() > 0 && (int)document[StringResources.acq(-798624009)] <= this.GetDaysLimit())
             {
                 continue;
             }
-            if (this.GetIncludeInactive() || !(bool)dataRow4[StringResources.acq(-798623982)])
+            if (this.GetIncludeInactive() || !(bool)document[StringResources.acq(-798623982)])
             {
-                if (this.GetIncludeDisputed() || !(bool)dataRow4[StringResources.acq(-798623944)])
+                if (this.GetIncludeDisputed() || !(bool)document[StringResources.acq(-798623944)])
                 {
-                    string value = dataRow4[StringResources.acq(-798623957)].ToString();
+                    string debtorKey = document[StringResources.acq(-798623957)].ToString();
                     // Looks up the existing accumulator row for this debtor; a new zeroed row is
                     // added the first time a debtor is seen.
-                    array2 = dataTable.Select(string.Format(StringResources.acq(-798623908), value));
-                    if (array2.Length == 0)
+                    found = debtors.Select(string.Format(StringResources.acq(-798623908), debtorKey));
+                    if (found.Length == 0)
                     {
-                        dataRow2 = dataTable.NewRow();
-                        dataRow2[StringResources.acq(-798623275)] = value;
+                        debtorRow = debtors.NewRow();
+                        debtorRow[StringResources.acq(-798623275)] = debtorKey;
                         // A debtor value of 0 gets a fixed label instead of the document's own
                         // name.
-                        dataRow2[StringResources.acq(-798623294)] =
-                            (int)dataRow4[StringResources.acq(-798623957)] == 0 ? StringResources.acq(-798623935) : dataRow4[StringResources.acq(-798623294)];
-                        dataRow2[StringResources.acq(-798623245)] = 0m;
-                        dataRow2[StringResources.acq(-798624225)] = 0;
-                        dataRow2[StringResources.acq(-798624253)] = 0;
-                        dataTable.Rows.Add(dataRow2);
+                        debtorRow[StringResources.acq(-798623294)] =
+                            (int)document[StringResources.acq(-798623957)] == 0 ? StringResources.acq(-798623935) : document[StringResources.acq(-798623294)];
+                        debtorRow[StringResources.acq(-798623245)] = 0m;
+                        debtorRow[StringResources.acq(-798624225)] = 0;
+                        debtorRow[StringResources.acq(-798624253)] = 0;
+                        debtors.Rows.Add(debtorRow);
                     }
                     else
                     {
-                        dataRow2 = array2[0];
+                        debtorRow = found[0];
                     }
-                    dataRow2.BeginEdit();
-                    dataRow2[StringResources.acq(-798623245)] = (decimal)dataRow2[StringResources.acq(-798623245)] +
-                                                   (decimal)dataRow4[StringResources.acq(-798623868)];
+                    debtorRow.BeginEdit();
+                    debtorRow[StringResources.acq(-798623245)] = (decimal)debtorRow[StringResources.acq(-798623245)] +
+                                                   (decimal)document[StringResources.acq(-798623868)];
                     // Keeps the largest days-overdue value seen for the debtor.
-                    if ((int)dataRow4[StringResources.acq(-798624009)] > (int)dataRow2[StringResources.acq(-798624225)])
+                    if ((int)document[StringResources.acq(-798624009)] > (int)debtorRow[StringResources.acq(-798624225)])
                     {
-                        dataRow2[StringResources.acq(-798624225)] = dataRow4[StringResources.acq(-798624009)];
+                        debtorRow[StringResources.acq(-798624225)] = document[StringResources.acq(-798624009)];
                     }
-                    dataRow2[StringResources.acq(-798624253)] = (int)dataRow2[StringResources.acq(-798624253)] + 1;
+                    debtorRow[StringResources.acq(-798624253)] = (int)debtorRow[StringResources.acq(-798624253)] + 1;
                     // AcceptChanges commits the edit begun above, so the Select calls that follow
                     // see the updated values.
-                    dataRow2.AcceptChanges();
+                    debtorRow.AcceptChanges();
                     // Bands: over 90 days is band 3, 31 to 90 is band 2, and anything up to 30
                     // (including zero or negative) is band 1. Example: 45 days goes to band 2.
-                    if ((int)dataRow4[StringResources.acq(-798624009)] > 90)
+                    if ((int)document[StringResources.acq(-798624009)] > 90)
                     {
-                        num = 3;
+                        band = 3;
                     }
-                    else if ((int)dataRow4[StringResources.acq(-798624009)] > 30)
+                    else if ((int)document[StringResources.acq(-798624009)] > 30)
                     {
-                        num = 2;
+                        band = 2;
                     }
                     else
                     {
-                        num = 1;
+                        band = 1;
                     }
-                    array2 = groupTable.Select(string.Format(StringResources.acq(-798623831), num));
+                    found = bands.Select(string.Format(StringResources.acq(-798623831), band));
                     // Always finds a row, because all three band keys were pre-created.
-                    dataRow3 = array2[0];
-                    dataRow3.BeginEdit();
-                    dataRow3[StringResources.acq(-798623245)] = (decimal)dataRow3[StringResources.acq(-798623245)] +
-                                                   (decimal)dataRow4[StringResources.acq(-798623868)];
-                    dataRow3[StringResources.acq(-798624253)] = (int)dataRow3[StringResources.acq(-798624253)] + 1;
-                    dataRow3.AcceptChanges();
+                    bandRow = found[0];
+                    bandRow.BeginEdit();
+                    bandRow[StringResources.acq(-798623245)] = (decimal)bandRow[StringResources.acq(-798623245)] +
+                                                   (decimal)document[StringResources.acq(-798623868)];
+                    bandRow[StringResources.acq(-798624253)] = (int)bandRow[StringResources.acq(-798624253)] + 1;
+                    bandRow.AcceptChanges();
                     // Grand total of every included document, used as the top-debtor item's total
                     // regardless of how many debtors are listed.
-                    d += (decimal)dataRow4[StringResources.acq(-798623868)];
+                    total += (decimal)document[StringResources.acq(-798623868)];
                 }
             }
         }
-        PaymentItem paymentItem = new PaymentItem();
-        paymentItem.TypSestavyID = 1;
-        paymentItem.ID = 1;
-        paymentItem.Poradi = 1;
-        paymentItem.Nazev = StringResources.acq(-798623788);
-        paymentItem.ZbyvaUhraditCelkem_DM = 0m;
-        paymentItem.NejvyssiCastkaZbyvaUhraditCelkem_DM = 0m;
+        PaymentItem record = new PaymentItem();
+        record.TypSestavyID = 1;
+        record.ID = 1;
+        record.Poradi = 1;
+        record.Nazev = StringResources.acq(-798623788);
+        record.ZbyvaUhraditCelkem_DM = 0m;
+        record.NejvyssiCastkaZbyvaUhraditCelkem_DM = 0m;
         // Band rows are emitted in the sort order given by the resource string; the item total is
         // the sum of the bands and its maximum is the largest band.
-        DataRow[] array3 = groupTable.Select(string.Empty, StringResources.acq(-798624715));
-        foreach (DataRow dataRow5 in array3)
+        DataRow[] sorted = bands.Select(string.Empty, StringResources.acq(-798624715));
+        foreach (DataRow bandSource in sorted)
         {
-            InvoiceGroup invoiceGroup = new InvoiceGroup();
-            invoiceGroup.ParentID = paymentItem.ID;
-            invoiceGroup.Nazev = dataRow5[StringResources.acq(-798629037)].ToString();
-            invoiceGroup.Poradi = (int)dataRow5[StringResources.acq(-798624174)];
-            invoiceGroup.DnuPoSplatMax = 0;
-            invoiceGroup.PocetDokladu = (int)dataRow5[StringResources.acq(-798624253)];
-            invoiceGroup.ZbyvaUhraditCelkem_DM = (decimal)dataRow5[StringResources.acq(-798623245)];
-            paymentItem.ZbyvaUhraditCelkem_DM += invoiceGroup.ZbyvaUhraditCelkem_DM;
-            if (invoiceGroup.ZbyvaUhraditCelkem_DM > paymentItem.NejvyssiCastkaZbyvaUhraditCelkem_DM)
+            InvoiceGroup bandLine = new InvoiceGroup();
+            bandLine.ParentID = record.ID;
+            bandLine.Nazev = bandSource[StringResources.acq(-798629037)].ToString();
+            bandLine.Poradi = (int)bandSource[StringResources.acq(-798624174)];
+            bandLine.DnuPoSplatMax = 0;
+            bandLine.PocetDokladu = (int)bandSource[StringResources.acq(-798624253)];
+            bandLine.ZbyvaUhraditCelkem_DM = (decimal)bandSource[StringResources.acq(-798623245)];
+            record.ZbyvaUhraditCelkem_DM += bandLine.ZbyvaUhraditCelkem_DM;
+            if (bandLine.ZbyvaUhraditCelkem_DM > record.NejvyssiCastkaZbyvaUhraditCelkem_DM)
             {
-                paymentItem.NejvyssiCastkaZbyvaUhraditCelkem_DM = invoiceGroup.ZbyvaUhraditCelkem_DM;
+                record.NejvyssiCastkaZbyvaUhraditCelkem_DM = bandLine.ZbyvaUhraditCelkem_DM;
             }
-            groups.Add(invoiceGroup);
+            groups.Add(bandLine);
         }
-        items.Add(paymentItem);
-        paymentItem = new PaymentItem();
-        paymentItem.TypSestavyID = 0;
-        paymentItem.ID = 2;
-        paymentItem.Poradi = 2;
-        paymentItem.Nazev = string.Format(StringResources.acq(-798624674), GetTopDebtorCount());
-        paymentItem.ZbyvaUhraditCelkem_DM = 0m;
-        paymentItem.NejvyssiCastkaZbyvaUhraditCelkem_DM = 0m;
-        int num2 = 0;
+        items.Add(record);
+        record = new PaymentItem();
+        record.TypSestavyID = 0;
+        record.ID = 2;
+        record.Poradi = 2;
+        record.Nazev = string.Format(StringResources.acq(-798624674), GetTopDebtorCount());
+        record.ZbyvaUhraditCelkem_DM = 0m;
+        record.NejvyssiCastkaZbyvaUhraditCelkem_DM = 0m;
+        int listed = 0;
         // Debtors are taken in the resource-defined sort order and numbered from 1.
-        array3 = dataTable.Select(string.Empty, StringResources.acq(-798624651));
-        foreach (DataRow dataRow6 in array3)
+        sorted = debtors.Select(string.Empty, StringResources.acq(-798624651));
+        foreach (DataRow debtorSource in sorted)
         {
-            num2++;
-            InvoiceGroup invoiceGroup2 = new InvoiceGroup();
-            invoiceGroup2.ParentID = paymentItem.ID;
-            invoiceGroup2.Poradi = num2;
-            invoiceGroup2.Nazev = dataRow6[StringResources.acq(-798623294)].ToString();
-            invoiceGroup2.DnuPoSplatMax = (int)dataRow6[StringResources.acq(-798624225)];
-            invoiceGroup2.PocetDokladu = (int)dataRow6[StringResources.acq(-798624253)];
-            invoiceGroup2.ZbyvaUhraditCelkem_DM = (decimal)dataRow6[StringResources.acq(-798623245)];
-            if (invoiceGroup2.ZbyvaUhraditCelkem_DM > paymentItem.NejvyssiCastkaZbyvaUhraditCelkem_DM)
+            listed++;
+            InvoiceGroup debtorLine = new InvoiceGroup();
+            debtorLine.ParentID = record.ID;
+            debtorLine.Poradi = listed;
+            debtorLine.Nazev = debtorSource[StringResources.acq(-798623294)].ToString();
+            debtorLine.DnuPoSplatMax = (int)debtorSource[StringResources.acq(-798624225)];
+            debtorLine.PocetDokladu = (int)debtorSource[StringResources.acq(-798624253)];
+            debtorLine.ZbyvaUhraditCelkem_DM = (decimal)debtorSource[StringResources.acq(-798623245)];
+            if (debtorLine.ZbyvaUhraditCelkem_DM > record.NejvyssiCastkaZbyvaUhraditCelkem_DM)
             {
-                paymentItem.NejvyssiCastkaZbyvaUhraditCelkem_DM = invoiceGroup2.ZbyvaUhraditCelkem_DM;
+                record.NejvyssiCastkaZbyvaUhraditCelkem_DM = debtorLine.ZbyvaUhraditCelkem_DM;
             }
-            groups.Add(invoiceGroup2);
+            groups.Add(debtorLine);
             // The check comes after the add, so at least one debtor is listed even when the count
             // is 0 or negative.
-            if (num2 >= GetTopDebtorCount())
+            if (listed >= GetTopDebtorCount())
             {
                 break;
             }
         }
-        paymentItem.ZbyvaUhraditCelkem_DM = d;
+        record.ZbyvaUhraditCelkem_DM = total;
         // A trailing note tells how many debtors were left out; the text variant depends on the
         // count (1, 2 to 4, or any other), for example 7 left out uses the default wording.
-        if (dataTable.Rows.Count > num2)
+        if (debtors.Rows.Count > listed)
         {
-            int num3 = dataTable.Rows.Count - num2;
-            int num4 = num3;
+            int remaining = debtors.Rows.Count - listed;
+            int num4 = remaining;
             switch (num4)
             {
                 default:
-                    paymentItem.PoznamkaNaKonci = string.Format(StringResources.acq(-798624486), num3);
+                    record.PoznamkaNaKonci = string.Format(StringResources.acq(-798624486), remaining);
                     break;
                 case 2:
                 case 3:
                 case 4:
-                    paymentItem.PoznamkaNaKonci = string.Format(StringResources.acq(-798624559), num3);
+                    record.PoznamkaNaKonci = string.Format(StringResources.acq(-798624559), remaining);
                     break;
                 case 1:
-                    paymentItem.PoznamkaNaKonci = StringResources.acq(-798624618);
+                    record.PoznamkaNaKonci = StringResources.acq(-798624618);
                     break;
             }
         }
-        items.Add(paymentItem);
+        items.Add(record);
         return true;
     }
 }

@@ -11,8 +11,8 @@ internal sealed class DocumentListLoader
 
     private AppContext m_Provider;
 
-    private string m_ServerUrl;
-    private string m_SectionName;
+    private string m_OrgID;
+    private string m_ErrorMessage;
 
     private bool m_IncludeIssued;
     private bool m_IncludeReceived;
@@ -38,9 +38,9 @@ internal sealed class DocumentListLoader
     /// The context is needed later for the cancel check, the connections and the desk comparison.
     /// The URL is used only by LoadSettings.
     /// </summary>
-    public DocumentListLoader(AppContext goSite, string strUrl)
+    public DocumentListLoader(AppContext goSite, string orgID)
     {
-        Provider(goSite); ServerUrl(strUrl);
+        Provider(goSite); OrgID(orgID);
     }
 
     #endregion
@@ -50,11 +50,11 @@ internal sealed class DocumentListLoader
     public AppContext Provider() { return m_Provider; }
     public void Provider(AppContext value) { m_Provider = value; }
 
-    public string ServerUrl() { return m_ServerUrl; }
-    public void ServerUrl(string value) { m_ServerUrl = value; }
+    public string OrgID() { return m_OrgID; }
+    public void OrgID(string value) { m_OrgID = value; }
 
-    public string SectionName() { return m_SectionName; }
-    private void SectionName(string value) { m_SectionName = value; }
+    public string ErrorMessage() { return m_ErrorMessage; }
+    private void ErrorMessage(string value) { m_ErrorMessage = value; }
 
     public bool IncludeReceived() { return m_IncludeReceived; }
     public void IncludeIssued(bool value) { m_IncludeIssued = value; }
@@ -111,29 +111,29 @@ internal sealed class DocumentListLoader
     {
         // bool
 
-        ApiClient v = new ApiClient(ServerUrl(), false);
+        ApiClient settings = new ApiClient(OrgID(), false);
 
         // seznamy
-        IncludeIssued(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798627442), true));
-        IncludeReceived(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798627402), true));
-        IncludeAdvances(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798627363), true));
-        IncludeCredits(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798627336), true));
-        IncludeOrders(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798628339), true));
-        IncludeTransfers(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798627358), true));
-        IncludeCashDocs(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798628297), true));
-        IncludePaid(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798651460), true));
-        IncludeUnpaid(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798651487), false));
-        IncludeOverdue(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798651436), false));
-        IncludeCancelled(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798651400), false));
-        IncludeDrafts(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798651410), false));
-        IncludeArchived(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798652397), false));
+        IncludeIssued(settings.GetValue(StringResources.acq(-798651511), StringResources.acq(-798627442), true));
+        IncludeReceived(settings.GetValue(StringResources.acq(-798651511), StringResources.acq(-798627402), true));
+        IncludeAdvances(settings.GetValue(StringResources.acq(-798651511), StringResources.acq(-798627363), true));
+        IncludeCredits(settings.GetValue(StringResources.acq(-798651511), StringResources.acq(-798627336), true));
+        IncludeOrders(settings.GetValue(StringResources.acq(-798651511), StringResources.acq(-798628339), true));
+        IncludeTransfers(settings.GetValue(StringResources.acq(-798651511), StringResources.acq(-798627358), true));
+        IncludeCashDocs(settings.GetValue(StringResources.acq(-798651511), StringResources.acq(-798628297), true));
+        IncludePaid(settings.GetValue(StringResources.acq(-798651511), StringResources.acq(-798651460), true));
+        IncludeUnpaid(settings.GetValue(StringResources.acq(-798651511), StringResources.acq(-798651487), false));
+        IncludeOverdue(settings.GetValue(StringResources.acq(-798651511), StringResources.acq(-798651436), false));
+        IncludeCancelled(settings.GetValue(StringResources.acq(-798651511), StringResources.acq(-798651400), false));
+        IncludeDrafts(settings.GetValue(StringResources.acq(-798651511), StringResources.acq(-798651410), false));
+        IncludeArchived(settings.GetValue(StringResources.acq(-798651511), StringResources.acq(-798652397), false));
 
-        DaysToScan(v.GetValue(StringResources.acq(-798651511), StringResources.acq(-798652360), 3));
+        DaysToScan(settings.GetValue(StringResources.acq(-798651511), StringResources.acq(-798652360), 3));
 
         // The client is closed once every value has been read, so each read must come before this
         // call.
-        v.Close();
-        v = null;
+        settings.Close();
+        settings = null;
 
         // done
         return true;
@@ -307,22 +307,22 @@ internal sealed class DocumentListLoader
                     if (!ResolveDocument(ds_Loc, typeInfo, out documentId, out documentYear))
                         return _r;
 
-                    DocumentRecord dev = new DocumentRecord();
+                    DocumentRecord record = new DocumentRecord();
                     // datum + cas
                     DateTime datum = ds_Loc.GetField(StringResources.acq(-798628674)).GetDate();
                     // Only the hours and minutes are added, so seconds are lost. For example,
                     // 14:35:50 on the row's date gives 14:35.
                     TimeSpan cas = ds_Loc.GetField(StringResources.acq(-798652372)).GetTime();
-                    dev.DatumCas = datum.AddHours(cas.Hours).AddMinutes(cas.Minutes);
-                    dev.Popis = ds_Loc.GetField(StringResources.acq(-798625938)).GetText();
-                    dev.Uzivatel = ds_Loc.GetField(StringResources.acq(-798652211)).GetText();
-                    dev.TypSeznamu = (int)typeInfo.documentType;
-                    dev.TypAkce = (int)typeInfo.actionType;
-                    dev.DokladID = documentId;
-                    dev.DokladYear = documentYear;
-                    dev.Cena = ds_Loc.GetField(StringResources.acq(-798652164)).GetDecimal();
-                    dev.DokladZkratka = ds_Loc.GetField(StringResources.acq(-798652169)).GetText();
-                    documents.Add(dev);
+                    record.DatumCas = datum.AddHours(cas.Hours).AddMinutes(cas.Minutes);
+                    record.Popis = ds_Loc.GetField(StringResources.acq(-798625938)).GetText();
+                    record.Uzivatel = ds_Loc.GetField(StringResources.acq(-798652211)).GetText();
+                    record.TypSeznamu = (int)typeInfo.documentType;
+                    record.TypAkce = (int)typeInfo.actionType;
+                    record.DokladID = documentId;
+                    record.DokladYear = documentYear;
+                    record.Cena = ds_Loc.GetField(StringResources.acq(-798652164)).GetDecimal();
+                    record.DokladZkratka = ds_Loc.GetField(StringResources.acq(-798652169)).GetText();
+                    documents.Add(record);
 
                     v_pocetZaznamu++;
                     // break if Limit
@@ -380,7 +380,7 @@ internal sealed class DocumentListLoader
 
                 if (ds_LocRadek != null)
                 {
-                    documentId = ds_LocRadek.GetField(v_typ.amountColumn).GetInt();
+                    documentId = ds_LocRadek.GetField(v_typ.idColumn).GetInt();
                     // The period's Id is what gets stored as the year.
                     documentYear = period.Id;
                 }
@@ -406,7 +406,7 @@ internal sealed class DocumentListLoader
                 v_type.category = v_enumTyp == DocumentKind.IssuedInvoice ? SideCode.Issued : SideCode.Received;
                 v_type.listName = v_enumTyp == DocumentKind.IssuedInvoice ? StringResources.acq(-798627877) : StringResources.acq(-798627924);
                 v_type.columnName = StringResources.acq(-798626741);
-                v_type.amountColumn = StringResources.acq(-798628773);
+                v_type.idColumn = StringResources.acq(-798628773);
                 v_type.label = StringResources.acq(-798628838);
                 break;
 
@@ -416,7 +416,7 @@ internal sealed class DocumentListLoader
                 v_type.category = SideCode.Advance;
                 v_type.listName = StringResources.acq(-798628666);
                 v_type.columnName = StringResources.acq(-798626741);
-                v_type.amountColumn = StringResources.acq(-798628773);
+                v_type.idColumn = StringResources.acq(-798628773);
                 v_type.label = string.Empty;
                 break;
 
@@ -427,7 +427,7 @@ internal sealed class DocumentListLoader
                 v_type.category = SideCode.Internal;
                 v_type.listName = StringResources.acq(-798628744);
                 v_type.columnName = StringResources.acq(-798628723);
-                v_type.amountColumn = StringResources.acq(-798628697);
+                v_type.idColumn = StringResources.acq(-798628697);
                 v_type.label = string.Empty;
                 break;
 
@@ -452,7 +452,7 @@ internal sealed class DocumentListLoader
         public ActionKind actionType;
         public string listName;
         public string columnName;
-        public string amountColumn;
+        public string idColumn;
         public string label;
     }
 }

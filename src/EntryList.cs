@@ -6,8 +6,8 @@ using System.Collections.Generic;
 /// </summary>
 public sealed class EntryList : List<FieldEntry>
 {
-	public void AddEntry(String fieldsKindaAsXML, FieldValue keyword)
+	public void AddEntry(String name, FieldValue keyword)
 	{
-        Add(new FieldEntry(fieldsKindaAsXML, keyword));
+        Add(new FieldEntry(name, keyword));
 	}
 }

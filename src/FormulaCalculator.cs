@@ -123,26 +123,26 @@ internal sealed class FormulaCalculator
         List<InvoiceSummary> items = ParseFormula(cleanFormula, productId);
         foreach (InvoiceSummary item in items)
         {
-            switch (item.GetCustomerName())
+            switch (item.GetOperation())
             {
                 case "+":
                     // Item index addresses the arrays directly; ParseFormula only produces indexes
                     // from 0 to the array length minus one.
-                    GetAmounts()[item.GetDaysOverdue()] = GetAmounts()[item.GetDaysOverdue()] + item.GetTotalAmount();
-                    GetWeights()[item.GetDaysOverdue()] = GetWeights()[item.GetDaysOverdue()] + item.GetPaidAmount();
-                    GetVolumes()[item.GetDaysOverdue()] = GetVolumes()[item.GetDaysOverdue()] + item.GetBalanceAmount();
+                    GetAmounts()[item.GetIndex()] = GetAmounts()[item.GetIndex()] + item.GetAmount();
+                    GetWeights()[item.GetIndex()] = GetWeights()[item.GetIndex()] + item.GetWeight();
+                    GetVolumes()[item.GetIndex()] = GetVolumes()[item.GetIndex()] + item.GetVolume();
                     break;
                 case "-":
-                    GetAmounts()[item.GetDaysOverdue()] = GetAmounts()[item.GetDaysOverdue()] - item.GetTotalAmount();
-                    GetWeights()[item.GetDaysOverdue()] = GetWeights()[item.GetDaysOverdue()] - item.GetPaidAmount();
-                    GetVolumes()[item.GetDaysOverdue()] = GetVolumes()[item.GetDaysOverdue()] - item.GetBalanceAmount();
+                    GetAmounts()[item.GetIndex()] = GetAmounts()[item.GetIndex()] - item.GetAmount();
+                    GetWeights()[item.GetIndex()] = GetWeights()[item.GetIndex()] - item.GetWeight();
+                    GetVolumes()[item.GetIndex()] = GetVolumes()[item.GetIndex()] - item.GetVolume();
                     break;
                 default:
                     break;
             }
             // The first term gets no sign in the label; later terms are prefixed with their
             // operator.
-            GetLabels()[item.GetDaysOverdue()] = string.Format(StringResources.acq(-798622482), GetLabels()[item.GetDaysOverdue()], string.IsNullOrEmpty(GetLabels()[item.GetDaysOverdue()]) ? string.Empty : item.GetCustomerName(), item.GetTotalAmount().ToString());
+            GetLabels()[item.GetIndex()] = string.Format(StringResources.acq(-798622482), GetLabels()[item.GetIndex()], string.IsNullOrEmpty(GetLabels()[item.GetIndex()]) ? string.Empty : item.GetOperation(), item.GetAmount().ToString());
         }
         return true;
     }
@@ -195,52 +195,52 @@ internal sealed class FormulaCalculator
         {
             // Adjacent operators or a leading or trailing operator produce an empty code and fail
             // here.
-            if (string.IsNullOrEmpty(item.GetCurrency()))
+            if (string.IsNullOrEmpty(item.GetCode()))
             {
                 this.SetErrorMessage("kod nemůže být prázdný");
                 return result;
             }
 
-            char[] codeCharacters = item.GetCurrency().ToCharArray();
+            char[] codeCharacters = item.GetCode().ToCharArray();
             if (codeCharacters.Count(IsAsterisk) > 1)
             {
-                this.SetErrorMessage(string.Format("kód {0} obsahuje více než jednu hvězdičku!", item.GetCurrency()));
+                this.SetErrorMessage(string.Format("kód {0} obsahuje více než jednu hvězdičku!", item.GetCode()));
                 return result;
             }
-            if (item.GetCurrency() == StringResources.acq(-798635460))
+            if (item.GetCode() == StringResources.acq(-798635460))
             {
-                this.SetErrorMessage(string.Format("kód {0} nemůže být pouze pomlčka!", item.GetCurrency()));
+                this.SetErrorMessage(string.Format("kód {0} nemůže být pouze pomlčka!", item.GetCode()));
                 return result;
             }
-            if (item.GetCurrency().Contains(StringResources.acq(-798635460)))
+            if (item.GetCode().Contains(StringResources.acq(-798635460)))
             {
-                if (!item.GetCurrency().EndsWith(StringResources.acq(-798635460)))
+                if (!item.GetCode().EndsWith(StringResources.acq(-798635460)))
                 {
-                    this.SetErrorMessage(string.Format("kód {0} obsahuje pomlčku, která není na konci!", item.GetCurrency()));
+                    this.SetErrorMessage(string.Format("kód {0} obsahuje pomlčku, která není na konci!", item.GetCode()));
                     return result;
                 }
-                if (item.GetCurrency().Replace(StringResources.acq(-798635460), string.Empty).Length > 3)
+                if (item.GetCode().Replace(StringResources.acq(-798635460), string.Empty).Length > 3)
                 {
-                    this.SetErrorMessage(string.Format("kód {0} obsahuje pomlčku s počtem čísel větším než 3!", item.GetCurrency()));
+                    this.SetErrorMessage(string.Format("kód {0} obsahuje pomlčku s počtem čísel větším než 3!", item.GetCode()));
                     return result;
                 }
             }
-            if (item.GetCurrency().ToUpper().Contains(StringResources.acq(-798627908)) || item.GetCurrency().ToUpper().Contains(StringResources.acq(-798653174)))
+            if (item.GetCode().ToUpper().Contains(StringResources.acq(-798627908)) || item.GetCode().ToUpper().Contains(StringResources.acq(-798653174)))
             {
-                if (item.GetCurrency().Length > 1)
+                if (item.GetCode().Length > 1)
                 {
-                    this.SetErrorMessage(string.Format("kód {0} nemůže přesahovat znak * nebo přesahovat jeden znak při praměru NAKUP nebo názvu SOUC!", item.GetCurrency()));
+                    this.SetErrorMessage(string.Format("kód {0} nemůže přesahovat znak * nebo přesahovat jeden znak při praměru NAKUP nebo názvu SOUC!", item.GetCode()));
                     return result;
                 }
             }
-            if (item.GetCurrency() != "+" && item.GetCurrency() != "-")
+            if (item.GetCode() != "+" && item.GetCode() != "-")
             {
                 // The length limit is 3 plus GetAccountLength(); for example, GetAccountLength() of 2 allows codes of up to
                 // 5 characters.
                 int maxLength = 3 + this.GetContext().GetEngineSession().GetAccountLength();
-                if (item.GetCurrency().Length > maxLength)
+                if (item.GetCode().Length > maxLength)
                 {
-                    this.SetErrorMessage(string.Format("kód {0} přesahuje délku {1}!", item.GetCurrency(), maxLength));
+                    this.SetErrorMessage(string.Format("kód {0} přesahuje délku {1}!", item.GetCode(), maxLength));
                     return result;
                 }
             }

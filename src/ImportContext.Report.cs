@@ -11,9 +11,9 @@ internal sealed partial class ImportContext
         context = appContext;
     }
 
-    private void SetOrgID(string source)
+    private void SetOrgID(string orgID)
     {
-        firstText = source;
+        this.orgID = orgID;
     }
 
     /// <summary>
@@ -24,22 +24,22 @@ internal sealed partial class ImportContext
     /// </summary>
     public bool LoadSettings()
     {
-        ApiClient settings = new ApiClient(firstText, false);
-        secondText = settings.GetValue("Import", "Nazev", "Import dokladů");
-        lastText = settings.GetValue("Import", "Popis", string.Empty);
-        firstNumber = settings.GetValue("Import", "Jednotka", 1);
-        secondNumber = settings.GetValue("Import", "Posun", 0);
-        option1 = settings.GetValue("Import", "Vydane", false);
-        option2 = settings.GetValue("Import", "Prijate", true);
-        option3 = settings.GetValue("Import", "Zalohy", true);
-        option4 = settings.GetValue("Import", "Dobropisy", true);
-        option5 = settings.GetValue("Import", "Objednavky", false);
-        option6 = settings.GetValue("Import", "Prevody", true);
-        option7 = settings.GetValue("Import", "Pokladna", true);
+        ApiClient settings = new ApiClient(orgID, false);
+        title = settings.GetValue("Import", "Nazev", "Import dokladů");
+        description = settings.GetValue("Import", "Popis", string.Empty);
+        unit = settings.GetValue("Import", "Jednotka", 1);
+        offset = settings.GetValue("Import", "Posun", 0);
+        importIssued = settings.GetValue("Import", "Vydane", false);
+        importReceived = settings.GetValue("Import", "Prijate", true);
+        importAdvances = settings.GetValue("Import", "Zalohy", true);
+        importCreditNotes = settings.GetValue("Import", "Dobropisy", true);
+        importOrders = settings.GetValue("Import", "Objednavky", false);
+        importTransfers = settings.GetValue("Import", "Prevody", true);
+        importCash = settings.GetValue("Import", "Pokladna", true);
         settings.Close();
-        if (ReportController.GetUnitMonths(firstNumber) == 0)
+        if (ReportController.GetUnitMonths(unit) == 0)
         {
-            errorMessage = string.Format("Jednotka {0} není měsíc (1), čtvrtletí (2) ani rok (3).", firstNumber);
+            errorMessage = string.Format("Jednotka {0} není měsíc (1), čtvrtletí (2) ani rok (3).", unit);
             return false;
         }
         return true;
@@ -52,17 +52,17 @@ internal sealed partial class ImportContext
 
     public string GetTitle()
     {
-        return secondText;
+        return title;
     }
 
     public string GetDescription()
     {
-        return lastText;
+        return description;
     }
 
     public int GetUnit()
     {
-        return firstNumber;
+        return unit;
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ internal sealed partial class ImportContext
 
     public int GetOffset()
     {
-        return secondNumber;
+        return offset;
     }
 
     /// <summary>
@@ -86,7 +86,7 @@ internal sealed partial class ImportContext
     /// </summary>
     public string GetOffsetText()
     {
-        return secondNumber.ToString("+0;-0;0");
+        return offset.ToString("+0;-0;0");
     }
 
     /// <summary>
@@ -95,8 +95,8 @@ internal sealed partial class ImportContext
     /// </summary>
     public void GetPeriod(out DateTime start, out DateTime end)
     {
-        int months = ReportController.GetUnitMonths(firstNumber);
-        start = ReportController.GetUnitStart(DateTime.Now, firstNumber).AddMonths(months * secondNumber);
+        int months = ReportController.GetUnitMonths(unit);
+        start = ReportController.GetUnitStart(DateTime.Now, unit).AddMonths(months * offset);
         end = start.AddMonths(months).AddDays(-1);
     }
 
@@ -106,7 +106,7 @@ internal sealed partial class ImportContext
     /// </summary>
     public bool BuildReport(ReportController controller, out List<ImportRow> rows, out List<ImportEntry> entries, out List<ImportTotal> totals)
     {
-        bool[] imported = { option1, option2, option3, option4, option5, option6, option7 };
+        bool[] imported = { importIssued, importReceived, importAdvances, importCreditNotes, importOrders, importTransfers, importCash };
         DateTime start;
         DateTime end;
         GetPeriod(out start, out end);

@@ -4,22 +4,22 @@ using System.Windows.Forms;
 internal sealed partial class ImportContext
 {
 	private AppContext context;
-	private string firstText;
-	private string secondText;
-	private bool option1 = false;
-	private bool option2;
-	private bool option3;
-	private bool option4;
-	private bool option5 = false;
-	private bool option6;
-	private bool option7;
-	private int firstNumber;
-	private int secondNumber;
-	private string lastText;
+	private string orgID;
+	private string title;
+	private bool importIssued = false;
+	private bool importReceived;
+	private bool importAdvances;
+	private bool importCreditNotes;
+	private bool importOrders = false;
+	private bool importTransfers;
+	private bool importCash;
+	private int unit;
+	private int offset;
+	private string description;
 
-	public ImportContext(AppContext appContext, string ssPassword)
+	public ImportContext(AppContext appContext, string orgID)
 	{
 		SetContext(appContext);
-		SetOrgID(ssPassword);
+		SetOrgID(orgID);
 	}
 }

@@ -1,14 +1,13 @@
 /// <summary>
-/// A plain data holder for one group. Each backing field name differs from its property name;
-/// Poradi, for example, is stored in the Cli field.
+/// A plain data holder for one group.
 /// </summary>
 internal sealed class InvoiceGroup
 {
     #region Variables
 
-    private int m_WofoVoucherIndexSrv;
+    private int m_WofoVoucherIndexParentID;
 
-    private int m_WofoVoucherIndexCli;
+    private int m_WofoVoucherIndexPoradi;
 
     private string m_WofoVoucherIndexNazev;
 
@@ -24,14 +23,14 @@ internal sealed class InvoiceGroup
 
     public int ParentID
     {
-        get { return m_WofoVoucherIndexSrv; }
-        set { m_WofoVoucherIndexSrv = value; }
+        get { return m_WofoVoucherIndexParentID; }
+        set { m_WofoVoucherIndexParentID = value; }
     }
 
     public int Poradi
     {
-        get { return m_WofoVoucherIndexCli; }
-        set { m_WofoVoucherIndexCli = value; }
+        get { return m_WofoVoucherIndexPoradi; }
+        set { m_WofoVoucherIndexPoradi = value; }
     }
 
     public string Nazev

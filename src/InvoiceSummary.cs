@@ -2,84 +2,83 @@ using System.Data.SqlClient;
 
 internal sealed class InvoiceSummary
 {
-	private decimal totalAmount;
-	private decimal paidAmount;
-	private decimal balanceAmount;
-	private string customerName;
-	private int daysOverdue;
-	private string currency;
+	private decimal amount;
+	private decimal weight;
+	private decimal volume;
+	private string operation;
+	private int index;
+	private string code;
 
 	/// <summary>
-	/// The arguments are stored by position, so callers must pass them in this order regardless of
-	/// their parameter names.
+	/// One code of a formula: its three values, the operator before it and the array index.
 	/// </summary>
-	public InvoiceSummary(decimal argZadanaCena, decimal argKusu, decimal argJednotkovaCenaNetto, string argMena, int argOsDoby, string argZadanyPocetOsDob)
+	public InvoiceSummary(decimal amount, decimal weight, decimal volume, string operation, int index, string code)
 	{
-		SetTotalAmount(argZadanaCena);
-		SetPaidAmount(argKusu);
-		SetBalanceAmount(argJednotkovaCenaNetto);
-		SetCustomerName(argMena);
-		SetDaysOverdue(argOsDoby);
-		SetCurrency(argZadanyPocetOsDob);
+		SetAmount(amount);
+		SetWeight(weight);
+		SetVolume(volume);
+		SetOperation(operation);
+		SetIndex(index);
+		SetCode(code);
 	}
 
-	public decimal GetTotalAmount()
+	public decimal GetAmount()
 	{
-		return totalAmount;
+		return amount;
 	}
 
-	public void SetTotalAmount(decimal argvalue)
+	public void SetAmount(decimal argvalue)
 	{
-		totalAmount = argvalue;
+		amount = argvalue;
 	}
 
-	public decimal GetPaidAmount()
+	public decimal GetWeight()
 	{
-		return paidAmount;
+		return weight;
 	}
 
-	public void SetPaidAmount(decimal argvalue)
+	public void SetWeight(decimal argvalue)
 	{
-		paidAmount = argvalue;
+		weight = argvalue;
 	}
 
-	public decimal GetBalanceAmount()
+	public decimal GetVolume()
 	{
-		return balanceAmount;
+		return volume;
 	}
 
-	public void SetBalanceAmount(decimal argvalue)
+	public void SetVolume(decimal argvalue)
 	{
-		balanceAmount = argvalue;
+		volume = argvalue;
 	}
 
-	public string GetCustomerName()
+	public string GetOperation()
 	{
-		return customerName;
+		return operation;
 	}
 
-	public void SetCustomerName(string argvalue)
+	public void SetOperation(string argvalue)
 	{
-		customerName = argvalue;
+		operation = argvalue;
 	}
 
-	public int GetDaysOverdue()
+	public int GetIndex()
 	{
-		return daysOverdue;
+		return index;
 	}
 
-	public void SetDaysOverdue(int argvalue)
+	public void SetIndex(int argvalue)
 	{
-		daysOverdue = argvalue;
+		index = argvalue;
 	}
 
-	public string GetCurrency()
+	public string GetCode()
 	{
-		return currency;
+		return code;
 	}
 
-	public void SetCurrency(string argvalue)
+	public void SetCode(string argvalue)
 	{
-		currency = argvalue;
+		code = argvalue;
 	}
 }

@@ -7,14 +7,14 @@ using System.Data.SqlClient;
 /// </summary>
 public sealed class ItemList : List<NamedColumnSet>
 {
-	public NamedColumnSet FindByCode(string PB)
+	public NamedColumnSet FindByCode(string code)
 	{
 		// Only the argument is lowercased, so LowerName must already be stored in lower case; a
 		// null argument throws.
-		PB = PB.ToLower();
+		code = code.ToLower();
 		foreach (NamedColumnSet item in this)
 		{
-			if (item.LowerName == PB)
+			if (item.LowerName == code)
 			{
 				return item;
 			}

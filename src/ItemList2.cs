@@ -19,14 +19,14 @@ public sealed class ItemList2 : List<ReportEntry>
 		return null;
 	}
 
-	public ReportEntry FindByName(string TISK)
+	public ReportEntry FindByName(string name)
 	{
 		ReportEntry item = default(ReportEntry);
-		TISK = TISK.ToLower();
+		name = name.ToLower();
 		foreach (ReportEntry obj in this)
 		{
 			item = obj;
-			if (item.LowerName == TISK)
+			if (item.LowerName == name)
 			{
 				ReportEntry result = item;
 				return result;

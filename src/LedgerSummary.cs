@@ -4,49 +4,49 @@ using System.Data;
 
 internal sealed class LedgerSummary
 {
-    private AppContext m_parenstForm;
-    private string m_sUrl;
-    private string m_sJwt;
+    private AppContext m_Context;
+    private string m_sOrgID;
+    private string m_sErrorMessage;
     private bool m_bPrijmyPovoleny;
     private bool m_bVydajePovoleny;
 
-    public LedgerSummary(AppContext parentForm, string sUrl)
+    public LedgerSummary(AppContext context, string sOrgID)
     {
-        Context(parentForm);
-        ServerName(sUrl);
+        Context(context);
+        OrgID(sOrgID);
     }
 
     public AppContext Context()
     {
-        var nReturn = this.m_parenstForm;
+        var nReturn = this.m_Context;
         return nReturn;
     }
 
-    public void Context(AppContext parentForm)
+    public void Context(AppContext context)
     {
-        this.m_parenstForm = parentForm;
+        this.m_Context = context;
     }
 
-    public string ServerName()
+    public string OrgID()
     {
-        var nReturn = this.m_sUrl;
+        var nReturn = this.m_sOrgID;
         return nReturn;
     }
 
-    public void ServerName(string sUrl)
+    public void OrgID(string sOrgID)
     {
-        this.m_sUrl = sUrl;
+        this.m_sOrgID = sOrgID;
     }
 
-    public string Login()
+    public string ErrorMessage()
     {
-        var nReturn = this.m_sJwt;
+        var nReturn = this.m_sErrorMessage;
         return nReturn;
     }
 
-    private void setJwt(string sJwt)
+    private void setErrorMessage(string sErrorMessage)
     {
-        this.m_sJwt = sJwt;
+        this.m_sErrorMessage = sErrorMessage;
     }
 
     public bool IsIncoming()
@@ -73,14 +73,14 @@ internal sealed class LedgerSummary
 
     public bool LoadCredentials()
     {
-        ApiClient posliJson = new ApiClient(this.ServerName(), false);
+        ApiClient settings = new ApiClient(this.OrgID(), false);
         // Both flags are read with the same first key and differ only in the second; false is
         // passed into each call.
-        this.IsIncoming(posliJson.GetValue(StringResources.acq(-798626062), StringResources.acq(-798626074), false));
-        this.IsOutgoing(posliJson.GetValue(StringResources.acq(-798626062), StringResources.acq(-798626040), false));
-        posliJson.Close();
+        this.IsIncoming(settings.GetValue(StringResources.acq(-798626062), StringResources.acq(-798626074), false));
+        this.IsOutgoing(settings.GetValue(StringResources.acq(-798626062), StringResources.acq(-798626040), false));
+        settings.Close();
         // The client is only used for these two reads and is released right after Close().
-        posliJson = null;
+        settings = null;
         return true;
     }
 
@@ -174,12 +174,12 @@ internal sealed class LedgerSummary
 
         foreach (DataRow dr in dtUcet.Rows)
         {
-            CurrencyTotal su = new CurrencyTotal();
-            su.Mena = (!string.IsNullOrEmpty(dr[StringResources.acq(-798630925)].ToString()) ? dr[StringResources.acq(-798630925)].ToString() : this.Context().GetEngineSession().GetCurrency());
-            su.CastkaUcet = (decimal)dr[StringResources.acq(-798625993)];
-            su.CastkaHotovost = (decimal)dr[StringResources.acq(-798625960)];
-            su.CastkaCelkem = (decimal)dr[StringResources.acq(-798625971)];
-            detailVykaz.Add(su);
+            CurrencyTotal total = new CurrencyTotal();
+            total.Mena = (!string.IsNullOrEmpty(dr[StringResources.acq(-798630925)].ToString()) ? dr[StringResources.acq(-798630925)].ToString() : this.Context().GetEngineSession().GetCurrency());
+            total.CastkaUcet = (decimal)dr[StringResources.acq(-798625993)];
+            total.CastkaHotovost = (decimal)dr[StringResources.acq(-798625960)];
+            total.CastkaCelkem = (decimal)dr[StringResources.acq(-798625971)];
+            detailVykaz.Add(total);
         }
 
         bReturn = true;
@@ -190,7 +190,7 @@ internal sealed class LedgerSummary
     private DataTable getDataTable(DateTime dDatum, bool bUcet)
     {
         DataTable dt;
-        QueryResult fa;
+        QueryResult page;
         QueryResult ucetData;
 
         dt = new DataTable(StringResources.acq(-798625862));
@@ -225,8 +225,8 @@ internal sealed class LedgerSummary
         sUcet = string.Format(StringResources.acq(-798625881), (bUcet ? StringResources.acq(-798625852) : StringResources.acq(-798625844)));
         aQuery[1] = sUcet;
 
-        FilterSet pt = QueryExecutor.ParamBuilder.AddConditions(aQuery);
-        ucetData = QueryExecutor.Query((ConnectionInfo)this.Context().GetEngineSession().GetChannel(), StringResources.acq(-798625796), pt, null, null, 0, -1);
+        FilterSet filters = QueryExecutor.ParamBuilder.AddConditions(aQuery);
+        ucetData = QueryExecutor.Query((ConnectionInfo)this.Context().GetEngineSession().GetChannel(), StringResources.acq(-798625796), filters, null, null, 0, -1);
 
         if (ucetData != null)
         {
@@ -269,7 +269,7 @@ internal sealed class LedgerSummary
             aQuery[0] = sDate;
             aQuery[1] = sNazev;
 
-            pt = QueryExecutor.ParamBuilder.AddConditions(aQuery);
+            filters = QueryExecutor.ParamBuilder.AddConditions(aQuery);
 
             DataRow[] foundRows;
             decimal castka = (decimal)0;
@@ -279,8 +279,8 @@ internal sealed class LedgerSummary
             int iStart = 0;
             while (true)
             {
-                fa = QueryExecutor.Query((ConnectionInfo)this.Context().GetEngineSession().GetChannel(), (bUcet ? StringResources.acq(-798626724) : StringResources.acq(-798626771)), pt, null, null, iStart, iRows);
-                if (fa == null)
+                page = QueryExecutor.Query((ConnectionInfo)this.Context().GetEngineSession().GetChannel(), (bUcet ? StringResources.acq(-798626724) : StringResources.acq(-798626771)), filters, null, null, iStart, iRows);
+                if (page == null)
                     break;
 
                 foundRows = null;
@@ -293,23 +293,23 @@ internal sealed class LedgerSummary
                     if (this.Context().GetIsCancelDownload())
                         break;
 
-                    if (string.IsNullOrEmpty(fa.GetField(StringResources.acq(-798626741)).GetText()))
+                    if (string.IsNullOrEmpty(page.GetField(StringResources.acq(-798626741)).GetText()))
                         continue;
 
                     // Rows whose date reads as DateTime's default value (year 1) are skipped, so
                     // undated entries never count toward any total.
-                    if (fa.GetField(StringResources.acq(-798626696)).GetDate() == new DateTime(1, 1, 1))
+                    if (page.GetField(StringResources.acq(-798626696)).GetDate() == new DateTime(1, 1, 1))
                         continue;
 
-                    if (fa.GetField(StringResources.acq(-798630925)).GetText() == StringResources.acq(-798626698))
+                    if (page.GetField(StringResources.acq(-798630925)).GetText() == StringResources.acq(-798626698))
                         continue;
 
                     // Only rows dated on or before the chosen day are summed; the time part of
                     // dDatum is dropped, so the whole chosen day is included.
-                    if (fa.GetField(StringResources.acq(-798626696)).GetDate() > dDatum.Date)
+                    if (page.GetField(StringResources.acq(-798626696)).GetDate() > dDatum.Date)
                         continue;
 
-                    foundRows = dt.Select(string.Format(StringResources.acq(-798625817), fa.GetField(bUcet ? StringResources.acq(-798626660) : StringResources.acq(-798626719)).GetText()));
+                    foundRows = dt.Select(string.Format(StringResources.acq(-798625817), page.GetField(bUcet ? StringResources.acq(-798626660) : StringResources.acq(-798626719)).GetText()));
                     // Amounts whose category is not among the loaded categories are dropped rather
                     // than added to a new row.
                     if (foundRows.Length == 0)
@@ -321,11 +321,11 @@ internal sealed class LedgerSummary
 
                     // With no currency value the first amount field is used, otherwise the second,
                     // so each row adds exactly one of the two amounts.
-                    castka = (string.IsNullOrEmpty(fa.GetField(StringResources.acq(-798630925)).GetText()) ? fa.GetField(StringResources.acq(-798626632)).GetDecimal() : fa.GetField(StringResources.acq(-798626665)).GetDecimal());
+                    castka = (string.IsNullOrEmpty(page.GetField(StringResources.acq(-798630925)).GetText()) ? page.GetField(StringResources.acq(-798626632)).GetDecimal() : page.GetField(StringResources.acq(-798626665)).GetDecimal());
 
                     // When this flag is set the amount is subtracted, so a category total can end
                     // below zero.
-                    if (fa.GetField(StringResources.acq(-798626635)).IsNull())
+                    if (page.GetField(StringResources.acq(-798626635)).IsNull())
                     {
                         foundRows[0][StringResources.acq(-798625894)] = (decimal)foundRows[0][StringResources.acq(-798625894)] - castka;
                     }
@@ -336,7 +336,7 @@ internal sealed class LedgerSummary
 
                     foundRows[0].AcceptChanges();
                 }
-                while (fa.Read());
+                while (page.Read());
 
                 iStart = iStart + iRows;
             }

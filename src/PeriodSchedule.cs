@@ -12,10 +12,10 @@ sealed class PeriodSchedule
     private String code;
     private List<ReportRequest> periods;
 
-    public PeriodSchedule(ConnectionInfo uzivatelInformace, String nazevDetailu)
+    public PeriodSchedule(ConnectionInfo connection, String code)
     {
-        this.SetSession(uzivatelInformace);
-        this.SetCode(nazevDetailu);
+        this.SetSession(connection);
+        this.SetCode(code);
         this.SetPeriods(new List<ReportRequest>());
     }
 
@@ -23,53 +23,53 @@ sealed class PeriodSchedule
     {
         return this.session;
     }
-    private void SetSession(ConnectionInfo uzivatelInformace)
+    private void SetSession(ConnectionInfo value)
     {
-        this.session = uzivatelInformace;
+        this.session = value;
     }
 
     public String GetCode()
     {
         return this.code;
     }
-    private void SetCode(String nazevDetailu)
+    private void SetCode(String value)
     {
-        this.code = nazevDetailu;
+        this.code = value;
     }
 
     public List<ReportRequest> GetPeriods()
     {
         return this.periods;
     }
-    private void SetPeriods(List<ReportRequest> detailTridSlevPrislusnichKUzivateli)
+    private void SetPeriods(List<ReportRequest> value)
     {
-        this.periods = detailTridSlevPrislusnichKUzivateli;
+        this.periods = value;
     }
 
     /// <summary>
     /// The time of day is dropped before comparing, and the first period whose inclusive start..end
     /// range holds the date wins; null when none does.
     /// </summary>
-    public ReportRequest FindPeriod(DateTime soucasnyCas)
+    public ReportRequest FindPeriod(DateTime date)
     {
         // Metoda vyhodi vysledek, pokud se soucasny cas nachazi v nekterem z obdobi
         // v nasem detailu trid/slev. V opacnem pripade vyhodi null.
 
-        ReportRequest objekt = null;
-        ReportRequest ac = null; // Aktualni objekt.
-        soucasnyCas = soucasnyCas.Date;
+        ReportRequest found = null;
+        ReportRequest period = null; // Aktualni found.
+        date = date.Date;
 
-        for (Int32 w = 0; w < this.GetPeriods().Count; w++)
+        for (Int32 i = 0; i < this.GetPeriods().Count; i++)
         {
-            ac = this.GetPeriods()[w];
-            if (soucasnyCas >= ac.GetStart() && soucasnyCas <= ac.GetEnd())
+            period = this.GetPeriods()[i];
+            if (date >= period.GetStart() && date <= period.GetEnd())
             {
-                objekt = ac;
+                found = period;
                 break;
             }
         }
 
-        return objekt;
+        return found;
     }
 
     /// <summary>
@@ -77,59 +77,59 @@ sealed class PeriodSchedule
     /// </summary>
     public Boolean Load()
     {
-        Int32 uc;
-        DataTable var;
-        PeriodKind ee;
+        Int32 i;
+        DataTable table;
+        PeriodKind kind;
         Boolean vysledek = false;
-        DateTime undddacticChviliObdobi;
-        DateTime undddaconecChviliObdobi;
+        DateTime start;
+        DateTime end;
         QueryOptions options = new QueryOptions();
         options.Reset();
 
-        String nazevKlice = StringResources.acq(-798631927);
+        String keyColumn = StringResources.acq(-798631927);
 
-        FilterSet mf = new FilterSet();
-        mf.Add(nazevKlice, FilterOperator.Equal, FieldValue.FromText(this.GetCode()));
+        FilterSet filters = new FilterSet();
+        filters.Add(keyColumn, FilterOperator.Equal, FieldValue.FromText(this.GetCode()));
 
         QueryParameters sortOrder = new QueryParameters();
         // Rows are sorted ascending by start date, which the end-date derivation below relies on.
         sortOrder.Add(StringResources.acq(-798631932), ParameterKind.Ascending);
 
-        var = QueryExecutor.QueryTable(this.GetSession(), StringResources.acq(-798631886), mf, options, sortOrder, 0, -1, true);
+        table = QueryExecutor.QueryTable(this.GetSession(), StringResources.acq(-798631886), filters, options, sortOrder, 0, -1, true);
 
 
-        if (var.Rows.Count == 0)
+        if (table.Rows.Count == 0)
             return vysledek;
 
-        undddacticChviliObdobi = DateTime.MinValue;
-        undddaconecChviliObdobi = DateTime.MinValue;
+        start = DateTime.MinValue;
+        end = DateTime.MinValue;
 
-        for (uc = 0; uc < var.Rows.Count; uc++)
+        for (i = 0; i < table.Rows.Count; i++)
         {
-            undddacticChviliObdobi = (DateTime)var.Rows[uc][StringResources.acq(-798631932)];
+            start = (DateTime)table.Rows[i][StringResources.acq(-798631932)];
 
 
             // Each period ends the day before the next one starts, e.g. starts of 1 Jan and 1 Mar
             // give the first an end of 28 or 29 Feb; the last period is open-ended up to
             // DateTime.MaxValue.
-            if (uc == var.Rows.Count - 1)
-                undddaconecChviliObdobi = DateTime.MaxValue;
+            if (i == table.Rows.Count - 1)
+                end = DateTime.MaxValue;
             else
-                undddaconecChviliObdobi = ((DateTime)var.Rows[uc + 1][StringResources.acq(-798631932)]).AddDays(-1);
+                end = ((DateTime)table.Rows[i + 1][StringResources.acq(-798631932)]).AddDays(-1);
 
-            ee = PeriodKind.None;
+            kind = PeriodKind.None;
             // Unknown codes fall back to Regular rather than None.
-            switch ((Int32)var.Rows[uc][StringResources.acq(-798631903)])
+            switch ((Int32)table.Rows[i][StringResources.acq(-798631903)])
             {
-                case 0: ee = PeriodKind.None; break;
-                case 1: ee = PeriodKind.Regular; break;
-                case 2: ee = PeriodKind.Special; break;
-                default: ee = PeriodKind.Regular; break;
+                case 0: kind = PeriodKind.None; break;
+                case 1: kind = PeriodKind.Regular; break;
+                case 2: kind = PeriodKind.Special; break;
+                default: kind = PeriodKind.Regular; break;
             }
 
-            ReportRequest request = new ReportRequest((Int32)var.Rows[uc][StringResources.acq(-798631856)],
-                                undddacticChviliObdobi, undddaconecChviliObdobi, ee);
-            this.FillItems(var.Rows[uc], request);
+            ReportRequest request = new ReportRequest((Int32)table.Rows[i][StringResources.acq(-798631856)],
+                                start, end, kind);
+            this.FillItems(table.Rows[i], request);
 
             this.GetPeriods().Add(request);
         }
@@ -143,59 +143,59 @@ sealed class PeriodSchedule
     /// Every period first gets a zero-amount line with category None and index 0, then up to six
     /// lines read from the row.
     /// </summary>
-    private void FillItems(DataRow datovyRadekSDetailem, ReportRequest typSlevyTrid)
+    private void FillItems(DataRow row, ReportRequest request)
     {
-        typSlevyTrid.GetItems().Add(new PaymentLine(0m, StringResources.acq(-798631857), ItemCategory.None, 0));
+        request.GetItems().Add(new PaymentLine(0m, StringResources.acq(-798631857), ItemCategory.None, 0));
 
-        String typCislovaneTridyApdojane;
-        ItemCategory indexHodnotyCislovaneTridyApdojane;
-        Int32 uc;
-        Int32 ctenecHodnotaNaRadku;
-        Decimal aktualniHodnota = 0m;
-        typCislovaneTridyApdojane = String.Empty;
-        indexHodnotyCislovaneTridyApdojane = ItemCategory.None;
+        String name;
+        ItemCategory category;
+        Int32 index;
+        Int32 slot;
+        Decimal amount = 0m;
+        name = String.Empty;
+        category = ItemCategory.None;
 
         // Slot values are read in order 1..6 and the first zero stops the scan, so later slots are
         // ignored after a gap.
-        for (ctenecHodnotaNaRadku = 1; ctenecHodnotaNaRadku <= 6; ctenecHodnotaNaRadku++)
+        for (slot = 1; slot <= 6; slot++)
         {
-            uc = (Int32)datovyRadekSDetailem[String.Format(StringResources.acq(-798631812), ctenecHodnotaNaRadku.ToString())];
-            if (uc == 0)
+            index = (Int32)row[String.Format(StringResources.acq(-798631812), slot.ToString())];
+            if (index == 0)
                 break;
 
-            aktualniHodnota = (Decimal)datovyRadekSDetailem[String.Format(StringResources.acq(-798631827), uc.ToString())];
+            amount = (Decimal)row[String.Format(StringResources.acq(-798631827), index.ToString())];
 
             // Indexes 1 and 2 use fixed names and categories; other indexes take their name and
             // category type from columns numbered by the index.
-            if (uc == 1)
+            if (index == 1)
             {
-                typCislovaneTridyApdojane = StringResources.acq(-798631779);
-                indexHodnotyCislovaneTridyApdojane = ItemCategory.Primary;
+                name = StringResources.acq(-798631779);
+                category = ItemCategory.Primary;
             }
-            else if (uc == 2)
+            else if (index == 2)
             {
-                typCislovaneTridyApdojane = StringResources.acq(-798631768);
-                indexHodnotyCislovaneTridyApdojane = ItemCategory.Secondary;
+                name = StringResources.acq(-798631768);
+                category = ItemCategory.Secondary;
             }
             else
             {
-                typCislovaneTridyApdojane = datovyRadekSDetailem[String.Format(StringResources.acq(-798631726), uc.ToString())].ToString();
-                indexHodnotyCislovaneTridyApdojane = MapCategory((Int32)datovyRadekSDetailem[String.Format(StringResources.acq(-798631742), uc.ToString())]);
+                name = row[String.Format(StringResources.acq(-798631726), index.ToString())].ToString();
+                category = MapCategory((Int32)row[String.Format(StringResources.acq(-798631742), index.ToString())]);
 
             }
 
-            typSlevyTrid.GetItems().Add(new PaymentLine(aktualniHodnota, typCislovaneTridyApdojane, indexHodnotyCislovaneTridyApdojane, uc));
+            request.GetItems().Add(new PaymentLine(amount, name, category, index));
         }
     }
 
     /// <summary>
     /// Only 1 and 2 map to Amount and Percent; every other value gives None.
     /// </summary>
-    private ItemCategory MapCategory(Int32 typSlevy)
+    private ItemCategory MapCategory(Int32 code)
     {
         ItemCategory vysledek = ItemCategory.None;
 
-        switch (typSlevy)
+        switch (code)
         {
             case 1: vysledek = ItemCategory.Amount; break;
             case 2: vysledek = ItemCategory.Percent; break;

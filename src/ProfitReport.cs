@@ -17,29 +17,29 @@ internal sealed class ProfitReport
 	// PRIVATE MEMBERS
 	private DateTime _DatumOd;
 	private DateTime _DatumDo;
-	private List<TimeSlot> _ObdobiKUzavreni;
+	private List<TimeSlot> _Periods;
 	private DataSet _ds;
 	private decimal _AmountCosts; // nakladySUHRN
 	private decimal _AmountRevenues; // vynosySUHRN
 	private decimal _AmountGainLoss; // ziskZtrataSUHRN
-	private AppContext _db;
-	private string _Source;
+	private AppContext _Context;
+	private string _OrgID;
 	private string _StatusMessage;
 	private bool _IncludeCurrentYear;
 	private bool _IncludePreviousYear;
-	private int _RocniZaverky;
-	private DataTable _TableFilter;
+	private int _Year;
+	private DataTable _PeriodTable;
 
 	// PUBLIC PROPERTY
 	public AppContext Context
 	{
-		get { return this._db; }
-		set { this._db = value; }
+		get { return this._Context; }
+		set { this._Context = value; }
 	}
-	public string Source
+	public string OrgID
 	{
-		get { return this._Source; }
-		set { this._Source = value; }
+		get { return this._OrgID; }
+		set { this._OrgID = value; }
 	}
 	public string StatusMessage
 	{
@@ -58,8 +58,8 @@ internal sealed class ProfitReport
 	}
 	public int Year
 	{
-		get { return this._RocniZaverky; }
-		set { this._RocniZaverky = value; }
+		get { return this._Year; }
+		set { this._Year = value; }
 	}
 	public bool ShowsCostRows
 	{
@@ -79,17 +79,17 @@ internal sealed class ProfitReport
 	}
 	public DataTable PeriodTable
 	{
-		get { return this._TableFilter; }
-		set { this._TableFilter = value; }
+		get { return this._PeriodTable; }
+		set { this._PeriodTable = value; }
 	}
 
 	/// <summary>
 	/// Default constructor
 	/// </summary>
-	public ProfitReport(AppContext context, string source)
+	public ProfitReport(AppContext context, string orgID)
 	{
 		this.Context = context;
-		this.Source = source;
+		this.OrgID = orgID;
 
 		initTableFilter();
 	}
@@ -100,11 +100,11 @@ internal sealed class ProfitReport
 	/// <returns></returns>
 	public bool Build()
 	{
-		DateTime m_MuzuProZmenuObdobi;
-		ApiClient m_Xml;
-		string m_XmlAll;
+		DateTime m_Now;
+		ApiClient m_Settings;
+		string m_Lines;
 		int m_i;
-		int m_j;
+		int m_Count;
 		DataRow m_DataRow;
 
 		// If the context check fails, the build stops with a status message before any settings
@@ -115,60 +115,60 @@ internal sealed class ProfitReport
 			return false;
 		}
 
-		m_Xml = new ApiClient(this.Source, false);
+		m_Settings = new ApiClient(this.OrgID, false);
 
-		this.IncludeCurrentYear = m_Xml.GetValue(da.acq(-798629279), da.acq(-798629227), true);
-		this.IncludePreviousYear = m_Xml.GetValue(da.acq(-798629279), da.acq(-798629189), false);
+		this.IncludeCurrentYear = m_Settings.GetValue(da.acq(-798629279), da.acq(-798629227), true);
+		this.IncludePreviousYear = m_Settings.GetValue(da.acq(-798629279), da.acq(-798629189), false);
 
-		m_MuzuProZmenuObdobi = DateTime.Now;
-		this.Year = m_Xml.GetValue(da.acq(-798629279), da.acq(-798629214), m_MuzuProZmenuObdobi.Year);
+		m_Now = DateTime.Now;
+		this.Year = m_Settings.GetValue(da.acq(-798629279), da.acq(-798629214), m_Now.Year);
 		this.PeriodTable.Rows.Clear();
 		this.PeriodTable.AcceptChanges();
 
-		m_XmlAll = m_Xml.GetValue(da.acq(-798629279), da.acq(-798629164), string.Empty);
+		m_Lines = m_Settings.GetValue(da.acq(-798629279), da.acq(-798629164), string.Empty);
 		// With no stored line configuration, four default formula lines are used instead.
-		if (!string.IsNullOrEmpty(m_XmlAll))
+		if (!string.IsNullOrEmpty(m_Lines))
 		{
-			ApiClient m_XmlUcl = new ApiClient(m_XmlAll, false);
+			ApiClient m_LineSettings = new ApiClient(m_Lines, false);
 
-			m_j = m_XmlUcl.GetValue(da.acq(-798629127), da.acq(-798629132), 0);
+			m_Count = m_LineSettings.GetValue(da.acq(-798629127), da.acq(-798629132), 0);
 
-			if (m_j > 0)
+			if (m_Count > 0)
 			{
-				for (m_i = 1; m_i <= m_j; m_i++)
+				for (m_i = 1; m_i <= m_Count; m_i++)
 				{
 					m_DataRow = this.PeriodTable.NewRow();
 					// Row keys are read starting from 1 up to the stored count. A missing or
 					// malformed Guid string makes the Guid constructor throw.
-					m_DataRow[da.acq(-798633314)] = new Guid(m_XmlUcl.GetValue(da.acq(-798629127), string.Format(da.acq(-798629090), m_i), string.Empty));
-					m_DataRow[da.acq(-798629064)] = m_XmlUcl.GetValue(da.acq(-798629127), string.Format(da.acq(-798629067), m_i), 0);
-					m_DataRow[da.acq(-798629037)] = m_XmlUcl.GetValue(da.acq(-798629127), string.Format(da.acq(-798629041), m_i), string.Empty);
-					m_DataRow[da.acq(-798629012)] = m_XmlUcl.GetValue(da.acq(-798629127), string.Format(da.acq(-798628968), m_i), string.Empty);
+					m_DataRow[da.acq(-798633314)] = new Guid(m_LineSettings.GetValue(da.acq(-798629127), string.Format(da.acq(-798629090), m_i), string.Empty));
+					m_DataRow[da.acq(-798629064)] = m_LineSettings.GetValue(da.acq(-798629127), string.Format(da.acq(-798629067), m_i), 0);
+					m_DataRow[da.acq(-798629037)] = m_LineSettings.GetValue(da.acq(-798629127), string.Format(da.acq(-798629041), m_i), string.Empty);
+					m_DataRow[da.acq(-798629012)] = m_LineSettings.GetValue(da.acq(-798629127), string.Format(da.acq(-798628968), m_i), string.Empty);
 					this.PeriodTable.Rows.Add(m_DataRow);
 					this.PeriodTable.AcceptChanges();
 				}
 			}
 
-			m_XmlUcl.Close();
-			m_XmlUcl = null;
+			m_LineSettings.Close();
+			m_LineSettings = null;
 		}
 		else
 		{
 			setDefaultSchema();
 		}
 
-		m_Xml.Close();
-		m_Xml = null;
+		m_Settings.Close();
+		m_Settings = null;
 
-		FormulaCalculator m_GenericColumnProcessor = new FormulaCalculator(this.Context, null, 0);
+		FormulaCalculator m_Calculator = new FormulaCalculator(this.Context, null, 0);
 
 		// Every formula is checked before anything runs. The first invalid line stops the build
 		// and puts its number and name into the status message.
-		foreach (DataRow m_UctovaOsnova in this.PeriodTable.Rows)
+		foreach (DataRow m_Line in this.PeriodTable.Rows)
 		{
-			if (!m_GenericColumnProcessor.ValidateFormula(m_UctovaOsnova[da.acq(-798629012)].ToString()))
+			if (!m_Calculator.ValidateFormula(m_Line[da.acq(-798629012)].ToString()))
 			{
-				this.StatusMessage = string.Format(da.acq(-798628987), m_UctovaOsnova[da.acq(-798629064)].ToString(), m_UctovaOsnova[da.acq(-798629037)].ToString(), m_GenericColumnProcessor.GetErrorMessage());
+				this.StatusMessage = string.Format(da.acq(-798628987), m_Line[da.acq(-798629064)].ToString(), m_Line[da.acq(-798629037)].ToString(), m_Calculator.GetErrorMessage());
 				return false;
 			}
 		}
@@ -187,7 +187,7 @@ internal sealed class ProfitReport
 		ChartRecord m_Parent;
 		ReportGroup m_RadekNakladVynos;
 		ReportDetail m_Detail;
-		FormulaCalculator m_GenericColumnProcessor;
+		FormulaCalculator m_Calculator;
 		int m_IDparent = 0;
 		int m_Order = 0;
 		int m_IDgroup = 0;
@@ -229,7 +229,7 @@ internal sealed class ProfitReport
 			// leak into the previous-year pass.
 			createDataSet();
 
-			m_GenericColumnProcessor = new FormulaCalculator(this.Context, this._ds.Tables[da.acq(-798629575)], 0);
+			m_Calculator = new FormulaCalculator(this.Context, this._ds.Tables[da.acq(-798629575)], 0);
 			// The year runs from 1 January to 31 December. Both getPeriods and loadBalances depend
 			// on these bounds, so they must be set before those calls.
 			this._DatumOd = new DateTime(m_section, 1, 1);
@@ -237,7 +237,7 @@ internal sealed class ProfitReport
 
 			// Periods are sorted by descending id. Both loadAccounts and loadBalances walk them in
 			// this order.
-			this._ObdobiKUzavreni = getPeriods().OrderByDescending(m_Period => m_Period.Id).ToList();
+			this._Periods = getPeriods().OrderByDescending(m_Period => m_Period.Id).ToList();
 
 			if (this.Context.GetIsCancelDownload())
 			{
@@ -308,7 +308,7 @@ internal sealed class ProfitReport
 				m_Detail.Nazev = m_Line[da.acq(-798629037)].ToString();
 				// The summary line adds the formula result over every month group. Months where
 				// the formula does not apply add nothing.
-				m_Detail.Castka = getFormulaTotal(m_GenericColumnProcessor, m_Line[da.acq(-798629012)].ToString());
+				m_Detail.Castka = getFormulaTotal(m_Calculator, m_Line[da.acq(-798629012)].ToString());
 				aDetails.Add(m_Detail);
 			}
 
@@ -390,14 +390,14 @@ internal sealed class ProfitReport
 				m_OrderDetail = 0;
 				foreach (DataRow m_Line in this.PeriodTable.Rows)
 				{
-					if (m_GenericColumnProcessor.ApplyFormula(m_Line[da.acq(-798629012)].ToString(), (Guid)dtr[da.acq(-798633314)]))
+					if (m_Calculator.ApplyFormula(m_Line[da.acq(-798629012)].ToString(), (Guid)dtr[da.acq(-798633314)]))
 					{
 						m_OrderDetail++;
 						m_Detail = new ReportDetail();
 						m_Detail.ParentID = m_RadekNakladVynos.ID;
 						m_Detail.Poradi = m_OrderDetail;
 						m_Detail.Nazev = m_Line[da.acq(-798629037)].ToString();
-						m_Detail.Castka = m_GenericColumnProcessor.GetAmounts()[0];
+						m_Detail.Castka = m_Calculator.GetAmounts()[0];
 						aDetails.Add(m_Detail);
 					}
 				}
@@ -426,7 +426,7 @@ internal sealed class ProfitReport
 		return m_Return;
 	}
 
-	private string formatGraphPoint(int RoceniID, decimal Amount, int Rok)
+	private string formatGraphPoint(int aMonth, decimal aAmount, int aCount)
 	{
 		string m_Return = string.Empty;
 		string m_Month = string.Empty;
@@ -435,13 +435,13 @@ internal sealed class ProfitReport
 		// 8 in that range gets an empty label. With more than eight points, the plain number is
 		// used. The amount is always written with the invariant culture, so the decimal separator
 		// never depends on the user's locale.
-		if (Rok <= 5)
+		if (aCount <= 5)
 		{
-			m_Month = CalendarText.Month.GetName(RoceniID);
+			m_Month = CalendarText.Month.GetName(aMonth);
 		}
-		else if (Rok <= 8)
+		else if (aCount <= 8)
 		{
-			switch (RoceniID)
+			switch (aMonth)
 			{
 				case 1:
 					m_Month = da.acq(-798629466);
@@ -471,10 +471,10 @@ internal sealed class ProfitReport
 		}
 		else
 		{
-			m_Month = RoceniID.ToString();
+			m_Month = aMonth.ToString();
 		}
 
-		m_Return = string.Format(da.acq(-798622206), m_Month, Convert.ToString(Amount, CultureInfo.InvariantCulture));
+		m_Return = string.Format(da.acq(-798622206), m_Month, Convert.ToString(aAmount, CultureInfo.InvariantCulture));
 		return m_Return;
 	}
 
@@ -634,7 +634,7 @@ internal sealed class ProfitReport
 		DataRow[] m_dts = null;
 		string m_DG_CinnostNazev;
 		int i;
-		string t;
+		string m_Mask;
 		GroupByCinnostTyp m_Naklad_Vynos;
 
 		// Each account row is rolled up into four parent rows: one total row, two group rows and
@@ -646,7 +646,7 @@ internal sealed class ProfitReport
 			// the rest with 'x'. For a six-character number "501100" this gives i=1 "xxxxxx", i=2
 			// "5xxxxx", i=3 "50xxxx", i=4 "501xxx". The number of characters always stays the
 			// same, so every level can be matched by equality.
-			t = InParentRow[da.acq(-798621857)].ToString().Substring(0, i - 1) +
+			m_Mask = InParentRow[da.acq(-798621857)].ToString().Substring(0, i - 1) +
 				new string('x', InParentRow[da.acq(-798621857)].ToString().Length - i + 1);
 
 			if (i == 1)
@@ -666,7 +666,7 @@ internal sealed class ProfitReport
 			// totals, and totals for different months, are never merged, even when their masks are
 			// equal.
 			m_dts = InParentRow.Table.Select(string.Format(da.acq(-798621875),
-																   t,
+																   m_Mask,
 																   ((Guid)InParentRow[da.acq(-798621821)]).ToString(),
 																   (int)InParentRow[da.acq(-798621772)]));
 			// A new parent row starts with all amounts at zero. The amounts from the current row
@@ -688,7 +688,7 @@ internal sealed class ProfitReport
 				// account rows, which carry the account's Guid in this column.
 				dtrItem[da.acq(-798621789)] = Guid.Empty;
 
-				m_DG_CinnostNazev = string.Format(da.acq(-798621743), t.Replace(da.acq(-798621746), string.Empty));
+				m_DG_CinnostNazev = string.Format(da.acq(-798621743), m_Mask.Replace(da.acq(-798621746), string.Empty));
 
 				if (m_Naklad_Vynos == GroupByCinnostTyp.Total)
 				{
@@ -698,9 +698,9 @@ internal sealed class ProfitReport
 				else if (m_Naklad_Vynos == GroupByCinnostTyp.Account)
 				{
 					m_DG_CinnostNazev = string.Empty;
-					if (t.Length >= 3)
+					if (m_Mask.Length >= 3)
 					{
-						DataRow[] m_dt = this._ds.Tables[da.acq(-798622710)].Select(string.Format(da.acq(-798622715), t.Substring(0, 3)));
+						DataRow[] m_dt = this._ds.Tables[da.acq(-798622710)].Select(string.Format(da.acq(-798622715), m_Mask.Substring(0, 3)));
 						if (m_dt.Length > 0)
 						{
 							m_DG_CinnostNazev += string.Format(da.acq(-798632746), m_dt[0][da.acq(-798629037)].ToString());
@@ -711,7 +711,7 @@ internal sealed class ProfitReport
 
 				dtrItem[da.acq(-798629037)] = m_DG_CinnostNazev;
 				dtrItem[da.acq(-798621772)] = InParentRow[da.acq(-798621772)];
-				dtrItem[da.acq(-798621857)] = t;
+				dtrItem[da.acq(-798621857)] = m_Mask;
 				dtrItem[da.acq(-798622683)] = (int)m_Naklad_Vynos;
 				InParentRow.Table.Rows.Add(dtrItem);
 			}
@@ -750,7 +750,7 @@ internal sealed class ProfitReport
 		DataTable m_Groups = this._ds.Tables[da.acq(-798629528)];
 		DataTable m_Rows = this._ds.Tables[da.acq(-798629575)];
 
-		foreach (TimeSlot m_Period in this._ObdobiKUzavreni)
+		foreach (TimeSlot m_Period in this._Periods)
 		{
 			if (this.Context.GetIsCancelDownload())
 			{
@@ -981,7 +981,7 @@ internal sealed class ProfitReport
 		bool m_IsCost;
 		DataTable m_Accounts = this._ds.Tables[da.acq(-798622710)];
 
-		foreach (TimeSlot m_Period in this._ObdobiKUzavreni)
+		foreach (TimeSlot m_Period in this._Periods)
 		{
 			if (this.Context.GetIsCancelDownload())
 			{
@@ -1134,33 +1134,33 @@ internal sealed class ProfitReport
 	{
 		for (int i = 1; i <= 4; i++)
 		{
-			string x = string.Empty;
-			string z = string.Empty;
+			string m_Name = string.Empty;
+			string m_Formula = string.Empty;
 
 			switch (i)
 			{
 				case 1:
-					x = da.acq(-798622286);
-					z = da.acq(-798622219);
+					m_Name = da.acq(-798622286);
+					m_Formula = da.acq(-798622219);
 					break;
 				case 2:
-					x = da.acq(-798622225);
-					z = da.acq(-798623176);
+					m_Name = da.acq(-798622225);
+					m_Formula = da.acq(-798623176);
 					break;
 				case 3:
-					x = da.acq(-798623182);
-					z = da.acq(-798623125);
+					m_Name = da.acq(-798623182);
+					m_Formula = da.acq(-798623125);
 					break;
 				case 4:
-					x = da.acq(-798623131);
-					z = da.acq(-798623010);
+					m_Name = da.acq(-798623131);
+					m_Formula = da.acq(-798623010);
 					break;
 			}
 			DataRow m_row = this.PeriodTable.NewRow();
 			m_row[da.acq(-798633314)] = Guid.NewGuid();
 			m_row[da.acq(-798629064)] = i;
-			m_row[da.acq(-798629037)] = x;
-			m_row[da.acq(-798629012)] = z;
+			m_row[da.acq(-798629037)] = m_Name;
+			m_row[da.acq(-798629012)] = m_Formula;
 			this.PeriodTable.Rows.Add(m_row);
 			this.PeriodTable.AcceptChanges();
 		}

@@ -11,8 +11,8 @@ using System.Data.SqlClient;
 internal sealed class ReceivablesReport
 {
 	private AppContext session;
-	private string connectionString;
-	private string reportTitle;
+	private string orgID;
+	private string errorMessage;
 	private bool includeDueToday;
 	private bool excludeBlocked;
 	private bool excludeCredited;
@@ -22,10 +22,10 @@ internal sealed class ReceivablesReport
 	private DateTime reportDate;
 	private int listLimit;
 
-	public ReceivablesReport(AppContext argIs, string argIzasID)
+	public ReceivablesReport(AppContext argContext, string argOrgID)
 	{
-		SetSession(argIs);
-		SetConnectionString(argIzasID);
+		SetSession(argContext);
+		SetOrgID(argOrgID);
 	}
 
 	public AppContext GetSession()
@@ -38,24 +38,24 @@ internal sealed class ReceivablesReport
 		session = argvalue;
 	}
 
-	public string GetConnectionString()
+	public string GetOrgID()
 	{
-		return connectionString;
+		return orgID;
 	}
 
-	public void SetConnectionString(string argvalue)
+	public void SetOrgID(string argvalue)
 	{
-		connectionString = argvalue;
+		orgID = argvalue;
 	}
 
-	public string GetReportTitle()
+	public string GetErrorMessage()
 	{
-		return reportTitle;
+		return errorMessage;
 	}
 
-	private void SetReportTitle(string argvalue)
+	private void SetErrorMessage(string argvalue)
 	{
-		reportTitle = argvalue;
+		errorMessage = argvalue;
 	}
 
 	public bool GetIncludeDueToday()
@@ -140,7 +140,7 @@ internal sealed class ReceivablesReport
 
 	public bool LoadSettings()
 	{
-		ApiClient client = new ApiClient(GetConnectionString(), false);
+		ApiClient client = new ApiClient(GetOrgID(), false);
 		// The stored key names differ from the property names; the mapping here is what binds each
 		// setting to its filter, so keep it as written.
 		try
@@ -174,7 +174,7 @@ internal sealed class ReceivablesReport
 		QueryParameters parameters = new QueryParameters();
 		parameters.Add("Splatnost", ParameterKind.DateTime);
 		RemoteDataChannel channel = GetSession().GetEngineSession().GetChannel();
-		string SemenoTabulky = "FormMain";
+		string table = "FormMain";
 		string[] conditions = new string[]
 		{
 		string.Format("PouzivatelskaAplikaceID={0}", GetSession().GetEngineSession().GetCurrentPeriod().Id),
@@ -183,7 +183,7 @@ internal sealed class ReceivablesReport
 		};
 		// Asks for at most one row (the last two arguments); when none is found the default date
 		// text is kept.
-		QueryResult found = QueryExecutor.Query(channel, SemenoTabulky, QueryExecutor.ParamBuilder.AddConditions(conditions), null, parameters, 0, 1);
+		QueryResult found = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), null, parameters, 0, 1);
 		if (found != null)
 		{
 			// The date is formatted as yyyy-MM-dd so the attribute value does not depend on the
@@ -194,10 +194,10 @@ internal sealed class ReceivablesReport
 		return result;
 	}
 
-	public bool BuildAgingReport(ReportController argdb, out List<InvoiceGroup> argclsFirmyDetail, out List<ReportRecord> argclsFirmy)
+	public bool BuildAgingReport(ReportController argController, out List<InvoiceGroup> argLines, out List<ReportRecord> argRecords)
 	{
-		argclsFirmyDetail = new List<InvoiceGroup>();
-		argclsFirmy = new List<ReportRecord>();
+		argLines = new List<InvoiceGroup>();
+		argRecords = new List<ReportRecord>();
 		ReportRecord record;
 		DataTable companies = new DataTable("Firmy");
 		companies.Columns.Add("Nazev", typeof(string));
@@ -243,12 +243,12 @@ internal sealed class ReceivablesReport
 		DataRow bucketRow = null;
 		decimal totalAmount = new decimal(0);
 
-		foreach (DataRow drwTabulkaRadek in argdb.GetReceivables().Rows)
+		foreach (DataRow document in argController.GetReceivables().Rows)
 		{
 			string companyKey;
 			if (!GetIncludeDueToday())
 			{
-				DateTime dueDate = (DateTime)drwTabulkaRadek["PotrebaRozhodnoutDatum"];
+				DateTime dueDate = (DateTime)document["PotrebaRozhodnoutDatum"];
 
 				// With the setting off, rows due today or later are skipped; only rows due
 				// strictly before today's date pass.
@@ -260,13 +260,13 @@ internal sealed class ReceivablesReport
 			// A row is counted when its value is zero or below, when no maximum is set (zero or
 			// below), or when it exceeds the maximum. For example, with a maximum of 60, a row of
 			// 45 is skipped and a row of 75 is counted.
-			if ((int)drwTabulkaRadek["OznaceniZadostiFormat"] <= 0 || GetMaxDaysOverdue() <= 0 || (int)drwTabulkaRadek["OznaceniZadostiFormat"] > GetMaxDaysOverdue())
+			if ((int)document["OznaceniZadostiFormat"] <= 0 || GetMaxDaysOverdue() <= 0 || (int)document["OznaceniZadostiFormat"] > GetMaxDaysOverdue())
 			{
-				if (!GetExcludeBlocked() || !(bool)drwTabulkaRadek["PrimarniNabidkaMS"])
+				if (!GetExcludeBlocked() || !(bool)document["PrimarniNabidkaMS"])
 				{
-					if (!GetExcludeCredited() || !(bool)drwTabulkaRadek["BankSpojeniOverenoIS"])
+					if (!GetExcludeCredited() || !(bool)document["BankSpojeniOverenoIS"])
 					{
-						companyKey = drwTabulkaRadek["PrijemceNazev"].ToString();
+						companyKey = document["PrijemceNazev"].ToString();
 						// Single quotes are doubled so a name containing an apostrophe does not
 						// break the Select filter expression.
 						foundRows = companies.Select(string.Format("Nazev = '{0}'", companyKey.Replace("'", "''")));
@@ -277,7 +277,7 @@ internal sealed class ReceivablesReport
 							companyRow["Nazev"] = companyKey;
 							// The same column is read as a string above and cast to int here, so
 							// the cast throws unless the column really holds an int.
-							companyRow["NazevFirmy"] = (int)drwTabulkaRadek["PrijemceNazev"] == 0 ? "!!! FIRMA NENALEZENA !!! (firmu je třeba ručně doplnit do tabulky FIRMY)" : drwTabulkaRadek["NazevFirmy"];
+							companyRow["NazevFirmy"] = (int)document["PrijemceNazev"] == 0 ? "!!! FIRMA NENALEZENA !!! (firmu je třeba ručně doplnit do tabulky FIRMY)" : document["NazevFirmy"];
 							companyRow["DluznaCastka_DM"] = new decimal(0);
 							companyRow["NejvetsiPrupad"] = 0;
 							companyRow["PocetDokladu"] = 0;
@@ -288,11 +288,11 @@ internal sealed class ReceivablesReport
 							companyRow = foundRows[0];
 						}
 						companyRow.BeginEdit();
-						companyRow["DluznaCastka_DM"] = (decimal)companyRow["DluznaCastka_DM"] + (decimal)drwTabulkaRadek["BankSpojeniCastkaPlatby_DM"];
+						companyRow["DluznaCastka_DM"] = (decimal)companyRow["DluznaCastka_DM"] + (decimal)document["BankSpojeniCastkaPlatby_DM"];
 
-						if ((int)drwTabulkaRadek["OznaceniZadostiFormat"] > (int)companyRow["NejvetsiPrupad"])
+						if ((int)document["OznaceniZadostiFormat"] > (int)companyRow["NejvetsiPrupad"])
 						{
-							companyRow["NejvetsiPrupad"] = drwTabulkaRadek["OznaceniZadostiFormat"];
+							companyRow["NejvetsiPrupad"] = document["OznaceniZadostiFormat"];
 						}
 						companyRow["PocetDokladu"] = (int)companyRow["PocetDokladu"] + 1;
 						// AcceptChanges commits the edit at once, so the next Select sees the
@@ -300,11 +300,11 @@ internal sealed class ReceivablesReport
 						companyRow.AcceptChanges();
 						// Band bounds: 1 to 30 and anything at or below zero go to band 1, 31 to
 						// 90 to band 2, 91 and above to band 3.
-						if ((int)drwTabulkaRadek["OznaceniZadostiFormat"] > 90)
+						if ((int)document["OznaceniZadostiFormat"] > 90)
 						{
 							bucket = 3;
 						}
-						else if ((int)drwTabulkaRadek["OznaceniZadostiFormat"] > 30)
+						else if ((int)document["OznaceniZadostiFormat"] > 30)
 						{
 							bucket = 2;
 						}
@@ -315,13 +315,13 @@ internal sealed class ReceivablesReport
 						foundRows = overview.Select(string.Format("Poradi = {0}", bucket));
 						bucketRow = foundRows[0];
 						bucketRow.BeginEdit();
-						bucketRow["DluznaCastka_DM"] = (decimal)bucketRow["DluznaCastka_DM"] + (decimal)drwTabulkaRadek["BankSpojeniCastkaPlatby_DM"];
+						bucketRow["DluznaCastka_DM"] = (decimal)bucketRow["DluznaCastka_DM"] + (decimal)document["BankSpojeniCastkaPlatby_DM"];
 
 						bucketRow["PocetDokladu"] = (int)bucketRow["PocetDokladu"] + 1;
 						bucketRow.AcceptChanges();
 						// Counts every passing row, including companies later cut off by the list
 						// limit, so the second record's total covers all of them.
-						totalAmount += (decimal)drwTabulkaRadek["BankSpojeniCastkaPlatby_DM"];
+						totalAmount += (decimal)document["BankSpojeniCastkaPlatby_DM"];
 					}
 				}
 			}
@@ -350,10 +350,10 @@ internal sealed class ReceivablesReport
 			{
 				record.NejvyssiCastkaZbyvaUhraditCelkem_DM = bucketLine.ZbyvaUhraditCelkem_DM;
 			}
-			argclsFirmyDetail.Add(bucketLine);
+			argLines.Add(bucketLine);
 		}
 
-		argclsFirmy.Add(record);
+		argRecords.Add(record);
 
 		record = new ReportRecord();
 		record.TypSestavyID = 0;
@@ -381,7 +381,7 @@ internal sealed class ReceivablesReport
 			{
 				record.NejvyssiCastkaZbyvaUhraditCelkem_DM = companyLine.ZbyvaUhraditCelkem_DM;
 			}
-			argclsFirmyDetail.Add(companyLine);
+			argLines.Add(companyLine);
 			// The check comes after the add, so at least one company is always listed; with a
 			// limit of zero or below, exactly one is listed.
 			if (listed >= GetListLimit())
@@ -412,7 +412,7 @@ internal sealed class ReceivablesReport
 				break;
 			}
 		}
-		argclsFirmy.Add(record);
+		argRecords.Add(record);
 		return true;
 	}
 }

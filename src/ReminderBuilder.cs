@@ -10,8 +10,8 @@ using System.Data.SqlClient;
 internal sealed class ReminderBuilder
 {
 	private AppContext session;
-	private string connectionString;
-	private string reminderTitle;
+	private string orgID;
+	private string errorMessage;
 	private bool excludeDisputed;
 	private bool excludeCredited;
 	private bool includeLateFee;
@@ -22,10 +22,10 @@ internal sealed class ReminderBuilder
 	private DateTime reportDate;
 	private string statusMessage;
 
-	public ReminderBuilder(AppContext argDvVstup, string argOznIzasID)
+	public ReminderBuilder(AppContext argContext, string argOrgID)
 	{
-		SetSession(argDvVstup);
-		SetConnectionString(argOznIzasID);
+		SetSession(argContext);
+		SetOrgID(argOrgID);
 	}
 
 	public AppContext GetSession()
@@ -38,24 +38,24 @@ internal sealed class ReminderBuilder
 		session = argvalue;
 	}
 
-	public string GetConnectionString()
+	public string GetOrgID()
 	{
-		return connectionString;
+		return orgID;
 	}
 
-	public void SetConnectionString(string argvalue)
+	public void SetOrgID(string argvalue)
 	{
-		connectionString = argvalue;
+		orgID = argvalue;
 	}
 
-	public string GetReminderTitle()
+	public string GetErrorMessage()
 	{
-		return reminderTitle;
+		return errorMessage;
 	}
 
-	private void SetReminderTitle(string argvalue)
+	private void SetErrorMessage(string argvalue)
 	{
-		reminderTitle = argvalue;
+		errorMessage = argvalue;
 	}
 
 	public bool GetExcludeDisputed()
@@ -150,7 +150,7 @@ internal sealed class ReminderBuilder
 
 	public bool LoadSettings()
 	{
-		ApiClient client = new ApiClient(GetConnectionString(), false);
+		ApiClient client = new ApiClient(GetOrgID(), false);
 		// The defaults here differ from the FormMain section, for example exclude-disputed is true
 		// and the grace period is 365 days.
 		SetExcludeDisputed(client.GetValue("Fakturace", "ZobrazitPouzePresneVysledky", true));
@@ -173,13 +173,13 @@ internal sealed class ReminderBuilder
 		string dateText = StringResources.acq(-798623687);
 		parameters = new QueryParameters();
 		parameters.Add("Splatnost", ParameterKind.DateTime);
-		RemoteDataChannel WS = GetSession().GetEngineSession().GetChannel();
-		string SemenoTabulky = "FormMain";
-		string[] Columns = new string[3];
-		Columns[0] = string.Format("PouzivatelskaAplikaceID={0}", GetSession().GetEngineSession().GetCurrentPeriod().Id);
-		Columns[1] = "KlicAPoradi=\'FormMain/PosledniDatumSplatnosti\'";
-		Columns[2] = "(KdoVlozil=\'na stitku=UzivatelskeNastaveni\' OR KdoVlozil LIKE \'na strance=FormMain.aspx%\')";
-		QueryResult settingResult = QueryExecutor.Query(WS, SemenoTabulky, QueryExecutor.ParamBuilder.AddConditions(Columns), null, parameters, 0, 1);
+		RemoteDataChannel channel = GetSession().GetEngineSession().GetChannel();
+		string table = "FormMain";
+		string[] conditions = new string[3];
+		conditions[0] = string.Format("PouzivatelskaAplikaceID={0}", GetSession().GetEngineSession().GetCurrentPeriod().Id);
+		conditions[1] = "KlicAPoradi=\'FormMain/PosledniDatumSplatnosti\'";
+		conditions[2] = "(KdoVlozil=\'na stitku=UzivatelskeNastaveni\' OR KdoVlozil LIKE \'na strance=FormMain.aspx%\')";
+		QueryResult settingResult = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), null, parameters, 0, 1);
 		if (settingResult != null)
 		{
 			System.DateTime settingDate = settingResult.GetField("Splatnost").GetDate();
@@ -195,12 +195,12 @@ internal sealed class ReminderBuilder
 			// If no invoice row is found, invoiceDate stays empty, as when the fee is off.
 			parameters = new QueryParameters();
 			parameters.Add("Faktury_1", ParameterKind.DateTime);
-			RemoteDataChannel WS0 = GetSession().GetEngineSession().GetChannel();
-			SemenoTabulky = "MMHOTOVECPODNIKY_ZAKL_VZORFAKTURY";
-			string[] instance = new string[2];
-			instance[0] = string.Format("PouzivatelskaAplikaceID={0}", GetSession().GetEngineSession().GetCurrentPeriod().Id);
-			instance[1] = "lfaktura_1.ID=x.Faktura_1";
-			QueryResult invoiceResult = QueryExecutor.Query(WS0, SemenoTabulky, QueryExecutor.ParamBuilder.AddConditions(instance), null, parameters, 0, 1);
+			RemoteDataChannel invoiceChannel = GetSession().GetEngineSession().GetChannel();
+			table = "MMHOTOVECPODNIKY_ZAKL_VZORFAKTURY";
+			string[] invoiceConditions = new string[2];
+			invoiceConditions[0] = string.Format("PouzivatelskaAplikaceID={0}", GetSession().GetEngineSession().GetCurrentPeriod().Id);
+			invoiceConditions[1] = "lfaktura_1.ID=x.Faktura_1";
+			QueryResult invoiceResult = QueryExecutor.Query(invoiceChannel, table, QueryExecutor.ParamBuilder.AddConditions(invoiceConditions), null, parameters, 0, 1);
 			if (invoiceResult != null)
 			{
 				invoiceDate = invoiceResult.GetField("Faktury_1").GetDate().ToString("yyyy-MM-dd");
@@ -213,10 +213,10 @@ internal sealed class ReminderBuilder
 		return res;
 	}
 
-	public bool BuildReminderList(ReportController argdb, out List<ReminderLine> argclsFirmyDetail)
+	public bool BuildReminderList(ReportController argController, out List<ReminderLine> argLines)
 	{
 		bool res = false;
-		argclsFirmyDetail = new List<ReminderLine>();
+		argLines = new List<ReminderLine>();
 		int lineNumber;
 		string text = string.Empty;
 		if (GetUseReferenceDate())
@@ -228,9 +228,9 @@ internal sealed class ReminderBuilder
 			text = string.Format(filterFormat, Convert.ToString(today.AddDays(GetGraceDays() * -1), System.Globalization.CultureInfo.InvariantCulture));
 		}
 		lineNumber = 0;
-		int lngMaxPocetZaznamu = 50;
+		int maxLines = 50;
 		int matched = 0;
-		foreach (DataRow drwTabulka in argdb.GetAgingDocuments().Select(text, "PodminkovanaPolozkaPorovnavani"))
+		foreach (DataRow document in argController.GetAgingDocuments().Select(text, "PodminkovanaPolozkaPorovnavani"))
 		{
 			// When this returns true, the method stops with false, and the lines already added are
 			// left in the output list.
@@ -238,27 +238,27 @@ internal sealed class ReminderBuilder
 			{
 				return res;
 			}
-			if (!GetExcludeDisputed() || !(bool)drwTabulka["PrimarniNabidkaMS"])
+			if (!GetExcludeDisputed() || !(bool)document["PrimarniNabidkaMS"])
 			{
-				if (!GetExcludeCredited() || !(bool)drwTabulka["BankSpojeniOverenoIS"])
+				if (!GetExcludeCredited() || !(bool)document["BankSpojeniOverenoIS"])
 				{
 					decimal amount = 0;
 					if (GetIncludeLateFee())
 					{
 						// With the late fee on, the amount is the smaller of the remaining balance
 						// and the payment amount; for example, 800 against 1000 gives 800.
-						if (Convert.ToDecimal(drwTabulka["ZbyvaPredepsatUhraditCelkem_DM"]) >= Convert.ToDecimal(drwTabulka["BankSpojeniCastkaPlatby_DM"]))
+						if (Convert.ToDecimal(document["ZbyvaPredepsatUhraditCelkem_DM"]) >= Convert.ToDecimal(document["BankSpojeniCastkaPlatby_DM"]))
 						{
-							amount = Convert.ToDecimal(drwTabulka["BankSpojeniCastkaPlatby_DM"]);
+							amount = Convert.ToDecimal(document["BankSpojeniCastkaPlatby_DM"]);
 						}
 						else
 						{
-							amount = Convert.ToDecimal(drwTabulka["ZbyvaPredepsatUhraditCelkem_DM"]);
+							amount = Convert.ToDecimal(document["ZbyvaPredepsatUhraditCelkem_DM"]);
 						}
 					}
 					else
 					{
-						amount = Convert.ToDecimal(drwTabulka["ZbyvaPredepsatUhraditCelkem_DM"]);
+						amount = Convert.ToDecimal(document["ZbyvaPredepsatUhraditCelkem_DM"]);
 					}
 					// Rows with zero or negative amounts are neither listed nor counted toward the
 					// overflow message.
@@ -267,20 +267,20 @@ internal sealed class ReminderBuilder
 						matched++;
 						// matched keeps counting past 50 so the status message can report how many
 						// rows were left out.
-						if (matched <= lngMaxPocetZaznamu)
+						if (matched <= maxLines)
 						{
 							lineNumber++;
 							ReminderLine line = new ReminderLine();
 							line.Poradi = lineNumber;
-							line.NazevFirmy = drwTabulka["NazevFirmy"].ToString();
-							line.PopisDokladu = drwTabulka["BankSpojeniCastka_DM_1"].ToString();
-							line.Splatno = (DateTime)drwTabulka["PotrebaRozhodnoutDatum"];
-							line.VS = drwTabulka["BankSpojeniVS"].ToString();
-							line.CisloUctu = drwTabulka["BankSpojeniUcet"].ToString();
+							line.NazevFirmy = document["NazevFirmy"].ToString();
+							line.PopisDokladu = document["BankSpojeniCastka_DM_1"].ToString();
+							line.Splatno = (DateTime)document["PotrebaRozhodnoutDatum"];
+							line.VS = document["BankSpojeniVS"].ToString();
+							line.CisloUctu = document["BankSpojeniUcet"].ToString();
 							line.Castka = amount;
 							// An empty currency falls back to the session's currency.
-							line.Mena = string.IsNullOrEmpty(drwTabulka["BankSpojeniCastkaPlatbyMena"].ToString()) ? GetSession().GetEngineSession().GetCurrency() : drwTabulka["BankSpojeniCastkaPlatbyMena"].ToString();
-							argclsFirmyDetail.Add(line);
+							line.Mena = string.IsNullOrEmpty(document["BankSpojeniCastkaPlatbyMena"].ToString()) ? GetSession().GetEngineSession().GetCurrency() : document["BankSpojeniCastkaPlatbyMena"].ToString();
+							argLines.Add(line);
 						}
 					}
 				}
@@ -288,21 +288,21 @@ internal sealed class ReminderBuilder
 		}
 		// StatusMessage is only set, never cleared, so a message from an earlier run stays when
 		// nothing overflows.
-		if (matched > argclsFirmyDetail.Count)
+		if (matched > argLines.Count)
 		{
-			int remaining = matched - argclsFirmyDetail.Count;
+			int remaining = matched - argLines.Count;
 			switch (remaining)
 			{
 			case 1:
-				SetStatusMessage(string.Format("Pozor sestava je uceleně vypsaná pouze pro {0} dokladů, v pohledávkách firmy je další doklad, ale není svázaný se žádnou žádostí", argclsFirmyDetail.Count));
+				SetStatusMessage(string.Format("Pozor sestava je uceleně vypsaná pouze pro {0} dokladů, v pohledávkách firmy je další doklad, ale není svázaný se žádnou žádostí", argLines.Count));
 				break;
 			case 2:
 			case 3:
 			case 4:
-				SetStatusMessage(string.Format("Pozor sestava je uceleně vypsaná pouze pro {0} dokladů, v pohledávkách firmy jsou další {1} doklady, ale nejsou svázané se žádnou žádostí", argclsFirmyDetail.Count, remaining));
+				SetStatusMessage(string.Format("Pozor sestava je uceleně vypsaná pouze pro {0} dokladů, v pohledávkách firmy jsou další {1} doklady, ale nejsou svázané se žádnou žádostí", argLines.Count, remaining));
 				break;
 			default:
-				SetStatusMessage(string.Format("Pozor sestava je uceleně vypsaná pouze pro {0} dokladů, v pohledávkách jsou další {1} doklady, ale nejsou svázané se žádnou žádostí", argclsFirmyDetail.Count, remaining));
+				SetStatusMessage(string.Format("Pozor sestava je uceleně vypsaná pouze pro {0} dokladů, v pohledávkách jsou další {1} doklady, ale nejsou svázané se žádnou žádostí", argLines.Count, remaining));
 				break;
 			}
 		}

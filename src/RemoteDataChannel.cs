@@ -2,53 +2,53 @@ using System;
 
 public sealed class RemoteDataChannel : ConnectionInfo
 {
-    public void WriteText(String fieldsKindaAsXML)
+    public void WriteText(String text)
     {
         BinaryRecordWriter writer;
 
         // The call is sent only by Send after the payload is written.
         writer = this.CreateCall(StringResources.acq(-798634445), false);
-        writer.Write(fieldsKindaAsXML);
+        writer.Write(text);
         writer.Send();
     }
 
     public ValueResult ReadValue()
     {
-        BinaryRecordWriter fiReader;
+        BinaryRecordWriter reader;
 
-        fiReader = this.CreateCall(StringResources.acq(-798634461), false);
-        fiReader.Send();
+        reader = this.CreateCall(StringResources.acq(-798634461), false);
+        reader.Send();
 
-        return this.ReadResult(fiReader);
+        return this.ReadResult(reader);
     }
 
     public RecordList ReadRecords()
     {
-        RecordList vysledek;
-        BinaryRecordWriter readerVS;
-        UInt32 pocetPeriody;
+        RecordList records;
+        BinaryRecordWriter reader;
+        UInt32 count;
 
-        readerVS = this.CreateCall(StringResources.acq(-798634419), false);
-        readerVS.Send();
+        reader = this.CreateCall(StringResources.acq(-798634419), false);
+        reader.Send();
         // The count arrives first, then the five fields for each record, read in this order: int,
         // start, end, kind and name.
-        pocetPeriody = readerVS.ReadUInt32();
-        vysledek = new RecordList();
+        count = reader.ReadUInt32();
+        records = new RecordList();
         // A count above Int32.MaxValue would turn negative here and throw.
-        vysledek.Capacity = (Int32)pocetPeriody;
-        for (Int32 a = 0; a < pocetPeriody; a++)
+        records.Capacity = (Int32)count;
+        for (Int32 i = 0; i < count; i++)
         {
-            Int32 uloha = readerVS.ReadInt32();
-            DateTime casOd = readerVS.ReadDate();
-            DateTime casDo = readerVS.ReadDate();
-            FieldDefinition typPeriody = (FieldDefinition)readerVS.ReadByte();
-            String nazev = readerVS.ReadString();
+            Int32 id = reader.ReadInt32();
+            DateTime start = reader.ReadDate();
+            DateTime end = reader.ReadDate();
+            FieldDefinition zone = (FieldDefinition)reader.ReadByte();
+            String label = reader.ReadString();
 
-            TimeSlot svatek = new TimeSlot(uloha, casOd, casDo, typPeriody, nazev);
+            TimeSlot slot = new TimeSlot(id, start, end, zone, label);
 
-            vysledek.Add(svatek);
+            records.Add(slot);
         }
 
-        return vysledek;
+        return records;
     }
 }

@@ -9,8 +9,8 @@ internal sealed class ReportBuilder {
     private DataTable resultTable;
     private List<string> searchTerms;
     private AppContext context;
-    private string sourcePath;
-    private string subtitle;
+    private string orgID;
+    private string errorMessage;
     private int year;
     private int moduleMode;
     private string moduleName;
@@ -34,9 +34,9 @@ internal sealed class ReportBuilder {
     /// The result table is created once here. Rows added by BuildReport stay in it, so later builds
     /// with the same instance count them too.
     /// </summary>
-    public ReportBuilder(AppContext context, string sourcePath) {
+    public ReportBuilder(AppContext context, string orgID) {
         this.SetContext(context);
-        this.SetSourcePath(sourcePath);
+        this.SetOrgID(orgID);
         CreateTable();
     }
 
@@ -48,16 +48,16 @@ internal sealed class ReportBuilder {
         context = value;
     }
 
-    public string GetSourcePath() {
-        return sourcePath;
+    public string GetOrgID() {
+        return orgID;
     }
 
-    public void SetSourcePath(string value) {
-        sourcePath = value;
+    public void SetOrgID(string value) {
+        orgID = value;
     }
 
-    public string GetSubtitle() {
-        return subtitle;
+    public string GetErrorMessage() {
+        return errorMessage;
     }
 
     public int GetYear() {
@@ -205,11 +205,11 @@ internal sealed class ReportBuilder {
     }
 
     /// <summary>
-    /// Reads every search option from one section of the settings file at sourcePath. Each value
+    /// Reads every search option from one section of the organisation's settings. Each value
     /// has a default: the current year, mode 0, empty texts and unchecked boxes.
     /// </summary>
     public bool LoadSettings() {
-        ApiClient settings = new ApiClient(GetSourcePath(), false);
+        ApiClient settings = new ApiClient(GetOrgID(), false);
         string section = StringResources.acq(-798652026);
         SetYear(settings.GetValue(section, StringResources.acq(-798627514), DateTime.Now.Year));
         SetModuleMode(settings.GetValue(section, StringResources.acq(-798627478), 0));

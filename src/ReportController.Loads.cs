@@ -28,9 +28,9 @@ internal sealed partial class ReportController
     /// </summary>
     private void ResetLoads()
     {
-        m_DetailIsNull = true;
-        m_VazbyIsNull = true;
-        m_SumaDPHIsNull = true;
+        m_PeriodIsNull = true;
+        m_AgingIsNull = true;
+        m_ReceivablesIsNull = true;
         m_CenoveVazbyIsNull = true;
     }
 
@@ -44,27 +44,27 @@ internal sealed partial class ReportController
     /// </summary>
     public DataTable GetReceivables()
     {
-        return m_SumaDPHTab;
+        return m_ReceivablesTab;
     }
 
     public bool HasReceivablesData()
     {
-        return !m_SumaDPHIsNull;
+        return !m_ReceivablesIsNull;
     }
 
     public bool GetShowZeroBalances()
     {
-        return m_ZuctOrg;
+        return m_ShowZeroBalances;
     }
 
     public DateTime GetReceivablesDate()
     {
-        return m_SumaDPHSp;
+        return m_ReceivablesDate;
     }
 
     public decimal GetReceivablesMinimum()
     {
-        return m_SumaDPHUhr;
+        return m_ReceivablesMinimum;
     }
 
     /// <summary>
@@ -78,11 +78,11 @@ internal sealed partial class ReportController
         {
             return false;
         }
-        m_SumaDPHTab = documents;
-        m_SumaDPHIsNull = false;
-        m_ZuctOrg = showZeroBalances;
-        m_SumaDPHSp = date;
-        m_SumaDPHUhr = minimum;
+        m_ReceivablesTab = documents;
+        m_ReceivablesIsNull = false;
+        m_ShowZeroBalances = showZeroBalances;
+        m_ReceivablesDate = date;
+        m_ReceivablesMinimum = minimum;
         return true;
     }
 
@@ -91,27 +91,27 @@ internal sealed partial class ReportController
     /// </summary>
     public DataTable GetAgingDocuments()
     {
-        return m_VazbyTab;
+        return m_AgingTab;
     }
 
     public bool HasAgingData()
     {
-        return !m_VazbyIsNull;
+        return !m_AgingIsNull;
     }
 
-    public bool GetAgingFlag()
+    public bool GetAgingSkipSent()
     {
-        return m_Parovani;
+        return m_AgingSkipSent;
     }
 
     public DateTime GetAgingDate()
     {
-        return m_CenoveVazbyDatum;
+        return m_AgingDate;
     }
 
     public decimal GetAgingThreshold()
     {
-        return m_SumaUhr;
+        return m_AgingThreshold;
     }
 
     /// <summary>
@@ -133,11 +133,11 @@ internal sealed partial class ReportController
         documents.Columns.Add(StringResources.acq(-798623957), typeof(int), "PrijemceNazev");
         documents.Columns.Add(StringResources.acq(-798623294), typeof(string), "NazevFirmy");
         documents.Columns.Add(StringResources.acq(-798623868), typeof(decimal), "BankSpojeniCastkaPlatby_DM");
-        m_VazbyTab = documents;
-        m_VazbyIsNull = false;
-        m_Parovani = skipSent;
-        m_CenoveVazbyDatum = date;
-        m_SumaUhr = threshold;
+        m_AgingTab = documents;
+        m_AgingIsNull = false;
+        m_AgingSkipSent = skipSent;
+        m_AgingDate = date;
+        m_AgingThreshold = threshold;
         return true;
     }
 
@@ -176,7 +176,7 @@ internal sealed partial class ReportController
 
     public bool HasPeriodData()
     {
-        return !m_DetailIsNull;
+        return !m_PeriodIsNull;
     }
 
     public int GetPeriodUnit()
@@ -191,12 +191,12 @@ internal sealed partial class ReportController
 
     public DateTime GetPeriodStart()
     {
-        return m_Duzp;
+        return m_PeriodStart;
     }
 
     public DateTime GetPeriodEnd()
     {
-        return m_Splat;
+        return m_PeriodEnd;
     }
 
     /// <summary>
@@ -204,7 +204,7 @@ internal sealed partial class ReportController
     /// </summary>
     public DataTable GetPeriodDocuments()
     {
-        return m_DetailTab;
+        return m_PeriodTab;
     }
 
     /// <summary>
@@ -237,10 +237,10 @@ internal sealed partial class ReportController
             document["Obdobi"] = GetUnitLabel(date, unit);
         }
         documents.AcceptChanges();
-        m_DetailTab = documents;
-        m_DetailIsNull = false;
-        m_Duzp = start;
-        m_Splat = end;
+        m_PeriodTab = documents;
+        m_PeriodIsNull = false;
+        m_PeriodStart = start;
+        m_PeriodEnd = end;
         m_PeriodUnit = unit;
         m_PeriodYear = year;
         m_PocetDokladu = documents.Rows.Count;

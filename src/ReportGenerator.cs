@@ -13,8 +13,8 @@ internal sealed class ReportGenerator
 	private List<TimeSlot> timeSlots;
 	private DataTable resultTable;
 	private AppContext context;
-	private string connectionString;
-	private string reportCode;
+	private string orgID;
+	private string errorMessage;
 	private int year;
 	private int moduleId;
 	private string reportTitle;
@@ -29,10 +29,10 @@ internal sealed class ReportGenerator
 	private bool requireOrders;
 	private bool requireDeliveryNotes;
 	private bool requireLedgerEntries;
-	public ReportGenerator(AppContext context, string connectionString)
+	public ReportGenerator(AppContext context, string orgID)
 	{
 		this.SetContext(context);
-		this.SetConnectionString(connectionString);
+		this.SetOrgID(orgID);
 		InitializeDataTable();
 	}
 	public AppContext GetContext()
@@ -43,21 +43,21 @@ internal sealed class ReportGenerator
 	{
 		context = value;
 	}
-	public string GetConnectionString()
+	public string GetOrgID()
 	{
-		return this.connectionString;
+		return this.orgID;
 	}
-	public void SetConnectionString(string value)
+	public void SetOrgID(string value)
 	{
-		connectionString = value;
+		orgID = value;
 	}
-	public string GetReportCode()
+	public string GetErrorMessage()
 	{
-		return this.reportCode;
+		return this.errorMessage;
 	}
-	private void SetReportCode(string value)
+	private void SetErrorMessage(string value)
 	{
-		reportCode = value;
+		errorMessage = value;
 	}
 	public int GetYear()
 	{
@@ -179,7 +179,7 @@ internal sealed class ReportGenerator
 	/// </summary>
 	public bool LoadConfiguration()
 	{
-		ApiClient client = new ApiClient(this.GetConnectionString(), false);
+		ApiClient client = new ApiClient(this.GetOrgID(), false);
 		int configuredYear = client.GetValue("角度", "スケール", DateTime.Now.Year);
 		this.SetYear(configuredYear);
 		SetModuleId(client.GetValue("角度", "角度", 0));

@@ -4,11 +4,11 @@ using System;
 internal sealed class ReportRequest
 {
 	// Methods
-	public ReportRequest(int id_nemocnice, DateTime datum_od, DateTime datum_do, PeriodKind periodKind)
+	public ReportRequest(int id, DateTime start, DateTime end, PeriodKind periodKind)
 	{
-		SetId(id_nemocnice);
-		SetStart(datum_od);
-		SetEnd(datum_do);
+		SetId(id);
+		SetStart(start);
+		SetEnd(end);
 		SetCategory(periodKind);
 		SetItems(new List<PaymentLine>());
 	}
@@ -18,9 +18,9 @@ internal sealed class ReportRequest
 		return this.id;
 	}
 
-	private void SetId(int MNKraj)
+	private void SetId(int value)
 	{
-		this.id = MNKraj;
+		this.id = value;
 	}
 
 	public DateTime GetStart()

@@ -11,9 +11,9 @@ internal sealed partial class ReportSettings
         m_WofoVoucherServiceSite = goSite;
     }
 
-    private void SetOrgID(string strFilter)
+    private void SetOrgID(string orgID)
     {
-        m_WofoVoucherServiceFilter = strFilter;
+        m_WofoVoucherServiceOrgID = orgID;
     }
 
     /// <summary>
@@ -23,20 +23,20 @@ internal sealed partial class ReportSettings
     /// </summary>
     public bool LoadSettings()
     {
-        ApiClient settings = new ApiClient(m_WofoVoucherServiceFilter, false);
-        m_WofoVoucherServiceTokenKey = settings.GetValue("Nastaveni", "Nazev", "Nastavení");
+        ApiClient settings = new ApiClient(m_WofoVoucherServiceOrgID, false);
+        m_WofoVoucherServiceTitle = settings.GetValue("Nastaveni", "Nazev", "Nastavení");
         m_WofoVoucherServiceJVP = settings.GetValue("Nastaveni", "JVP", true);
         m_WofoVoucherServiceIV = settings.GetValue("Nastaveni", "IV", true);
         m_WofoVoucherServiceLpp = settings.GetValue("Nastaveni", "LPP", true);
         m_WofoVoucherServiceDop = settings.GetValue("Nastaveni", "DOP", true);
         m_WofoVoucherServiceRvp = settings.GetValue("Nastaveni", "RVP", true);
         m_WofoVoucherServicePp = settings.GetValue("Nastaveni", "PP", true);
-        m_WofoVoucherServiceCasyAsk_Tik = settings.GetValue("Nastaveni", "Jednotka", 1);
-        m_WofoVoucherServiceCasOdes = settings.GetValue("Nastaveni", "Rok", DateTime.Now.Year);
+        m_WofoVoucherServiceUnit = settings.GetValue("Nastaveni", "Jednotka", 1);
+        m_WofoVoucherServiceYear = settings.GetValue("Nastaveni", "Rok", DateTime.Now.Year);
         settings.Close();
-        if (ReportController.GetUnitMonths(m_WofoVoucherServiceCasyAsk_Tik) == 0)
+        if (ReportController.GetUnitMonths(m_WofoVoucherServiceUnit) == 0)
         {
-            m_WofoVoucherServiceErrorMessage = string.Format("Jednotka {0} není měsíc (1), čtvrtletí (2) ani rok (3).", m_WofoVoucherServiceCasyAsk_Tik);
+            m_WofoVoucherServiceErrorMessage = string.Format("Jednotka {0} není měsíc (1), čtvrtletí (2) ani rok (3).", m_WofoVoucherServiceUnit);
             return false;
         }
         return true;
@@ -49,7 +49,7 @@ internal sealed partial class ReportSettings
 
     public string GetTitle()
     {
-        return m_WofoVoucherServiceTokenKey;
+        return m_WofoVoucherServiceTitle;
     }
 
     /// <summary>
@@ -62,12 +62,12 @@ internal sealed partial class ReportSettings
 
     public int GetUnit()
     {
-        return m_WofoVoucherServiceCasyAsk_Tik;
+        return m_WofoVoucherServiceUnit;
     }
 
     public int GetYear()
     {
-        return m_WofoVoucherServiceCasOdes;
+        return m_WofoVoucherServiceYear;
     }
 
     /// <summary>
@@ -75,8 +75,8 @@ internal sealed partial class ReportSettings
     /// </summary>
     public void GetPeriod(out DateTime start, out DateTime end)
     {
-        start = new DateTime(m_WofoVoucherServiceCasOdes, 1, 1);
-        end = new DateTime(m_WofoVoucherServiceCasOdes, 12, 31);
+        start = new DateTime(m_WofoVoucherServiceYear, 1, 1);
+        end = new DateTime(m_WofoVoucherServiceYear, 12, 31);
     }
 
     /// <summary>

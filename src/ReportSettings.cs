@@ -6,27 +6,27 @@ internal sealed partial class ReportSettings
 
     private AppContext m_WofoVoucherServiceSite;
 
-    private string m_WofoVoucherServiceFilter;
-    private string m_WofoVoucherServiceTokenKey;
+    private string m_WofoVoucherServiceOrgID;
+    private string m_WofoVoucherServiceTitle;
     private bool m_WofoVoucherServiceJVP;
     private bool m_WofoVoucherServiceIV;
     private bool m_WofoVoucherServiceLpp;
     private bool m_WofoVoucherServiceDop;
     private bool m_WofoVoucherServiceRvp;
     private bool m_WofoVoucherServicePp;
-    private int m_WofoVoucherServiceCasyAsk_Tik;
-    private int m_WofoVoucherServiceCasOdes;
+    private int m_WofoVoucherServiceUnit;
+    private int m_WofoVoucherServiceYear;
 
     #endregion
 
     #region Konstruktor
 
     /// <summary>
-    /// SetSite is called twice: once with the context, once with the filter string.
+    /// SetSite takes the context and SetOrgID the organisation whose settings are read.
     /// </summary>
-    public ReportSettings(AppContext goSite, string strFilter)
+    public ReportSettings(AppContext goSite, string orgID)
     {
-        SetSite(goSite); SetOrgID(strFilter);
+        SetSite(goSite); SetOrgID(orgID);
     }
 
     #endregion

@@ -14,18 +14,18 @@ internal sealed class SalesReportBuilder
     Dictionary<int, int> _cardSales;
     AppContext _context;
 
-    string _iniPath;
-    string _sectionCode;
+    string _orgID;
+    string _errorMessage;
 
     int _year;
     int _branchId;
 
     string _reportCode;
 
-    public SalesReportBuilder(AppContext context, string iniPath)
+    public SalesReportBuilder(AppContext context, string orgID)
     {
         this.SetContext(context);
-        this.SetIniPath(iniPath);
+        this.SetOrgID(orgID);
         InitializeTable();
     }
 
@@ -38,23 +38,23 @@ internal sealed class SalesReportBuilder
     {
         _context = context;
     }
-    public string GetIniPath()
+    public string GetOrgID()
     {
-        string result = _iniPath;
+        string result = _orgID;
         return result;
     }
-    public void SetIniPath(string iniPath)
+    public void SetOrgID(string orgID)
     {
-        _iniPath = iniPath;
+        _orgID = orgID;
     }
-    public string GetSectionCode()
+    public string GetErrorMessage()
     {
-        string result = _sectionCode;
+        string result = _errorMessage;
         return result;
     }
-    private void SetSectionCode(string sectionCode)
+    private void SetErrorMessage(string errorMessage)
     {
-        _sectionCode = sectionCode;
+        _errorMessage = errorMessage;
     }
 
     public int GetYear()
@@ -89,10 +89,10 @@ internal sealed class SalesReportBuilder
 
     public bool LoadSettings()
     {
-        DateTime md = DateTime.Now;
-        ApiClient settingsReader = new ApiClient(GetIniPath(), false);
+        DateTime now = DateTime.Now;
+        ApiClient settingsReader = new ApiClient(GetOrgID(), false);
 
-        SetYear(settingsReader.GetValue("SoftKontrola", StringResources.acq(-798627514), md.Year));
+        SetYear(settingsReader.GetValue("SoftKontrola", StringResources.acq(-798627514), now.Year));
         SetBranchId(settingsReader.GetValue("SoftKontrola", "den_zacatku", 0));
         SetReportCode(settingsReader.GetValue("SoftKontrola", "den_konce", string.Empty));
 

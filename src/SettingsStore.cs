@@ -10,12 +10,12 @@ internal sealed class SettingsStore
 	private FilterSet filters;
 	private EntryList entries;
 	private ConnectionInfo connection;
-	private string procedureName;
+	private string tableName;
 	private int ownerId;
-	public SettingsStore(ConnectionInfo connection, string procedureName, int ownerId)
+	public SettingsStore(ConnectionInfo connection, string tableName, int ownerId)
 	{
 		this.SetConnection(connection);
-		this.SetProcedureName(procedureName);
+		this.SetTableName(tableName);
 		this.SetOwnerId(ownerId);
 		this.queryOptions = new QueryOptions();
 		this.queryOptions.Reset();
@@ -30,13 +30,13 @@ internal sealed class SettingsStore
 	{
 		this.connection = value;
 	}
-	public string GetProcedureName()
+	public string GetTableName()
 	{
-		return this.procedureName;
+		return this.tableName;
 	}
-	public void SetProcedureName(string value)
+	public void SetTableName(string value)
 	{
-		this.procedureName = value;
+		this.tableName = value;
 	}
 	public int GetOwnerId()
 	{
@@ -56,7 +56,7 @@ internal sealed class SettingsStore
 		{
 			this.filters.Add("ModuleType", FilterOperator.Equal, FieldValue.FromInt(this.GetOwnerId()));
 		}
-		QueryResult result = this.GetConnection().Query(this.GetProcedureName(), this.queryOptions, this.filters, null, 0, -1);
+		QueryResult result = this.GetConnection().Query(this.GetTableName(), this.queryOptions, this.filters, null, 0, -1);
 		// Only the first matching record is read, and any further matches are ignored.
 		if (result.Count > 0)
 		{
@@ -149,11 +149,11 @@ internal sealed class SettingsStore
 			{
 				this.filters.Add("ModuleType", FilterOperator.Equal, FieldValue.FromInt(this.GetOwnerId()));
 			}
-			if (this.GetConnection().Exists(this.GetProcedureName(), this.filters))
+			if (this.GetConnection().Exists(this.GetTableName(), this.filters))
 			{
 				this.entries.Clear();
 				this.entries.AddEntry("RecordValue", FieldValue.FromText(value));
-				result = this.GetConnection().Update(this.GetProcedureName(), this.entries, this.filters) > 0;
+				result = this.GetConnection().Update(this.GetTableName(), this.entries, this.filters) > 0;
 			}
 			else
 			{
@@ -165,7 +165,7 @@ internal sealed class SettingsStore
 				{
 					this.entries.AddEntry("ModuleType", FieldValue.FromInt(this.GetOwnerId()));
 				}
-				this.GetConnection().Insert(this.GetProcedureName(), this.entries);
+				this.GetConnection().Insert(this.GetTableName(), this.entries);
 				result = true;
 			}
 		}

@@ -263,12 +263,12 @@ sealed class SyncJob
     /// </summary>
     private List<string> SplitIntoChunks(string text, int size)
     {
-        List<string> av = new List<string>();
+        List<string> chunks = new List<string>();
         while (true)
         {
             if (text.Length > size)
             {
-                av.Add(text.Substring(0, size));
+                chunks.Add(text.Substring(0, size));
                 // Each pass copies the remaining text, so cost grows with the square of the number
                 // of pieces on very large payloads.
                 text = text.Substring(size);
@@ -278,8 +278,8 @@ sealed class SyncJob
                 break;
             }
         }
-        av.Add(text);
-        return av;
+        chunks.Add(text);
+        return chunks;
     }
 
     /// <summary>
@@ -307,34 +307,34 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        ProfitReport gd = new ProfitReport(GetSettings(), GetSettings().GetData().GetOrgID());
-        if (!gd.Build())
+        ProfitReport report = new ProfitReport(GetSettings(), GetSettings().GetData().GetOrgID());
+        if (!report.Build())
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(gd.StatusMessage);
+                GetSettings().GetLogger().Error(report.StatusMessage);
             }
             return false;
         }
         // The title is stored before the rows are built, so on a later failure the document
         // already holds it, but the upload is skipped because false is returned.
-        apiClient.SetValue(GetString(-798629127), GetString(-798625505), gd.GetTitle(), false);
-        List<ReportDetail> list = null;
-        List<ReportGroup> list2 = null;
-        List<ChartRecord> list3 = null;
+        apiClient.SetValue(GetString(-798629127), GetString(-798625505), report.GetTitle(), false);
+        List<ReportDetail> details = null;
+        List<ReportGroup> groups = null;
+        List<ChartRecord> charts = null;
         // The three lists are serialized as they come back; a null list is written as the JSON
         // literal null rather than as an empty array.
-        if (!gd.BuildReport(out list, out list2, out list3))
+        if (!report.BuildReport(out details, out groups, out charts))
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(gd.StatusMessage);
+                GetSettings().GetLogger().Error(report.StatusMessage);
             }
             return false;
         }
-        apiClient.SetValue(GetString(-798629127), GetString(-798625529), JsonConvert.SerializeObject(list), false);
-        apiClient.SetValue(GetString(-798629127), GetString(-798625493), JsonConvert.SerializeObject(list2), false);
-        apiClient.SetValue(GetString(-798629127), GetString(-798625451), JsonConvert.SerializeObject(list3), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798625529), JsonConvert.SerializeObject(details), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798625493), JsonConvert.SerializeObject(groups), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798625451), JsonConvert.SerializeObject(charts), false);
         flag = true;
         return flag;
     }
@@ -354,39 +354,39 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        ImportContext ez = new ImportContext(GetSettings(), GetSettings().GetData().GetOrgID());
-        if (!ez.LoadSettings())
+        ImportContext report = new ImportContext(GetSettings(), GetSettings().GetData().GetOrgID());
+        if (!report.LoadSettings())
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(ez.GetErrorMessage());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
         string value = GetString(-798625365);
         // A nonzero offset is folded into the stored label text, and the same offset is passed on
         // to LoadPeriod below.
-        if (ez.GetOffset() != 0)
+        if (report.GetOffset() != 0)
         {
-            value = string.Format(GetString(-798625330), value, ez.GetOffsetText());
+            value = string.Format(GetString(-798625330), value, report.GetOffsetText());
         }
         apiClient.SetValue(GetString(-798629127), GetString(-798625290), value, false);
-        apiClient.SetValue(GetString(-798629127), GetString(-798650854), ez.GetTitle(), false);
-        apiClient.SetValue(GetString(-798629127), GetString(-798650866), ez.GetDescription(), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650854), report.GetTitle(), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650866), report.GetDescription(), false);
         DateTime periodStart;
         DateTime periodEnd;
-        ez.GetPeriod(out periodStart, out periodEnd);
-        bool flag2 = false;
+        report.GetPeriod(out periodStart, out periodEnd);
+        bool reuse = false;
         // The already loaded period data is reused only when it has the same unit and year and a
         // range that covers the requested start and end; otherwise the controller reloads for
         // exactly this range.
-        if (request.HasPeriodData() && request.GetPeriodUnit() == ez.GetUnit() && request.GetPeriodYear() == ez.GetYear() && request.GetPeriodStart() <= periodStart && request.GetPeriodEnd() >= periodEnd)
+        if (request.HasPeriodData() && request.GetPeriodUnit() == report.GetUnit() && request.GetPeriodYear() == report.GetYear() && request.GetPeriodStart() <= periodStart && request.GetPeriodEnd() >= periodEnd)
         {
-            flag2 = true;
+            reuse = true;
         }
         // LoadPeriod runs only when the cached data cannot be reused, and its failure message is
         // read from the controller rather than from the report.
-        if (!flag2 && !request.LoadPeriod(periodStart, periodEnd, ez.GetUnit(), ez.GetYear(), ez.GetOffset()))
+        if (!reuse && !request.LoadPeriod(periodStart, periodEnd, report.GetUnit(), report.GetYear(), report.GetOffset()))
         {
             if (GetSettings().GetLogger() != null)
             {
@@ -394,20 +394,20 @@ sealed class SyncJob
             }
             return false;
         }
-        List<ImportRow> list = null;
-        List<ImportEntry> list2 = null;
-        List<ImportTotal> list3 = null;
-        if (!ez.BuildReport(request, out list, out list2, out list3))
+        List<ImportRow> rows = null;
+        List<ImportEntry> entries = null;
+        List<ImportTotal> totals = null;
+        if (!report.BuildReport(request, out rows, out entries, out totals))
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(ez.GetErrorMessage());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        apiClient.SetValue(GetString(-798629127), GetString(-798650827), JsonConvert.SerializeObject(list), false);
-        apiClient.SetValue(GetString(-798629127), GetString(-798650843), JsonConvert.SerializeObject(list2), false);
-        apiClient.SetValue(GetString(-798629127), GetString(-798650805), JsonConvert.SerializeObject(list3), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650827), JsonConvert.SerializeObject(rows), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650843), JsonConvert.SerializeObject(entries), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650805), JsonConvert.SerializeObject(totals), false);
         flag = true;
         return flag;
     }
@@ -427,29 +427,29 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        ReportSettings ga = new ReportSettings(GetSettings(), GetSettings().GetData().GetOrgID());
-        if (!ga.LoadSettings())
+        ReportSettings report = new ReportSettings(GetSettings(), GetSettings().GetData().GetOrgID());
+        if (!report.LoadSettings())
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(ga.GetErrorMessage());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        apiClient.SetValue(GetString(-798629127), GetString(-798650663), ga.GetTitle(), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650663), report.GetTitle(), false);
         // This key matches the description key written by the import report, so both reports fill
         // the same field of the document.
-        apiClient.SetValue(GetString(-798629127), GetString(-798650866), ga.GetDescription(), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650866), report.GetDescription(), false);
         DateTime periodStart;
         DateTime periodEnd;
-        ga.GetPeriod(out periodStart, out periodEnd);
-        bool flag2 = false;
-        if (request.HasPeriodData() && request.GetPeriodUnit() == ga.GetUnit() && request.GetPeriodYear() == ga.GetYear() && request.GetPeriodStart() <= periodStart && request.GetPeriodEnd() >= periodEnd)
+        report.GetPeriod(out periodStart, out periodEnd);
+        bool reuse = false;
+        if (request.HasPeriodData() && request.GetPeriodUnit() == report.GetUnit() && request.GetPeriodYear() == report.GetYear() && request.GetPeriodStart() <= periodStart && request.GetPeriodEnd() >= periodEnd)
         {
-            flag2 = true;
+            reuse = true;
         }
         // Unlike the import report, this load always passes an offset of 0.
-        if (!flag2 && !request.LoadPeriod(periodStart, periodEnd, ga.GetUnit(), ga.GetYear(), 0))
+        if (!reuse && !request.LoadPeriod(periodStart, periodEnd, report.GetUnit(), report.GetYear(), 0))
         {
             if (GetSettings().GetLogger() != null)
             {
@@ -457,18 +457,18 @@ sealed class SyncJob
             }
             return false;
         }
-        List<SettingRow> list = null;
-        List<SettingEntry> list2 = null;
-        if (!ga.BuildReport(request, out list, out list2))
+        List<SettingRow> rows = null;
+        List<SettingEntry> entries = null;
+        if (!report.BuildReport(request, out rows, out entries))
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(ga.GetErrorMessage());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        apiClient.SetValue(GetString(-798629127), GetString(-798650681), JsonConvert.SerializeObject(list), false);
-        apiClient.SetValue(GetString(-798629127), GetString(-798650655), JsonConvert.SerializeObject(list2), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650681), JsonConvert.SerializeObject(rows), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650655), JsonConvert.SerializeObject(entries), false);
         flag = true;
         return flag;
     }
@@ -488,24 +488,24 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        ReceivablesReport ai = new ReceivablesReport(GetSettings(), GetSettings().GetData().GetOrgID());
-        if (!ai.LoadSettings())
+        ReceivablesReport report = new ReceivablesReport(GetSettings(), GetSettings().GetData().GetOrgID());
+        if (!report.LoadSettings())
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(ai.GetReportTitle());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        apiClient.SetValue(GetString(-798629127), GetString(-798650546), ai.BuildStatusText(), false);
-        bool flag2 = false;
+        apiClient.SetValue(GetString(-798629127), GetString(-798650546), report.BuildStatusText(), false);
+        bool reuse = false;
         // Cached receivables are reused only when the zero-balance flag, report date and minimum
         // amount all match exactly; any difference forces a reload.
-        if (request.HasReceivablesData() && request.GetShowZeroBalances() == ai.GetShowZeroBalances() && request.GetReceivablesDate() == ai.GetReportDate() && request.GetReceivablesMinimum() == ai.GetMinimumAmount())
+        if (request.HasReceivablesData() && request.GetShowZeroBalances() == report.GetShowZeroBalances() && request.GetReceivablesDate() == report.GetReportDate() && request.GetReceivablesMinimum() == report.GetMinimumAmount())
         {
-            flag2 = true;
+            reuse = true;
         }
-        if (!flag2 && !request.LoadReceivables(ai.GetShowZeroBalances(), ai.GetReportDate(), ai.GetMinimumAmount()))
+        if (!reuse && !request.LoadReceivables(report.GetShowZeroBalances(), report.GetReportDate(), report.GetMinimumAmount()))
         {
             if (GetSettings().GetLogger() != null)
             {
@@ -513,18 +513,18 @@ sealed class SyncJob
             }
             return false;
         }
-        List<InvoiceGroup> list = null;
-        List<ReportRecord> list2 = null;
-        if (!ai.BuildAgingReport(request, out list, out list2))
+        List<InvoiceGroup> lines = null;
+        List<ReportRecord> records = null;
+        if (!report.BuildAgingReport(request, out lines, out records))
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(ai.GetReportTitle());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        apiClient.SetValue(GetString(-798629127), GetString(-798650508), JsonConvert.SerializeObject(list), false);
-        apiClient.SetValue(GetString(-798629127), GetString(-798650522), JsonConvert.SerializeObject(list2), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650508), JsonConvert.SerializeObject(lines), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650522), JsonConvert.SerializeObject(records), false);
         flag = true;
         return flag;
     }
@@ -544,24 +544,24 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        AgingReport dp = new AgingReport(GetSettings(), GetSettings().GetData().GetOrgID());
-        if (!dp.LoadSettings())
+        AgingReport report = new AgingReport(GetSettings(), GetSettings().GetData().GetOrgID());
+        if (!report.LoadSettings())
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(dp.GetCurrency());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        apiClient.SetValue(GetString(-798629127), GetString(-798650421), dp.BuildSummaryMessage(), false);
-        bool flag2 = false;
+        apiClient.SetValue(GetString(-798629127), GetString(-798650421), report.BuildSummaryMessage(), false);
+        bool reuse = false;
         // The aging cache is reused only when flag, date and threshold match exactly, and it is
         // shared with the reminder report, which uses the same controller fields.
-        if (request.HasAgingData() && request.GetAgingFlag() == dp.GetIsEnabled() && request.GetAgingDate() == dp.GetReportDate() && request.GetAgingThreshold() == dp.GetThreshold())
+        if (request.HasAgingData() && request.GetAgingSkipSent() == report.GetIsEnabled() && request.GetAgingDate() == report.GetReportDate() && request.GetAgingThreshold() == report.GetThreshold())
         {
-            flag2 = true;
+            reuse = true;
         }
-        if (!flag2 && !request.LoadAging(dp.GetIsEnabled(), dp.GetReportDate(), dp.GetThreshold()))
+        if (!reuse && !request.LoadAging(report.GetIsEnabled(), report.GetReportDate(), report.GetThreshold()))
         {
             if (GetSettings().GetLogger() != null)
             {
@@ -569,18 +569,18 @@ sealed class SyncJob
             }
             return false;
         }
-        List<InvoiceGroup> list = null;
-        List<PaymentItem> list2 = null;
-        if (!dp.BuildAgingReport(request, out list, out list2))
+        List<InvoiceGroup> groups = null;
+        List<PaymentItem> items = null;
+        if (!report.BuildAgingReport(request, out groups, out items))
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(dp.GetCurrency());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        apiClient.SetValue(GetString(-798629127), GetString(-798650383), JsonConvert.SerializeObject(list), false);
-        apiClient.SetValue(GetString(-798629127), GetString(-798650397), JsonConvert.SerializeObject(list2), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650383), JsonConvert.SerializeObject(groups), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650397), JsonConvert.SerializeObject(items), false);
         flag = true;
         return flag;
     }
@@ -600,47 +600,47 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        ReminderBuilder ak = new ReminderBuilder(GetSettings(), GetSettings().GetData().GetOrgID());
-        if (!ak.LoadSettings())
+        ReminderBuilder report = new ReminderBuilder(GetSettings(), GetSettings().GetData().GetOrgID());
+        if (!report.LoadSettings())
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(ak.GetReminderTitle());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        apiClient.SetValue(GetString(-798629127), GetString(-798651274), ak.BuildReminderText(), false);
-        bool flag2 = false;
+        apiClient.SetValue(GetString(-798629127), GetString(-798651274), report.BuildReminderText(), false);
+        bool reuse = false;
         // The reminder report reuses aging data keyed by its skip-sent flag and minimum amount, so
         // aging data loaded by the aging report is reused here only when those values equal the
         // aging flag and threshold.
-        if (request.HasAgingData() && request.GetAgingFlag() == ak.GetSkipSent() && request.GetAgingDate() == ak.GetReportDate() && request.GetAgingThreshold() == ak.GetMinimumAmount())
+        if (request.HasAgingData() && request.GetAgingSkipSent() == report.GetSkipSent() && request.GetAgingDate() == report.GetReportDate() && request.GetAgingThreshold() == report.GetMinimumAmount())
         {
-            flag2 = true;
+            reuse = true;
         }
         // A failed load is logged with the reminder title, not with the controller's error message
         // as in the other reports.
-        if (!flag2 && !request.LoadAging(ak.GetSkipSent(), ak.GetReportDate(), ak.GetMinimumAmount()))
+        if (!reuse && !request.LoadAging(report.GetSkipSent(), report.GetReportDate(), report.GetMinimumAmount()))
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(ak.GetReminderTitle());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        List<ReminderLine> list = null;
-        if (!ak.BuildReminderList(request, out list))
+        List<ReminderLine> lines = null;
+        if (!report.BuildReminderList(request, out lines))
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(ak.GetReminderTitle());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        apiClient.SetValue(GetString(-798629127), GetString(-798651245), JsonConvert.SerializeObject(list), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798651245), JsonConvert.SerializeObject(lines), false);
         // The status message is read after the list is built, so it reflects the result of
         // BuildReminderList.
-        apiClient.SetValue(GetString(-798629127), GetString(-798651204), ak.GetStatusMessage(), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798651204), report.GetStatusMessage(), false);
         flag = true;
         return flag;
     }
@@ -660,29 +660,29 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        LedgerSummary gn = new LedgerSummary(GetSettings(), GetSettings().GetData().GetOrgID());
-        if (!gn.LoadCredentials())
+        LedgerSummary report = new LedgerSummary(GetSettings(), GetSettings().GetData().GetOrgID());
+        if (!report.LoadCredentials())
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(gn.Login());
+                GetSettings().GetLogger().Error(report.ErrorMessage());
             }
             return false;
         }
-        List<PaymentItem2> list = null;
-        List<CurrencyTotal> list2 = null;
+        List<PaymentItem2> items = null;
+        List<CurrencyTotal> totals = null;
         // The summary is built as of the current local time, not as of a date taken from the
         // settings.
-        if (!gn.BuildSummary(DateTime.Now, out list, out list2))
+        if (!report.BuildSummary(DateTime.Now, out items, out totals))
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(gn.Login());
+                GetSettings().GetLogger().Error(report.ErrorMessage());
             }
             return false;
         }
-        apiClient.SetValue(GetString(-798629127), GetString(-798651103), JsonConvert.SerializeObject(list), false);
-        apiClient.SetValue(GetString(-798629127), GetString(-798651060), JsonConvert.SerializeObject(list2), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798651103), JsonConvert.SerializeObject(items), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798651060), JsonConvert.SerializeObject(totals), false);
         flag = true;
         return flag;
     }
@@ -702,25 +702,25 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        DocumentListLoader fm = new DocumentListLoader(GetSettings(), GetSettings().GetData().GetOrgID());
-        if (!fm.LoadSettings())
+        DocumentListLoader report = new DocumentListLoader(GetSettings(), GetSettings().GetData().GetOrgID());
+        if (!report.LoadSettings())
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(fm.SectionName());
+                GetSettings().GetLogger().Error(report.ErrorMessage());
             }
             return false;
         }
-        List<DocumentRecord> list = null;
-        if (!fm.LoadDocuments(out list))
+        List<DocumentRecord> documents = null;
+        if (!report.LoadDocuments(out documents))
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(fm.SectionName());
+                GetSettings().GetLogger().Error(report.ErrorMessage());
             }
             return false;
         }
-        apiClient.SetValue(GetString(-798629127), GetString(-798650931), JsonConvert.SerializeObject(list), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798650931), JsonConvert.SerializeObject(documents), false);
         flag = true;
         return flag;
     }
@@ -740,27 +740,27 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        SalesReportBuilder gs = new SalesReportBuilder(GetSettings(), GetSettings().GetData().GetOrgID());
-        if (!gs.LoadSettings())
+        SalesReportBuilder report = new SalesReportBuilder(GetSettings(), GetSettings().GetData().GetOrgID());
+        if (!report.LoadSettings())
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(gs.GetSectionCode());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        List<ProductSalesRow> list = null;
-        ReportHeader2 br = null;
-        if (!gs.BuildReport(out list, out br))
+        List<ProductSalesRow> rows = null;
+        ReportHeader2 header = null;
+        if (!report.BuildReport(out rows, out header))
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(gs.GetSectionCode());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        apiClient.SetValue(GetString(-798629127), GetString(-798651861), JsonConvert.SerializeObject(list), false);
-        apiClient.SetValue(GetString(-798629127), GetString(-798651821), JsonConvert.SerializeObject(br), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798651861), JsonConvert.SerializeObject(rows), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798651821), JsonConvert.SerializeObject(header), false);
         flag = true;
         return flag;
     }
@@ -780,27 +780,27 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        ReportGenerator di = new ReportGenerator(GetSettings(), GetSettings().GetData().GetOrgID());
-        if (!di.LoadConfiguration())
+        ReportGenerator report = new ReportGenerator(GetSettings(), GetSettings().GetData().GetOrgID());
+        if (!report.LoadConfiguration())
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(di.GetReportCode());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        List<InvoiceRecord> list = null;
-        ReportHeader2 fd = null;
-        if (!di.BuildReport(out list, out fd))
+        List<InvoiceRecord> rows = null;
+        ReportHeader2 header = null;
+        if (!report.BuildReport(out rows, out header))
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(di.GetReportCode());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        apiClient.SetValue(GetString(-798629127), GetString(-798651684), JsonConvert.SerializeObject(list), false);
-        apiClient.SetValue(GetString(-798629127), GetString(-798651651), JsonConvert.SerializeObject(fd), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798651684), JsonConvert.SerializeObject(rows), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798651651), JsonConvert.SerializeObject(header), false);
         flag = true;
         return flag;
     }
@@ -820,27 +820,27 @@ sealed class SyncJob
                 GetStatusLabel().Text = text;
             }));
         }
-        ReportBuilder gm = new ReportBuilder(GetSettings(), GetSettings().GetData().GetOrgID());
-        if (!gm.LoadSettings())
+        ReportBuilder report = new ReportBuilder(GetSettings(), GetSettings().GetData().GetOrgID());
+        if (!report.LoadSettings())
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(gm.GetSubtitle());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        List<InvoiceRecord> list = null;
-        ReportHeader2 cr = null;
-        if (!gm.BuildReport(out list, out cr))
+        List<InvoiceRecord> records = null;
+        ReportHeader2 header = null;
+        if (!report.BuildReport(out records, out header))
         {
             if (GetSettings().GetLogger() != null)
             {
-                GetSettings().GetLogger().Error(gm.GetSubtitle());
+                GetSettings().GetLogger().Error(report.GetErrorMessage());
             }
             return false;
         }
-        apiClient.SetValue(GetString(-798629127), GetString(-798651569), JsonConvert.SerializeObject(list), false);
-        apiClient.SetValue(GetString(-798629127), GetString(-798651540), JsonConvert.SerializeObject(cr), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798651569), JsonConvert.SerializeObject(records), false);
+        apiClient.SetValue(GetString(-798629127), GetString(-798651540), JsonConvert.SerializeObject(header), false);
         flag = true;
         return flag;
     }

@@ -2,8 +2,8 @@ public sealed class TextValue
 {
 	public readonly string Text;
 
-	public TextValue(string sQuery)
+	public TextValue(string text)
 	{
-		Text = sQuery;
+		Text = text;
 	}
 }

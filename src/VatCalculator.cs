@@ -19,9 +19,9 @@ internal static class VatCalculator
         // prom.
         decimal decResult = 0;
 
-        decimal dExps = 0;
-        decimal dExpsDPH = 0;
-        decimal dSazDPH = 0;
+        decimal dCenaBezDPH = 0;
+        decimal dDPH = 0;
+        decimal dCenaSDPH = 0;
 
         decimal dLokSazDPH = 0;
 
@@ -40,30 +40,30 @@ internal static class VatCalculator
         {
             case VatType.WithoutVat:
 
-                dExps = decCena;
+                dCenaBezDPH = decCena;
 
                 // Worked example: a net price of 100 at 21 % gives VAT 21.00 and gross 121.00.
-                dExpsDPH = Math.Round(decCena * dLokSazDPH, intDecCount, MidpointRounding.AwayFromZero);
+                dDPH = Math.Round(decCena * dLokSazDPH, intDecCount, MidpointRounding.AwayFromZero);
 
-                // BezDPH + dExpsDPH
-                dSazDPH = dExps + dExpsDPH;
+                // BezDPH + dDPH
+                dCenaSDPH = dCenaBezDPH + dDPH;
 
                 break;
 
             // Only the VAT amount is known here, so net and gross stay 0.
             case VatType.VatOnly:
 
-                dExpsDPH = decCena;
+                dDPH = decCena;
 
                 break;
 
             case VatType.JenZaklad:
 
-                dExps = decCena;
+                dCenaBezDPH = decCena;
 
-                dExpsDPH = 0;
+                dDPH = 0;
 
-                dSazDPH = decCena;
+                dCenaSDPH = decCena;
 
                 break;
 
@@ -72,26 +72,26 @@ internal static class VatCalculator
 
                 if (enum_typCeny == VatType.WithVat && isCelni == false)
                 {
-                    dSazDPH = decCena;
+                    dCenaSDPH = decCena;
 
                     // Worked example: a gross price of 121 at 21 % gives 121 × 0.1736 = 21.0056,
                     // which rounds to 21.01. The net is then 99.99. The four-place coefficient is
                     // what causes this.
-                    dExpsDPH = Math.Round(decCena * dLokSazDPH, intDecCount, MidpointRounding.AwayFromZero);
+                    dDPH = Math.Round(decCena * dLokSazDPH, intDecCount, MidpointRounding.AwayFromZero);
 
-                    // dSazDPH - dExpsDPH
-                    dExps = dSazDPH - dExpsDPH;
+                    // dCenaSDPH - dDPH
+                    dCenaBezDPH = dCenaSDPH - dDPH;
                 }
                 else
                 {
-                    dSazDPH = decCena;
+                    dCenaSDPH = decCena;
 
                     // For customs and old-style prices the net is gross/(1+rate/100). Worked
                     // example: 121/1.21 = 100.00, leaving VAT of 21.00.
-                    dExps = Math.Round(decCena / (dLokSazDPH + 1), intDecCount, MidpointRounding.AwayFromZero);
+                    dCenaBezDPH = Math.Round(decCena / (dLokSazDPH + 1), intDecCount, MidpointRounding.AwayFromZero);
 
-                    // dSazDPH - dExps
-                    dExpsDPH = dSazDPH - dExps;
+                    // dCenaSDPH - dCenaBezDPH
+                    dDPH = dCenaSDPH - dCenaBezDPH;
                 }
 
                 break;
@@ -103,18 +103,18 @@ internal static class VatCalculator
             case VatType.WithoutVat:
             case VatType.JenZaklad:
 
-                decResult = dExps;
+                decResult = dCenaBezDPH;
                 break;
 
             case VatType.VatOnly:
 
-                decResult = dExpsDPH;
+                decResult = dDPH;
                 break;
 
             case VatType.SDPH_Old:
             case VatType.WithVat:
 
-                decResult = dSazDPH;
+                decResult = dCenaSDPH;
                 break;
         }
 
@@ -128,9 +128,9 @@ internal static class VatCalculator
     /// <summary>
     /// Both gross variants share one name. Any other value returns an empty string.
     /// </summary>
-    public static string GetVatTypeName(VatType enum_CmbKlavesMylSystem)
+    public static string GetVatTypeName(VatType enum_typCeny)
     {
-        switch (enum_CmbKlavesMylSystem)
+        switch (enum_typCeny)
         {
             case VatType.WithoutVat:
 

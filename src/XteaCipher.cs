@@ -20,8 +20,8 @@ sealed class XteaCipher
 
     public static Byte[] Encrypt(Byte[] text, Byte[] key)
     {
-        UInt32[] inDataFormat;
-        UInt32[] outDataFormat;
+        UInt32[] keyWords;
+        UInt32[] words;
         Byte[] vysledek;
 
         // Empty input is returned as the same array, unencrypted.
@@ -33,10 +33,10 @@ sealed class XteaCipher
         {
             // Appending the length word means even a 1-byte text gives two words, so the block
             // always encrypts.
-            outDataFormat = ToUInt32Array(text, true);
-            inDataFormat = ToUInt32Array(FixKey(key), false);
-            EncryptBlock(outDataFormat, inDataFormat);
-            vysledek = ToByteArray(outDataFormat, false);
+            words = ToUInt32Array(text, true);
+            keyWords = ToUInt32Array(FixKey(key), false);
+            EncryptBlock(words, keyWords);
+            vysledek = ToByteArray(words, false);
         }
 
         return vysledek;
@@ -192,69 +192,69 @@ sealed class XteaCipher
         return vratku;
     }
 
-    private static UInt32[] EncryptBlock(UInt32[] sifrovanyText, UInt32[] keyUInt32Format)
+    private static UInt32[] EncryptBlock(UInt32[] v, UInt32[] k)
     {
-        Int32 sifrovacihoKoloIndex;
+        Int32 p;
         Int32 c;
+        UInt32 sum;
         UInt32 e;
-        UInt32 sifrovanyUlohaSifrovanyText;
-        UInt32 lastText;
-        UInt32 keyUInt32Format0;
+        UInt32 z;
+        UInt32 y;
 
         // Fewer than two words are left unchanged.
-        if ((c = sifrovanyText.Length - 1) < 1)
-            return sifrovanyText;
+        if ((c = v.Length - 1) < 1)
+            return v;
 
-        keyUInt32Format0 = default;
-        lastText = sifrovanyText[c];
+        y = default;
+        z = v[c];
         // Round count is 6 + 52 / words; e.g. 3 words give 6 + 17 = 23 rounds.
         ulong n = 6 + 52 / ((UInt32)c + 1);
-        for (e = 0; n-- > 0; )
+        for (sum = 0; n-- > 0; )
         {
             // The delta is added once per round, with wraparound on overflow.
-            e += 2654435769;
-            sifrovanyUlohaSifrovanyText = (e >> 2) & 3;
-            for (sifrovacihoKoloIndex = 0; sifrovacihoKoloIndex < c; sifrovacihoKoloIndex++)
+            sum += 2654435769;
+            e = (sum >> 2) & 3;
+            for (p = 0; p < c; p++)
             {
-                keyUInt32Format0 = sifrovanyText[sifrovacihoKoloIndex + 1];
-                lastText = (sifrovanyText[sifrovacihoKoloIndex] += Mx(e, keyUInt32Format0, lastText, sifrovacihoKoloIndex, sifrovanyUlohaSifrovanyText, keyUInt32Format));
+                y = v[p + 1];
+                z = (v[p] += Mx(sum, y, z, p, e, k));
             }
-            keyUInt32Format0 = sifrovanyText[0];
-            lastText = (sifrovanyText[c] += Mx(e, keyUInt32Format0, lastText, sifrovacihoKoloIndex, sifrovanyUlohaSifrovanyText, keyUInt32Format));
+            y = v[0];
+            z = (v[c] += Mx(sum, y, z, p, e, k));
         }
 
-        return sifrovanyText;
+        return v;
     }
-    private static UInt32[] DecryptBlock(UInt32[] sifrovanyText, UInt32[] keyUInt32Format)
+    private static UInt32[] DecryptBlock(UInt32[] v, UInt32[] k)
     {
-        Int32 sifrovacihoKoloIndex;
-        UInt32 e;
+        Int32 p;
+        UInt32 sum;
         Int32 c;
-        UInt32 sifrovanyUlohaSifrovanyText;
-        UInt32 lastText;
-        UInt32 keyUInt32Format0;
+        UInt32 e;
+        UInt32 z;
+        UInt32 y;
 
-        if ((c = sifrovanyText.Length - 1) < 1)
-            return sifrovanyText;
+        if ((c = v.Length - 1) < 1)
+            return v;
 
-        lastText = sifrovanyText[0];
-        keyUInt32Format0 = default;
+        z = v[0];
+        y = default;
         // Starts from delta times the round count truncated to 32 bits and counts down to zero,
         // undoing the encryption rounds in reverse.
-        for (e = (UInt32)((ulong)(6 + 52 / ((UInt32)c + 1)) * 2654435769); e != 0; e -= 2654435769)
+        for (sum = (UInt32)((ulong)(6 + 52 / ((UInt32)c + 1)) * 2654435769); sum != 0; sum -= 2654435769)
         {
-            sifrovanyUlohaSifrovanyText = (e >> 2) & 3;
+            e = (sum >> 2) & 3;
             // Words are undone from last to first, opposite to the encryption order.
-            for (sifrovacihoKoloIndex = c; sifrovacihoKoloIndex > 0; sifrovacihoKoloIndex--)
+            for (p = c; p > 0; p--)
             {
-                keyUInt32Format0 = sifrovanyText[sifrovacihoKoloIndex - 1];
-                lastText = (sifrovanyText[sifrovacihoKoloIndex] -= Mx(e, lastText, keyUInt32Format0, sifrovacihoKoloIndex, sifrovanyUlohaSifrovanyText, keyUInt32Format));
+                y = v[p - 1];
+                z = (v[p] -= Mx(sum, z, y, p, e, k));
             }
-            keyUInt32Format0 = sifrovanyText[c];
-            lastText = (sifrovanyText[0] -= Mx(e, lastText, keyUInt32Format0, sifrovacihoKoloIndex, sifrovanyUlohaSifrovanyText, keyUInt32Format));
+            y = v[c];
+            z = (v[0] -= Mx(sum, z, y, p, e, k));
         }
 
-        return sifrovanyText;
+        return v;
     }
 
     /// <summary>Fits the key into a 16-byte key for TEA.</summary>
