@@ -179,7 +179,6 @@ internal sealed class AgingReport
     /// </summary>
     public string BuildSummaryMessage()
     {
-        string result = string.Empty;
         string text = StringResources.acq(-798623687);
         QueryParameters queryParameters = new QueryParameters();
         queryParameters.Add(StringResources.acq(-798626696), ParameterKind.Sum);
@@ -196,8 +195,7 @@ internal sealed class AgingReport
         {
             text = queryResult.GetField(StringResources.acq(-798626696)).GetDate().ToString(StringResources.acq(-798623611));
         }
-        result = string.Format(StringResources.acq(-798623564), text);
-        return result;
+        return string.Format(StringResources.acq(-798623564), text);
     }
 
     /// <summary>
@@ -406,8 +404,7 @@ internal sealed class AgingReport
         if (debtors.Rows.Count > listed)
         {
             int remaining = debtors.Rows.Count - listed;
-            int num4 = remaining;
-            switch (num4)
+            switch (remaining)
             {
                 default:
                     record.PoznamkaNaKonci = string.Format(StringResources.acq(-798624486), remaining);

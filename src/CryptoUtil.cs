@@ -12,12 +12,10 @@ internal sealed class CryptoUtil
 		byte[] data = null;
 		bool success = false;
 		strDecryptedData = null;
-		data = null;
 		try
 		{
 			data = Convert.FromBase64String(strDataToTrans);
-			byte[] key = null;
-			key = new MD5CryptoServiceProvider().ComputeHash(Encoding.UTF8.GetBytes(passphrase));
+			byte[] key = new MD5CryptoServiceProvider().ComputeHash(Encoding.UTF8.GetBytes(passphrase));
 			TripleDESCryptoServiceProvider tripleDes = new TripleDESCryptoServiceProvider();
 			tripleDes.Key = key;
 			tripleDes.Mode = CipherMode.ECB;
@@ -38,8 +36,7 @@ internal sealed class CryptoUtil
 		try
 		{
 			data = Encoding.UTF8.GetBytes(DataToTrans);
-			byte[] key = null;
-			key = new MD5CryptoServiceProvider().ComputeHash(Encoding.UTF8.GetBytes(passphrase));
+			byte[] key = new MD5CryptoServiceProvider().ComputeHash(Encoding.UTF8.GetBytes(passphrase));
 			TripleDESCryptoServiceProvider tripleDes = new TripleDESCryptoServiceProvider();
 			tripleDes.Key = key;
 			tripleDes.Mode = CipherMode.ECB;

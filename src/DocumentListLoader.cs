@@ -145,9 +145,6 @@ internal sealed class DocumentListLoader
     /// </summary>
     public bool LoadDocuments(out List<DocumentRecord> documents)
     {
-        // return
-        bool _r = false;
-
         documents = new List<DocumentRecord>();
 
         DocumentTypeInfo typeInfo = null;
@@ -174,13 +171,13 @@ internal sealed class DocumentListLoader
             // kontrola na BREAK
             if (Provider().GetIsCancelDownload())
                 // Cancel
-                return _r;
+                return false;
 
             // -1 day
             dtFrom = dtFrom.AddDays(-1);
 
             // A connection is taken from the context again for each day.
-            ConnectionInfo connection = (ConnectionInfo)Provider().GetEngineSession().GetConnection();
+            ConnectionInfo connection = Provider().GetEngineSession().GetConnection();
             string viewName = StringResources.acq(-798652378);
 
             string[] conditions = new string[1];
@@ -188,7 +185,7 @@ internal sealed class DocumentListLoader
 
             QueryResult ds_Loc = QueryExecutor.Query(connection, viewName,
                 QueryExecutor.ParamBuilder.AddConditions(conditions),
-                (QueryOptions)null, parameters, 0, -1);
+                null, parameters, 0, -1);
 
             // A null result means that day has nothing to read, so the day is skipped.
             if (ds_Loc != null)
@@ -200,7 +197,7 @@ internal sealed class DocumentListLoader
                     // kontrola na BREAK
                     if (Provider().GetIsCancelDownload())
                         // Cancel
-                        return _r;
+                        return false;
 
                     // Jen pro správné údaje
                     if (ds_Loc.GetField(StringResources.acq(-798652347)).GetText().ToUpper() != Provider().GetEngineSession().GetDesk().ToUpper())
@@ -305,7 +302,7 @@ internal sealed class DocumentListLoader
 
                     // get DokladID and DokladYear
                     if (!ResolveDocument(ds_Loc, typeInfo, out documentId, out documentYear))
-                        return _r;
+                        return false;
 
                     DocumentRecord record = new DocumentRecord();
                     // datum + cas
@@ -333,10 +330,7 @@ internal sealed class DocumentListLoader
 
         }
 
-        // ano
-        _r = true;
-
-        return _r;
+        return true;
     }
 
     #region Vnitrní metody pro LoadDocuments
@@ -375,8 +369,8 @@ internal sealed class DocumentListLoader
                     QueryExecutor.ParamBuilder.AddConditions(ref filter, labelConditions);
                 }
 
-                ds_LocRadek = QueryExecutor.Query((ConnectionInfo)Provider().GetEngineSession().GetChannel(), v_typ.listName, filter,
-                    (QueryOptions)null, (QueryParameters)null, 0, -1);
+                ds_LocRadek = QueryExecutor.Query(Provider().GetEngineSession().GetChannel(), v_typ.listName, filter,
+                    null, null, 0, -1);
 
                 if (ds_LocRadek != null)
                 {

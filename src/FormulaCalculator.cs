@@ -30,8 +30,7 @@ internal sealed class FormulaCalculator
 
     public AppContext GetContext()
     {
-        AppContext result = _context;
-        return result;
+        return _context;
     }
     public void SetContext(AppContext context)
     {
@@ -39,8 +38,7 @@ internal sealed class FormulaCalculator
     }
     public DataTable GetProductTable()
     {
-        DataTable result = _productTable;
-        return result;
+        return _productTable;
     }
     public void SetProductTable(DataTable productTable)
     {
@@ -49,8 +47,7 @@ internal sealed class FormulaCalculator
 
     public int GetCapacity()
     {
-        int result = _capacity;
-        return result;
+        return _capacity;
     }
     public void SetCapacity(int capacity)
     {
@@ -59,8 +56,7 @@ internal sealed class FormulaCalculator
 
     public decimal[] GetAmounts()
     {
-        decimal[] result = _amounts;
-        return result;
+        return _amounts;
     }
     public void SetAmounts(decimal[] amounts)
     {
@@ -69,8 +65,7 @@ internal sealed class FormulaCalculator
 
     public decimal[] GetWeights()
     {
-        decimal[] result = _weights;
-        return result;
+        return _weights;
     }
     public void SetWeights(decimal[] weights)
     {
@@ -79,8 +74,7 @@ internal sealed class FormulaCalculator
 
     public decimal[] GetVolumes()
     {
-        decimal[] result = _volumes;
-        return result;
+        return _volumes;
     }
     public void SetVolumes(decimal[] volumes)
     {
@@ -89,8 +83,7 @@ internal sealed class FormulaCalculator
 
     public string[] GetLabels()
     {
-        string[] result = _labels;
-        return result;
+        return _labels;
     }
     public void SetLabels(string[] labels)
     {
@@ -99,8 +92,7 @@ internal sealed class FormulaCalculator
 
     public string GetErrorMessage()
     {
-        string result = _errorMessage;
-        return result;
+        return _errorMessage;
     }
     private void SetErrorMessage(string errorMessage)
     {
@@ -153,8 +145,6 @@ internal sealed class FormulaCalculator
     /// </summary>
     public bool ValidateFormula(string formula)
     {
-        bool result = false;
-
         string cleanFormula = formula.Replace("*", string.Empty);
         string[] allowedCharacters = new string[]
         {
@@ -185,7 +175,7 @@ internal sealed class FormulaCalculator
                 continue;
             }
             this.SetErrorMessage(string.Format("{0} obsahuje neplatný znak!", character.ToString()));
-            return result;
+            return false;
         }
 
         // An empty product id makes lookups return zeros, so parsing here only splits the text
@@ -198,31 +188,31 @@ internal sealed class FormulaCalculator
             if (string.IsNullOrEmpty(item.GetCode()))
             {
                 this.SetErrorMessage("kod nemůže být prázdný");
-                return result;
+                return false;
             }
 
             char[] codeCharacters = item.GetCode().ToCharArray();
             if (codeCharacters.Count(IsAsterisk) > 1)
             {
                 this.SetErrorMessage(string.Format("kód {0} obsahuje více než jednu hvězdičku!", item.GetCode()));
-                return result;
+                return false;
             }
             if (item.GetCode() == StringResources.acq(-798635460))
             {
                 this.SetErrorMessage(string.Format("kód {0} nemůže být pouze pomlčka!", item.GetCode()));
-                return result;
+                return false;
             }
             if (item.GetCode().Contains(StringResources.acq(-798635460)))
             {
                 if (!item.GetCode().EndsWith(StringResources.acq(-798635460)))
                 {
                     this.SetErrorMessage(string.Format("kód {0} obsahuje pomlčku, která není na konci!", item.GetCode()));
-                    return result;
+                    return false;
                 }
                 if (item.GetCode().Replace(StringResources.acq(-798635460), string.Empty).Length > 3)
                 {
                     this.SetErrorMessage(string.Format("kód {0} obsahuje pomlčku s počtem čísel větším než 3!", item.GetCode()));
-                    return result;
+                    return false;
                 }
             }
             if (item.GetCode().ToUpper().Contains(StringResources.acq(-798627908)) || item.GetCode().ToUpper().Contains(StringResources.acq(-798653174)))
@@ -230,7 +220,7 @@ internal sealed class FormulaCalculator
                 if (item.GetCode().Length > 1)
                 {
                     this.SetErrorMessage(string.Format("kód {0} nemůže přesahovat znak * nebo přesahovat jeden znak při praměru NAKUP nebo názvu SOUC!", item.GetCode()));
-                    return result;
+                    return false;
                 }
             }
             if (item.GetCode() != "+" && item.GetCode() != "-")
@@ -241,13 +231,12 @@ internal sealed class FormulaCalculator
                 if (item.GetCode().Length > maxLength)
                 {
                     this.SetErrorMessage(string.Format("kód {0} přesahuje délku {1}!", item.GetCode(), maxLength));
-                    return result;
+                    return false;
                 }
             }
         }
 
-        result = true;
-        return result;
+        return true;
     }
 
     /// <summary>

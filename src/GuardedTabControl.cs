@@ -69,8 +69,7 @@ public sealed class GuardedTabControl : TabControl
 		{
 			if (!this.GetSelectionEnabled() && (msg.Msg == 4904) && !this.DesignMode)
 			{
-				IntPtr Res = (System.IntPtr) 1;
-				msg.Result = Res;
+				msg.Result = (IntPtr)1;
 			}
 			else
 			{
@@ -84,7 +83,7 @@ public sealed class GuardedTabControl : TabControl
 
 	protected override void Dispose(bool disposing)
 	{
-		if (disposing && (this != null))
+		if (disposing)
 		{
 			Selecting -= new TabControlCancelEventHandler(HandleSelecting);
 		}

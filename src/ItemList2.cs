@@ -5,31 +5,25 @@ public sealed class ItemList2 : List<ReportEntry>
 	// Methods
 	public ReportEntry FindActive()
 	{
-		ReportEntry item = default(ReportEntry);
-		foreach (ReportEntry obj in this)
+		foreach (ReportEntry item in this)
 		{
-			item = obj;
 			if (item.State != EntryState.Active)
 			{
 				continue;
 			}
-			ReportEntry result = item;
-			return result;
+			return item;
 		}
 		return null;
 	}
 
 	public ReportEntry FindByName(string name)
 	{
-		ReportEntry item = default(ReportEntry);
 		name = name.ToLower();
-		foreach (ReportEntry obj in this)
+		foreach (ReportEntry item in this)
 		{
-			item = obj;
 			if (item.LowerName == name)
 			{
-				ReportEntry result = item;
-				return result;
+				return item;
 			}
 		}
 		return null;

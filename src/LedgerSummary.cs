@@ -18,8 +18,7 @@ internal sealed class LedgerSummary
 
     public AppContext Context()
     {
-        var nReturn = this.m_Context;
-        return nReturn;
+        return this.m_Context;
     }
 
     public void Context(AppContext context)
@@ -29,8 +28,7 @@ internal sealed class LedgerSummary
 
     public string OrgID()
     {
-        var nReturn = this.m_sOrgID;
-        return nReturn;
+        return this.m_sOrgID;
     }
 
     public void OrgID(string sOrgID)
@@ -40,8 +38,7 @@ internal sealed class LedgerSummary
 
     public string ErrorMessage()
     {
-        var nReturn = this.m_sErrorMessage;
-        return nReturn;
+        return this.m_sErrorMessage;
     }
 
     private void setErrorMessage(string sErrorMessage)
@@ -51,8 +48,7 @@ internal sealed class LedgerSummary
 
     public bool IsIncoming()
     {
-        var nReturn = this.m_bPrijmyPovoleny;
-        return nReturn;
+        return this.m_bPrijmyPovoleny;
     }
 
     public void IsIncoming(bool bPrijmyPovoleny)
@@ -62,8 +58,7 @@ internal sealed class LedgerSummary
 
     public bool IsOutgoing()
     {
-        var nReturn = this.m_bVydajePovoleny;
-        return nReturn;
+        return this.m_bVydajePovoleny;
     }
 
     public void IsOutgoing(bool bVydajePovoleny)
@@ -87,7 +82,6 @@ internal sealed class LedgerSummary
     public bool BuildSummary(DateTime dDatum, out List<PaymentItem2> sumVykaz, out List<CurrencyTotal> detailVykaz)
     {
         DataRow dRow;
-        bool bReturn = false;
         sumVykaz = new List<PaymentItem2>();
         detailVykaz = new List<CurrencyTotal>();
 
@@ -99,14 +93,14 @@ internal sealed class LedgerSummary
         // lists stay empty.
         if(dtUcetDetail == null)
         {
-            return bReturn;
+            return false;
         }
 
         DataTable dtPrijmyDetail;
         dtPrijmyDetail = this.getDataTable(dDatum, false);
         if (dtPrijmyDetail == null)
         {
-            return bReturn;
+            return false;
         }
 
         DataRow[] foundRow;
@@ -182,9 +176,7 @@ internal sealed class LedgerSummary
             detailVykaz.Add(total);
         }
 
-        bReturn = true;
-
-        return bReturn;
+        return true;
     }
 
     private DataTable getDataTable(DateTime dDatum, bool bUcet)
@@ -226,7 +218,7 @@ internal sealed class LedgerSummary
         aQuery[1] = sUcet;
 
         FilterSet filters = QueryExecutor.ParamBuilder.AddConditions(aQuery);
-        ucetData = QueryExecutor.Query((ConnectionInfo)this.Context().GetEngineSession().GetChannel(), StringResources.acq(-798625796), filters, null, null, 0, -1);
+        ucetData = QueryExecutor.Query(this.Context().GetEngineSession().GetChannel(), StringResources.acq(-798625796), filters, null, null, 0, -1);
 
         if (ucetData != null)
         {
@@ -279,7 +271,7 @@ internal sealed class LedgerSummary
             int iStart = 0;
             while (true)
             {
-                page = QueryExecutor.Query((ConnectionInfo)this.Context().GetEngineSession().GetChannel(), (bUcet ? StringResources.acq(-798626724) : StringResources.acq(-798626771)), filters, null, null, iStart, iRows);
+                page = QueryExecutor.Query(this.Context().GetEngineSession().GetChannel(), (bUcet ? StringResources.acq(-798626724) : StringResources.acq(-798626771)), filters, null, null, iStart, iRows);
                 if (page == null)
                     break;
 

@@ -36,11 +36,7 @@ internal sealed class MainForm : Form
 		tabControl = new GuardedTabControl();
 		mainToolStrip.SuspendLayout();
 		SuspendLayout();
-		ToolStripItemCollection items = mainToolStrip.Items;
-		ToolStripItem[] toolStripItems = new ToolStripItem[2];
-		toolStripItems[0] = btnWindow;
-		toolStripItems[1] = btnClose;
-		items.AddRange(toolStripItems);
+		mainToolStrip.Items.AddRange(new ToolStripItem[] { btnWindow, btnClose });
 		mainToolStrip.Location = new System.Drawing.Point(0, 0);
 		mainToolStrip.Name = "mainToolStrip";
 		mainToolStrip.Size = new System.Drawing.Size(472, 25);

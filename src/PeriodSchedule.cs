@@ -80,7 +80,6 @@ sealed class PeriodSchedule
         Int32 i;
         DataTable table;
         PeriodKind kind;
-        Boolean vysledek = false;
         DateTime start;
         DateTime end;
         QueryOptions options = new QueryOptions();
@@ -99,7 +98,7 @@ sealed class PeriodSchedule
 
 
         if (table.Rows.Count == 0)
-            return vysledek;
+            return false;
 
         start = DateTime.MinValue;
         end = DateTime.MinValue;
@@ -134,9 +133,7 @@ sealed class PeriodSchedule
             this.GetPeriods().Add(request);
         }
 
-        vysledek = true;
-
-        return vysledek;
+        return true;
     }
 
     /// <summary>

@@ -44,7 +44,6 @@ internal sealed class ProfileDialog : Form
 
 	private bool TryApply()
 	{
-		bool success = false;
 		if (string.IsNullOrEmpty(this.edName.Text.Trim()))
 		{
 			this.GetProfile().GetContext().ShowWarning(StringResources.acq(-798653627), false);
@@ -58,18 +57,17 @@ internal sealed class ProfileDialog : Form
 		{
 			this.GetProfile().GetContext().GetEngineSession().Close();
 			this.Cursor = Cursors.Default;
-			return success;
+			return false;
 		}
 		this.GetProfile().GetContext().GetEngineSession().Close();
 		if (!this.GetProfile().Save())
 		{
 			this.GetProfile().GetContext().ShowError(this.GetProfile().GetMessage(), false);
 			this.Cursor = Cursors.Default;
-			return success;
+			return false;
 		}
 		this.Cursor = Cursors.Default;
-		success = true;
-		return success;
+		return true;
 	}
 
 	private void btnOk_Click(object sender, EventArgs e)
@@ -106,21 +104,19 @@ internal sealed class ProfileDialog : Form
 
 	private bool ValidateProfile()
 	{
-		bool success = false;
 		ProfileValidator validator = new ProfileValidator(this.GetProfile().GetContext().GetProgramFolder(), this.GetProfile().GetContext().GetEngineSession().GetDatabasePath(), this.GetProfile().GetContext().GetEngineSession().GetChannel(), StringResources.acq(-798653560), this.GetProfile().GetContext().GetProgramFolder() + StringResources.acq(-798653511));
 		if (!validator.Validate())
 		{
 			this.GetProfile().GetContext().ShowError(validator.GetMessage(), false);
-			return success;
+			return false;
 		}
 		validator = new ProfileValidator(this.GetProfile().GetContext().GetProgramFolder(), this.GetProfile().GetContext().GetEngineSession().GetDatabasePath(), this.GetProfile().GetContext().GetEngineSession().GetChannel(), StringResources.acq(-798653487), string.Empty);
 		if (!validator.Validate())
 		{
 			this.GetProfile().GetContext().ShowError(validator.GetMessage(), false);
-			return success;
+			return false;
 		}
-		success = true;
-		return success;
+		return true;
 	}
 
 	protected override void Dispose(bool disposing)

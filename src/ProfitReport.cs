@@ -505,7 +505,7 @@ internal sealed class ProfitReport
 			// The second and third filter arguments pick the kind flag and the row type. Row type
 			// 0 selects only the account rows made in createAccountRow, so parent rows added by
 			// addToParents during this loop are never summed again.
-			foreach (DataRow dtr in m_Rows.Select(string.Format(da.acq(-798622160), ((Guid)m_dt[da.acq(-798633314)]).ToString(), 0, 0)))
+			foreach (DataRow dtr in m_Rows.Select(string.Format(da.acq(-798622160), ((Guid)m_dt[da.acq(-798633314)]).ToString(), (int)AccountKind.Nakladovy, 0)))
 			{
 				if (this.Context.GetIsCancelDownload())
 				{
@@ -533,7 +533,7 @@ internal sealed class ProfitReport
 
 			m_Opening = 0;
 			m_Turnover = 0;
-			foreach (DataRow dtr in m_Rows.Select(string.Format(da.acq(-798622160), ((Guid)m_dt[da.acq(-798633314)]).ToString(), 1, 0)))
+			foreach (DataRow dtr in m_Rows.Select(string.Format(da.acq(-798622160), ((Guid)m_dt[da.acq(-798633314)]).ToString(), (int)AccountKind.Revenue, 0)))
 			{
 				if (this.Context.GetIsCancelDownload())
 				{
@@ -774,7 +774,7 @@ internal sealed class ProfitReport
 					m_Conditions[0] = string.Format(da.acq(-798625866), m_Period.Id);
 					m_Conditions[1] = string.Format(da.acq(-798622641), m_Side, m_Account[da.acq(-798626660)].ToString());
 					m_Filter = QueryExecutor.ParamBuilder.AddConditions(m_Conditions);
-					m_Result = QueryExecutor.Query((ConnectionInfo)this.Context.GetEngineSession().GetChannel(), da.acq(-798622605), m_Filter, null, null, 0, -1);
+					m_Result = QueryExecutor.Query(this.Context.GetEngineSession().GetChannel(), da.acq(-798622605), m_Filter, null, null, 0, -1);
 
 					if (m_Result != null)
 					{
@@ -993,7 +993,7 @@ internal sealed class ProfitReport
 			m_Conditions[1] = da.acq(-798622429);
 			m_Conditions[2] = da.acq(-798622378);
 			m_Filter = QueryExecutor.ParamBuilder.AddConditions(m_Conditions);
-			m_Result = QueryExecutor.Query((ConnectionInfo)this.Context.GetEngineSession().GetChannel(), da.acq(-798622393), m_Filter, null, null, 0, -1);
+			m_Result = QueryExecutor.Query(this.Context.GetEngineSession().GetChannel(), da.acq(-798622393), m_Filter, null, null, 0, -1);
 			if (m_Result == null)
 			{
 				continue;

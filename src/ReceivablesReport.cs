@@ -169,7 +169,6 @@ internal sealed class ReceivablesReport
 
 	public string BuildStatusText()
 	{
-		string result = string.Empty;
 		string dateText = StringResources.acq(-798623687);
 		QueryParameters parameters = new QueryParameters();
 		parameters.Add("Splatnost", ParameterKind.DateTime);
@@ -190,8 +189,7 @@ internal sealed class ReceivablesReport
 			// current culture.
 			dateText = found.GetField("Splatnost").GetDate().ToString("yyyy-MM-dd");
 		}
-		result = string.Format("<UzivatelskeNastaveni Hodnota=\"{0}\" PredVychozi=\"0\"/>", dateText);
-		return result;
+		return string.Format("<UzivatelskeNastaveni Hodnota=\"{0}\" PredVychozi=\"0\"/>", dateText);
 	}
 
 	public bool BuildAgingReport(ReportController argController, out List<InvoiceGroup> argLines, out List<ReportRecord> argRecords)

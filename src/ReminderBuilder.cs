@@ -169,7 +169,6 @@ internal sealed class ReminderBuilder
 	public string BuildReminderText()
 	{
 		QueryParameters parameters;
-		string res = string.Empty;
 		string dateText = StringResources.acq(-798623687);
 		parameters = new QueryParameters();
 		parameters.Add("Splatnost", ParameterKind.DateTime);
@@ -209,13 +208,11 @@ internal sealed class ReminderBuilder
 		string format = StringResources.acq(-798646311);
 		// The format from resources must take exactly placeholders {0} to {3} in this order, or
 		// string.Format throws or drops values.
-		res = string.Format(format, lateFeeValue, dateText, lateFeeSetting, invoiceDate);
-		return res;
+		return string.Format(format, lateFeeValue, dateText, lateFeeSetting, invoiceDate);
 	}
 
 	public bool BuildReminderList(ReportController argController, out List<ReminderLine> argLines)
 	{
-		bool res = false;
 		argLines = new List<ReminderLine>();
 		int lineNumber;
 		string text = string.Empty;
@@ -236,7 +233,7 @@ internal sealed class ReminderBuilder
 			// left in the output list.
 			if (GetSession().GetIsCancelDownload())
 			{
-				return res;
+				return false;
 			}
 			if (!GetExcludeDisputed() || !(bool)document["PrimarniNabidkaMS"])
 			{
@@ -306,7 +303,6 @@ internal sealed class ReminderBuilder
 				break;
 			}
 		}
-		res = true;
-		return res;
+		return true;
 	}
 }

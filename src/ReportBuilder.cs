@@ -472,14 +472,14 @@ internal sealed class ReportBuilder {
                 table = issued ? StringResources.acq(-798627877) : StringResources.acq(-798627924);
                 conditions = new string[1];
                 conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
-                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
+                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), null, null, offset, pageSize);
             } else {
                 channel = this.GetContext().GetEngineSession().GetChannel();
                 table = issued ? StringResources.acq(-798627877) : StringResources.acq(-798627924);
                 conditions = new string[2];
                 conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
                 conditions[1] = string.Format(StringResources.acq(-798627894), issued ? StringResources.acq(-798627862) : StringResources.acq(-798627846), GetModuleMode());
-                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
+                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), null, null, offset, pageSize);
             }
             if (result == null) {
                 break;
@@ -523,14 +523,14 @@ internal sealed class ReportBuilder {
                                 conditions[2] = string.Format(StringResources.acq(-798653182), result.GetField(StringResources.acq(-798628773)).GetInt());
                                 // Offset 0 with size -1 is the form used throughout for fetching
                                 // every matching row in one query, without paging.
-                                linkedDocument = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, 0, -1);
+                                linkedDocument = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), null, null, 0, -1);
                                 if (linkedDocument != null) {
                                     channel = this.GetContext().GetEngineSession().GetChannel();
                                     table = StringResources.acq(-798653131);
                                     conditions = new string[2];
                                     conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
                                     conditions[1] = string.Format(StringResources.acq(-798653148), linkedDocument.GetField(StringResources.acq(-798628773)).GetInt());
-                                    items = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, 0, -1);
+                                    items = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), null, null, 0, -1);
                                     if (items != null) {
                                         // A do-while reads the current row before advancing, so
                                         // the first item row is included. The loop relies on a
@@ -547,7 +547,7 @@ internal sealed class ReportBuilder {
                                 conditions = new string[2];
                                 conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
                                 conditions[1] = string.Format(StringResources.acq(-798653148), result.GetField(StringResources.acq(-798628773)).GetInt());
-                                items = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, 0, -1);
+                                items = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), null, null, 0, -1);
                                 if (items != null) {
                                     do {
                                         this.AppendFields(ref text, items, itemFields);
@@ -657,7 +657,7 @@ internal sealed class ReportBuilder {
                 conditions = new string[2];
                 conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
                 conditions[1] = string.Format(StringResources.acq(-798628745), documentType);
-                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
+                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), null, null, offset, pageSize);
             } else {
                 channel = this.GetContext().GetEngineSession().GetChannel();
                 table = StringResources.acq(-798628744);
@@ -665,7 +665,7 @@ internal sealed class ReportBuilder {
                 conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
                 conditions[1] = string.Format(StringResources.acq(-798628745), documentType);
                 conditions[2] = string.Format(StringResources.acq(-798628711), GetModuleMode());
-                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
+                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), null, null, offset, pageSize);
             }
             if (result == null) {
                 break;
@@ -693,7 +693,7 @@ internal sealed class ReportBuilder {
                         // are matched by both that value and linkedId.
                         conditions[1] = string.Format(StringResources.acq(-798652942), result.GetField(StringResources.acq(-798653925)).GetText());
                         conditions[2] = string.Format(StringResources.acq(-798653940), linkedId);
-                        items = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, 0, -1);
+                        items = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), null, null, 0, -1);
                         if (items != null) {
                             do {
                                 this.AppendFields(ref text, items, itemFields);
@@ -803,7 +803,7 @@ internal sealed class ReportBuilder {
                 conditions = new string[2];
                 conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
                 conditions[1] = string.Format(StringResources.acq(-798628619), documentType);
-                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
+                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), null, null, offset, pageSize);
             } else {
                 channel = this.GetContext().GetEngineSession().GetChannel();
                 table = StringResources.acq(-798628666);
@@ -813,7 +813,7 @@ internal sealed class ReportBuilder {
                 // The module filter uses a different condition pattern than the invoice and ledger
                 // searches, and it is filled with the module-mode number.
                 conditions[2] = string.Format(StringResources.acq(-798628580), GetModuleMode());
-                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, offset, pageSize);
+                result = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), null, null, offset, pageSize);
             }
             if (result == null) {
                 break;
@@ -833,7 +833,7 @@ internal sealed class ReportBuilder {
                         conditions = new string[2];
                         conditions[0] = string.Format(StringResources.acq(-798625866), slotId);
                         conditions[1] = string.Format(StringResources.acq(-798653148), result.GetField(StringResources.acq(-798628773)).GetInt());
-                        items = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), (QueryOptions)null, (QueryParameters)null, 0, -1);
+                        items = QueryExecutor.Query(channel, table, QueryExecutor.ParamBuilder.AddConditions(conditions), null, null, 0, -1);
                         if (items != null) {
                             do {
                                 this.AppendFields(ref text, items, itemFields);

@@ -232,8 +232,7 @@ internal sealed class ReportGenerator
 		int rowNumber = 1;
 		// An empty filter selects all rows, sorted by issue date with the newest first. With 1500
 		// rows, rows 1 to 1000 are copied and the note reports 500 left out.
-		DataRow[] array = this.resultTable.Select(string.Empty, "DatumVystaveni DESC");
-		foreach (DataRow dataRow in array)
+		foreach (DataRow dataRow in this.resultTable.Select(string.Empty, "DatumVystaveni DESC"))
 		{
 			if (rowNumber > maxRows)
 			{

@@ -31,8 +31,7 @@ internal sealed class SalesReportBuilder
 
     public AppContext GetContext()
     {
-        AppContext result = _context;
-        return result;
+        return _context;
     }
     public void SetContext(AppContext context)
     {
@@ -40,8 +39,7 @@ internal sealed class SalesReportBuilder
     }
     public string GetOrgID()
     {
-        string result = _orgID;
-        return result;
+        return _orgID;
     }
     public void SetOrgID(string orgID)
     {
@@ -49,8 +47,7 @@ internal sealed class SalesReportBuilder
     }
     public string GetErrorMessage()
     {
-        string result = _errorMessage;
-        return result;
+        return _errorMessage;
     }
     private void SetErrorMessage(string errorMessage)
     {
@@ -59,8 +56,7 @@ internal sealed class SalesReportBuilder
 
     public int GetYear()
     {
-        int result = _year;
-        return result;
+        return _year;
     }
     public void SetYear(int year)
     {
@@ -69,8 +65,7 @@ internal sealed class SalesReportBuilder
 
     public int GetBranchId()
     {
-        int result = _branchId;
-        return result;
+        return _branchId;
     }
     public void SetBranchId(int branchId)
     {
@@ -79,8 +74,7 @@ internal sealed class SalesReportBuilder
 
     public string GetReportCode()
     {
-        string result = _reportCode;
-        return result;
+        return _reportCode;
     }
     public void SetReportCode(string reportCode)
     {

@@ -100,8 +100,7 @@ internal sealed class SettingsStore
 			{
 				// Any stored text other than the exact string false.ToString() reads as true, so
 				// "false" in lowercase reads as true.
-				bool flag = text != false.ToString();
-				value = flag;
+				value = text != false.ToString();
 			}
 		}
 		catch

@@ -111,15 +111,11 @@ sealed class SyncJob
             }
             GetSettings().GetLoader().Hide();
         }
-        bool result = !GetIsBusy();
-        return result;
+        return !GetIsBusy();
     }
 
     public async Task<bool> RunFullSyncAsync()
     {
-        // Every early return below passes this still-false value, so any failed step or upload
-        // ends the whole sync with false.
-        bool succeeded = false;
         // One controller is shared by reference with the report builders that take it, so period,
         // receivables or aging data loaded by one builder is seen by the next builder handed the
         // same instance.
@@ -134,67 +130,67 @@ sealed class SyncJob
             case ReportType.Import:
                 if (!BuildImportReport(ref request))
                 {
-                    return succeeded;
+                    return false;
                 }
                 break;
             case ReportType.Profit:
                 if (!BuildProfitReport())
                 {
-                    return succeeded;
+                    return false;
                 }
                 break;
             case ReportType.Settings:
                 if (!BuildSettingsReport(ref request))
                 {
-                    return succeeded;
+                    return false;
                 }
                 break;
             case ReportType.Receivables:
                 if (!BuildReceivablesReport(ref request))
                 {
-                    return succeeded;
+                    return false;
                 }
                 break;
             case ReportType.Aging:
                 if (!BuildAgingReport(ref request))
                 {
-                    return succeeded;
+                    return false;
                 }
                 break;
             case ReportType.Reminders:
                 if (!BuildReminderReport(ref request))
                 {
-                    return succeeded;
+                    return false;
                 }
                 break;
             case ReportType.Ledger:
                 if (!BuildLedgerReport())
                 {
-                    return succeeded;
+                    return false;
                 }
                 break;
             case ReportType.Documents:
                 if (!BuildDocumentReport())
                 {
-                    return succeeded;
+                    return false;
                 }
                 break;
             case ReportType.Sales:
                 if (!BuildSalesReport())
                 {
-                    return succeeded;
+                    return false;
                 }
                 break;
             case ReportType.Generated:
                 if (!BuildGeneratedReport())
                 {
-                    return succeeded;
+                    return false;
                 }
                 break;
             case ReportType.Invoices:
                 if (!BuildInvoiceReport())
                 {
-                    return succeeded;
+                    return false;
                 }
                 break;
         }
@@ -236,7 +232,7 @@ sealed class SyncJob
                 }
                 // The first failed chunk stops the upload; the chunks already sent are not
                 // withdrawn and the closing call below is never made.
-                return succeeded;
+                return false;
             }
         }
         // After all chunks succeed, a closing call passes the total chunk count and an empty
@@ -247,10 +243,9 @@ sealed class SyncJob
             {
                 GetSettings().GetLogger().Error(pageClient.GetLastError());
             }
-            return succeeded;
+            return false;
         }
-        succeeded = true;
-        return succeeded;
+        return true;
     }
 
     /// <summary>
@@ -289,7 +284,6 @@ sealed class SyncJob
     /// </summary>
     private bool BuildProfitReport()
     {
-        bool flag = false;
         // The step title is written through the error logger even though it marks progress, so the
         // log shows which report was in work before a later failure.
         string text = GetString(-798625572);
@@ -335,13 +329,11 @@ sealed class SyncJob
         apiClient.SetValue(GetString(-798629127), GetString(-798625529), JsonConvert.SerializeObject(details), false);
         apiClient.SetValue(GetString(-798629127), GetString(-798625493), JsonConvert.SerializeObject(groups), false);
         apiClient.SetValue(GetString(-798629127), GetString(-798625451), JsonConvert.SerializeObject(charts), false);
-        flag = true;
-        return flag;
+        return true;
     }
 
     private bool BuildImportReport(ref ReportController request)
     {
-        bool flag = false;
         string text = GetString(-798625424);
         if (GetSettings().GetLogger() != null)
         {
@@ -408,13 +400,11 @@ sealed class SyncJob
         apiClient.SetValue(GetString(-798629127), GetString(-798650827), JsonConvert.SerializeObject(rows), false);
         apiClient.SetValue(GetString(-798629127), GetString(-798650843), JsonConvert.SerializeObject(entries), false);
         apiClient.SetValue(GetString(-798629127), GetString(-798650805), JsonConvert.SerializeObject(totals), false);
-        flag = true;
-        return flag;
+        return true;
     }
 
     private bool BuildSettingsReport(ref ReportController request)
     {
-        bool flag = false;
         string text = GetString(-798650774);
         if (GetSettings().GetLogger() != null)
         {
@@ -469,13 +459,11 @@ sealed class SyncJob
         }
         apiClient.SetValue(GetString(-798629127), GetString(-798650681), JsonConvert.SerializeObject(rows), false);
         apiClient.SetValue(GetString(-798629127), GetString(-798650655), JsonConvert.SerializeObject(entries), false);
-        flag = true;
-        return flag;
+        return true;
     }
 
     private bool BuildReceivablesReport(ref ReportController request)
     {
-        bool flag = false;
         string text = GetString(-798650623);
         if (GetSettings().GetLogger() != null)
         {
@@ -525,13 +513,11 @@ sealed class SyncJob
         }
         apiClient.SetValue(GetString(-798629127), GetString(-798650508), JsonConvert.SerializeObject(lines), false);
         apiClient.SetValue(GetString(-798629127), GetString(-798650522), JsonConvert.SerializeObject(records), false);
-        flag = true;
-        return flag;
+        return true;
     }
 
     private bool BuildAgingReport(ref ReportController request)
     {
-        bool flag = false;
         string text = GetString(-798650482);
         if (GetSettings().GetLogger() != null)
         {
@@ -581,13 +567,11 @@ sealed class SyncJob
         }
         apiClient.SetValue(GetString(-798629127), GetString(-798650383), JsonConvert.SerializeObject(groups), false);
         apiClient.SetValue(GetString(-798629127), GetString(-798650397), JsonConvert.SerializeObject(items), false);
-        flag = true;
-        return flag;
+        return true;
     }
 
     private bool BuildReminderReport(ref ReportController request)
     {
-        bool flag = false;
         string text = GetString(-798651381);
         if (GetSettings().GetLogger() != null)
         {
@@ -641,13 +625,11 @@ sealed class SyncJob
         // The status message is read after the list is built, so it reflects the result of
         // BuildReminderList.
         apiClient.SetValue(GetString(-798629127), GetString(-798651204), report.GetStatusMessage(), false);
-        flag = true;
-        return flag;
+        return true;
     }
 
     private bool BuildLedgerReport()
     {
-        bool flag = false;
         string text = GetString(-798651184);
         if (GetSettings().GetLogger() != null)
         {
@@ -683,13 +665,11 @@ sealed class SyncJob
         }
         apiClient.SetValue(GetString(-798629127), GetString(-798651103), JsonConvert.SerializeObject(items), false);
         apiClient.SetValue(GetString(-798629127), GetString(-798651060), JsonConvert.SerializeObject(totals), false);
-        flag = true;
-        return flag;
+        return true;
     }
 
     private bool BuildDocumentReport()
     {
-        bool flag = false;
         string text = GetString(-798651032);
         if (GetSettings().GetLogger() != null)
         {
@@ -721,13 +701,11 @@ sealed class SyncJob
             return false;
         }
         apiClient.SetValue(GetString(-798629127), GetString(-798650931), JsonConvert.SerializeObject(documents), false);
-        flag = true;
-        return flag;
+        return true;
     }
 
     private bool BuildSalesReport()
     {
-        bool flag = false;
         string text = GetString(-798650882);
         if (GetSettings().GetLogger() != null)
         {
@@ -761,13 +739,11 @@ sealed class SyncJob
         }
         apiClient.SetValue(GetString(-798629127), GetString(-798651861), JsonConvert.SerializeObject(rows), false);
         apiClient.SetValue(GetString(-798629127), GetString(-798651821), JsonConvert.SerializeObject(header), false);
-        flag = true;
-        return flag;
+        return true;
     }
 
     private bool BuildGeneratedReport()
     {
-        bool flag = false;
         string text = GetString(-798651791);
         if (GetSettings().GetLogger() != null)
         {
@@ -801,13 +777,11 @@ sealed class SyncJob
         }
         apiClient.SetValue(GetString(-798629127), GetString(-798651684), JsonConvert.SerializeObject(rows), false);
         apiClient.SetValue(GetString(-798629127), GetString(-798651651), JsonConvert.SerializeObject(header), false);
-        flag = true;
-        return flag;
+        return true;
     }
 
     private bool BuildInvoiceReport()
     {
-        bool flag = false;
         string text = GetString(-798651618);
         if (GetSettings().GetLogger() != null)
         {
@@ -841,7 +815,6 @@ sealed class SyncJob
         }
         apiClient.SetValue(GetString(-798629127), GetString(-798651569), JsonConvert.SerializeObject(records), false);
         apiClient.SetValue(GetString(-798629127), GetString(-798651540), JsonConvert.SerializeObject(header), false);
-        flag = true;
-        return flag;
+        return true;
     }
 }

@@ -44,12 +44,7 @@ sealed class XteaCipher
 
     public static Byte[] Encrypt(String text, Byte[] key)
     {
-        Byte[] sifrovanyFormatText;
-
-        // Here the string value is converted to a byte array.
-        sifrovanyFormatText = encoding.GetBytes(text);
-
-        return Encrypt(sifrovanyFormatText, key);
+        return Encrypt(encoding.GetBytes(text), key);
     }
 
     public static Byte[] Encrypt(Byte[] text, String key)
@@ -59,50 +54,27 @@ sealed class XteaCipher
 
     public static Byte[] Encrypt(String text, String key)
     {
-        Byte[] sifrovanyFormatText;
-        Byte[] sifrovanyFormatKey;
-
-        // Here the string value is converted to a byte array.
-        sifrovanyFormatText = encoding.GetBytes(text);
-        sifrovanyFormatKey = encoding.GetBytes(key);
-
-        return Encrypt(sifrovanyFormatText, sifrovanyFormatKey);
+        return Encrypt(encoding.GetBytes(text), encoding.GetBytes(key));
     }
 
     public static String EncryptToBase64(Byte[] text, Byte[] key)
     {
-        String vysledek;
-
-        vysledek = Convert.ToBase64String(Encrypt(text, key));
-
-        return vysledek;
+        return Convert.ToBase64String(Encrypt(text, key));
     }
 
     public static String EncryptTextToBase64(String text, Byte[] key)
     {
-        String vysledek;
-
-        vysledek = Convert.ToBase64String(Encrypt(text, key));
-
-        return vysledek;
+        return Convert.ToBase64String(Encrypt(text, key));
     }
 
     public static String EncryptToBase64ByTextKey(Byte[] text, String key)
     {
-        String vysledek;
-
-        vysledek = Convert.ToBase64String(Encrypt(text, key));
-
-        return vysledek;
+        return Convert.ToBase64String(Encrypt(text, key));
     }
 
     public static String EncryptTextToBase64ByTextKey(String text, String key)
     {
-        String vysledek;
-
-        vysledek = Convert.ToBase64String(Encrypt(text, key));
-
-        return vysledek;
+        return Convert.ToBase64String(Encrypt(text, key));
     }
 
     public static Byte[] Decrypt(Byte[] sifrovanyText, Byte[] key)
@@ -127,69 +99,37 @@ sealed class XteaCipher
 
     public static Byte[] Decrypt(Byte[] sifrovanyText, String key)
     {
-        Byte[] vratku;
-
-        vratku = Decrypt(sifrovanyText, encoding.GetBytes(key));
-
-        return vratku;
+        return Decrypt(sifrovanyText, encoding.GetBytes(key));
     }
 
     public static Byte[] Decrypt(String sifrovanyText, Byte[] key)
     {
-        Byte[] sifrovanyFormat;
-        Byte[] vratku;
-
-        sifrovanyFormat = Convert.FromBase64String(sifrovanyText);
-        vratku = Decrypt(sifrovanyFormat, key);
-
-        return vratku;
+        return Decrypt(Convert.FromBase64String(sifrovanyText), key);
     }
 
     public static Byte[] Decrypt(String sifrovanyText, String key)
     {
-        Byte[] sifrovanyFormat;
-        Byte[] vratku;
-
-        sifrovanyFormat = Convert.FromBase64String(sifrovanyText);
-        vratku = Decrypt(sifrovanyFormat, key);
-
-        return vratku;
+        return Decrypt(Convert.FromBase64String(sifrovanyText), key);
     }
 
     public static String DecryptToText(Byte[] sifrovanyText, Byte[] key)
     {
-        String vratku;
-
-        vratku = encoding.GetString(Decrypt(sifrovanyText, key));
-
-        return vratku;
+        return encoding.GetString(Decrypt(sifrovanyText, key));
     }
 
     public static String DecryptToTextByTextKey(Byte[] sifrovanyText, String key)
     {
-        String vratku;
-
-        vratku = encoding.GetString(Decrypt(sifrovanyText, key));
-
-        return vratku;
+        return encoding.GetString(Decrypt(sifrovanyText, key));
     }
 
     public static String DecryptTextToText(String sifrovanyText, Byte[] key)
     {
-        String vratku;
-
-        vratku = encoding.GetString(Decrypt(sifrovanyText, key));
-
-        return vratku;
+        return encoding.GetString(Decrypt(sifrovanyText, key));
     }
 
     public static String DecryptTextToTextByTextKey(String sifrovanyText, String key)
     {
-        String vratku;
-
-        vratku = encoding.GetString(Decrypt(sifrovanyText, key));
-
-        return vratku;
+        return encoding.GetString(Decrypt(sifrovanyText, key));
     }
 
     private static UInt32[] EncryptBlock(UInt32[] v, UInt32[] k)

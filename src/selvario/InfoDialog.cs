@@ -95,9 +95,9 @@ namespace selvario
 
 		private void InfoDialog_KeyDown(object sender, KeyEventArgs e)
 		{
-			// 27 is the Escape key. It goes through PerformClick so that it takes the same path as
-			// the close button. KeyPreview lets the form see the key before focused controls.
-			if (e.KeyValue == 27)
+			// Escape goes through PerformClick so that it takes the same path as the close button.
+			// KeyPreview lets the form see the key before focused controls.
+			if (e.KeyCode == Keys.Escape)
 			{
 				closeButton.PerformClick();
 			}

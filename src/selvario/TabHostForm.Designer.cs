@@ -39,10 +39,7 @@ namespace selvario
 			tabControl = new GuardedTabControl();
 			toolStrip.SuspendLayout();
 			SuspendLayout();
-			ToolStripItem[] items = new ToolStripItem[2];
-			items[0] = actionButton;
-			items[1] = closeButton;
-			toolStrip.Items.AddRange(items);
+			toolStrip.Items.AddRange(new ToolStripItem[] { actionButton, closeButton });
 			toolStrip.Location = new Point(0, 0);
 			toolStrip.Name = StringResources.acq(-798633100);
 			toolStrip.Size = new Size(472, 25);

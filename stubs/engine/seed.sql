@@ -1,4 +1,4 @@
--- Seed of the engine's stand-in: a schema and a few rows for each table that a job reads. Names
+-- Seed of the engine's stand-in: a schema and a few rows for each table that the program reads. Names
 -- that the program gives only through its hidden string store are those placeholder numbers.
 
 -- The periods of the engine (ReadRecords, and the session's current period).
