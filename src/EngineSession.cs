@@ -2,8 +2,8 @@ using System;
 using selvario.Properties;
 
 /// <summary>
-/// The session on the accounting engine that AppContext.GetEngineSession() gives: its channels, the current
-/// period, and what the reports take from the settings.
+/// The session on the accounting engine that AppContext.GetEngineSession() gives: its channels, the
+/// current period, and what the reports take from the settings.
 /// </summary>
 internal sealed class EngineSession
 {

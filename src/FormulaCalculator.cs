@@ -225,8 +225,8 @@ internal sealed class FormulaCalculator
             }
             if (item.GetCode() != "+" && item.GetCode() != "-")
             {
-                // The length limit is 3 plus GetAccountLength(); for example, GetAccountLength() of 2 allows codes of up to
-                // 5 characters.
+                // The length limit is 3 plus GetAccountLength(); for example, GetAccountLength() of
+                // 2 allows codes of up to 5 characters.
                 int maxLength = 3 + this.GetContext().GetEngineSession().GetAccountLength();
                 if (item.GetCode().Length > maxLength)
                 {
@@ -331,8 +331,9 @@ internal sealed class FormulaCalculator
     }
 
     /// <summary>
-    /// Pads codes to 3 plus GetAccountLength() characters: a dash code is padded with 'x' after removing the
-    /// dash, others with '0'; with GetAccountLength() of 2, "12" becomes "12000" and "12-" becomes "12xxx".
+    /// Pads codes to 3 plus GetAccountLength() characters: a dash code is padded with 'x' after
+    /// removing the dash, others with '0'; with GetAccountLength() of 2, "12" becomes "12000" and
+    /// "12-" becomes "12xxx".
     /// </summary>
     private string NormalizeCode(string code)
     {

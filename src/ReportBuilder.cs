@@ -231,8 +231,8 @@ internal sealed class ReportBuilder {
         SetCheckSurcharge(settings.GetValue(section, StringResources.acq(-798628287), false));
         SetCheckDiscount(settings.GetValue(section, StringResources.acq(-798628248), false));
         SetCheckExport(settings.GetValue(section, StringResources.acq(-798628207), false));
-        // Close() is called after all values are read. The method returns true whenever no exception
-        // is raised.
+        // Close() is called after all values are read. The method returns true whenever no
+        // exception is raised.
         settings.Close();
         return true;
     }
@@ -244,8 +244,8 @@ internal sealed class ReportBuilder {
         // Slots are searched newest first by Id. Since all matches are re-sorted before output,
         // this order only decides which slot is searched first if the build is stopped partway.
         timeSlots = slots.OrderByDescending(slot => slot.Id).ToList();
-        // When the context's GetIsCancelDownload() reports true, the build returns false before any search runs
-        // and hands back empty records and header.
+        // When the context's GetIsCancelDownload() reports true, the build returns false before any
+        // search runs and hands back empty records and header.
         if (this.GetContext().GetIsCancelDownload()) {
             return false;
         }
@@ -280,8 +280,9 @@ internal sealed class ReportBuilder {
                 }
             }
         }
-        // Each slot is searched in turn. A false result from SearchSlot or a raised GetIsCancelDownload() ends the
-        // build with false, and the rows collected so far are not turned into records.
+        // Each slot is searched in turn. A false result from SearchSlot or a raised
+        // GetIsCancelDownload() ends the build with false, and the rows collected so far are not
+        // turned into records.
         foreach (TimeSlot slot in timeSlots) {
             if (this.GetContext().GetIsCancelDownload()) {
                 return false;
@@ -587,8 +588,8 @@ internal sealed class ReportBuilder {
                     }
                 }
             } while (result.Read());
-            // The next page is requested even when GetIsCancelDownload() ended reading this page early. Only a
-            // null result ends the paging loop.
+            // The next page is requested even when GetIsCancelDownload() ended reading this page
+            // early. Only a null result ends the paging loop.
             offset += pageSize;
         }
         return true;
@@ -890,8 +891,9 @@ internal sealed class ReportBuilder {
                 slots.Add(slot);
             }
         }
-        // When no slot qualifies, the single slot from the context's GetEngineSession().GetCurrentPeriod() is searched
-        // instead, so the search never runs over zero slots.
+        // When no slot qualifies, the single slot from the context's
+        // GetEngineSession().GetCurrentPeriod() is searched instead, so the search never runs over
+        // zero slots.
         if (slots.Count == 0) {
             slots.Add(this.GetContext().GetEngineSession().GetCurrentPeriod());
         }

@@ -106,7 +106,8 @@ internal sealed class SalesReportBuilder
         // which re-sorts by date.
         _timeSlots = GetTimeSlots().OrderByDescending(GetSlotId).ToList();
 
-        // A true result from GetIsCancelDownload() aborts the whole build with false, before or between slots.
+        // A true result from GetIsCancelDownload() aborts the whole build with false, before or
+        // between slots.
         if (this.GetContext().GetIsCancelDownload())
         {
             return false;

@@ -241,9 +241,9 @@ sealed class XteaCipher
             result = new UInt32[n];
         }
 
-        for (Int32 y = 0; y < c; y++)
+        for (Int32 i = 0; i < c; i++)
         {
-            result[y >> 2] |= (UInt32)data[y] << ((y & 3) << 3);
+            result[i >> 2] |= (UInt32)data[i] << ((i & 3) << 3);
         }
 
         return result;
@@ -267,9 +267,9 @@ sealed class XteaCipher
             n = m;
         }
         vratit = new Byte[n];
-        for (Int32 et = 0; et < n; et++)
+        for (Int32 i = 0; i < n; i++)
         {
-            vratit[et] = (Byte)(data[et >> 2] >> ((et & 3) << 3));
+            vratit[i] = (Byte)(data[i >> 2] >> ((i & 3) << 3));
         }
 
         return vratit;
