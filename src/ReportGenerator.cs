@@ -200,7 +200,6 @@ internal sealed class ReportGenerator
 	}
 	public bool BuildReport(out List<InvoiceRecord> rows, out ReportHeader2 header)
 	{
-		bool result = false;
 		rows = new List<InvoiceRecord>();
 		header = new ReportHeader2();
 		// Slots are visited from the highest Id down. The final ordering of rows comes from the
@@ -211,13 +210,13 @@ internal sealed class ReportGenerator
 		// blank header, so callers must check the result before using the output.
 		if (this.GetContext().GetIsCancelDownload())
 		{
-			return result;
+			return false;
 		}
 		foreach (TimeSlot slot in this.timeSlots)
 		{
 			if (this.GetContext().GetIsCancelDownload())
 			{
-				return result;
+				return false;
 			}
 			// One failing slot stops the whole report. Rows already added for earlier slots stay
 			// in resultTable.
@@ -261,8 +260,7 @@ internal sealed class ReportGenerator
 		{
 			header.PoznamkaNaKonci = string.Format("結果が多すぎます。個の結果を表示しています\u3000({0}件除く）", this.resultTable.Rows.Count - maxRows);
 		}
-		result = true;
-		return result;
+		return true;
 	}
 	/// <summary>
 	/// Each enabled flag triggers one load for this slot, in a fixed order. The method returns
@@ -270,55 +268,53 @@ internal sealed class ReportGenerator
 	/// </summary>
 	private bool CollectSlot(int slotId)
 	{
-		bool result = false;
 		// The same loader serves both the account view and the cash-desk view. The boolean
 		// argument selects the view and the ModuleType value written to each row.
 		if (this.GetFilterByAccount() && !this.LoadAccountDocuments(slotId, false))
 		{
-			return result;
+			return false;
 		}
 		if (this.GetFilterByCashDesk() && !this.LoadAccountDocuments(slotId, true))
 		{
-			return result;
+			return false;
 		}
 		if (this.GetRequireInvoices() && !this.LoadSalesDocuments(slotId, "SalesInvoice"))
 		{
-			return result;
+			return false;
 		}
 		if (this.GetRequireAdvancePayments() && !this.LoadSalesDocuments(slotId, "SalesOrder"))
 		{
-			return result;
+			return false;
 		}
 		if (this.GetRequireProforma() && !this.LoadSalesDocuments(slotId, "SalesProformaInvoice"))
 		{
-			return result;
+			return false;
 		}
 		if (this.GetRequireVatDocuments() && !this.LoadPurchaseDocuments(slotId, "PurchaseInvoice"))
 		{
-			return result;
+			return false;
 		}
 		if (this.GetRequireCreditNotes() && !this.LoadPurchaseDocuments(slotId, "PurchaseOrder"))
 		{
-			return result;
+			return false;
 		}
 		if (this.GetRequireReceipts() && !this.LoadPurchaseDocuments(slotId, "SalesInvoice"))
 		{
-			return result;
+			return false;
 		}
 		if (this.GetRequireOrders() && !this.LoadPurchaseDocuments(slotId, "ReceivedProformaInvoice"))
 		{
-			return result;
+			return false;
 		}
 		if (this.GetRequireDeliveryNotes() && !this.LoadPurchaseDocuments(slotId, "PaymentOrder"))
 		{
-			return result;
+			return false;
 		}
 		if (this.GetRequireLedgerEntries() && !this.LoadPurchaseDocuments(slotId, "StocktakingDoc"))
 		{
-			return result;
+			return false;
 		}
-		result = true;
-		return result;
+		return true;
 	}
 	/// <summary>
 	/// Reads the view in pages of 10000, advancing the offset after each page, until the query

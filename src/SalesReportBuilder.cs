@@ -239,25 +239,22 @@ internal sealed class SalesReportBuilder
     /// </summary>
     private bool LoadSlotSales(int slotId)
     {
-        bool result = false;
-
         if (!LoadCardMovements(slotId))
         {
-            return result;
+            return false;
         }
 
         if (!LoadDocumentGroups(slotId, StringResources.acq(-798625844)))
         {
-            return result;
+            return false;
         }
 
         if (!LoadDocumentGroups(slotId, StringResources.acq(-798627956)))
         {
-            return result;
+            return false;
         }
 
-        result = true;
-        return result;
+        return true;
     }
 
     /// <summary>
@@ -267,7 +264,6 @@ internal sealed class SalesReportBuilder
     private bool LoadCardMovements(int slotId)
     {
         QueryResult queryResult;
-        bool result = false;
 
         int pageSize = 10000;
         int offset = 0;
@@ -287,7 +283,7 @@ internal sealed class SalesReportBuilder
             do
             {
                 // A cancel ends the paging at once with false, as it does between slots.
-                if (this.GetContext().GetIsCancelDownload()) { return result; }
+                if (this.GetContext().GetIsCancelDownload()) { return false; }
                 // Only movements with a document type, a non-internal movement, a zero count and
                 // the expected comment value, plus a card number present, pull document lines.
                 if (!string.IsNullOrEmpty(queryResult.GetField("cstrtypdokladu").GetText())
@@ -299,7 +295,7 @@ internal sealed class SalesReportBuilder
                 {
                     if (!LoadDocumentLines(StringResources.acq(-798653174), queryResult.GetField("mint64karta").GetInt(), slotId))
                     {
-                        return result;
+                        return false;
                     }
                 }
             } while (queryResult.Read());
@@ -307,8 +303,7 @@ internal sealed class SalesReportBuilder
             offset += pageSize;
         }
 
-        result = true;
-        return result;
+        return true;
     }
 
     /// <summary>
@@ -319,7 +314,6 @@ internal sealed class SalesReportBuilder
     {
         QueryResult queryResult;
         string[] conditions;
-        bool result = false;
 
         int pageSize = 10000;
         int offset = 0;
@@ -337,13 +331,13 @@ internal sealed class SalesReportBuilder
 
             do
             {
-                if (this.GetContext().GetIsCancelDownload()) { return result; }
+                if (this.GetContext().GetIsCancelDownload()) { return false; }
 
                 if (!string.IsNullOrEmpty(queryResult.GetField("cstrcisloradkuc").GetText()))
                 {
                     if (!LoadDocumentLines(StringResources.acq(-798652195), queryResult.GetField("mnint64docasperado").GetInt(), slotId))
                     {
-                        return result;
+                        return false;
                     }
                 }
             } while (queryResult.Read());
@@ -351,8 +345,7 @@ internal sealed class SalesReportBuilder
             offset += pageSize;
         }
 
-        result = true;
-        return result;
+        return true;
     }
 
     /// <summary>
