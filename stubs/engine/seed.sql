@@ -145,7 +145,7 @@ INSERT INTO "-798627924" VALUES ('FP-1', 1, 0, 'FP');
 CREATE TABLE "-798627877" ("-798626741" TEXT, "-798628838" INTEGER, "-798626589" INTEGER, "-798628856" TEXT);
 INSERT INTO "-798627877" VALUES ('FV-1', 1, 0, 'FV');
 
--- The engine's users (ConnectionInfo.bie), and the two tables that ProfileValidator asks for.
+-- The engine's users (ConnectionInfo.GetUser), and the two tables that ProfileValidator asks for.
 CREATE TABLE Uzivatele (Id INTEGER, Login TEXT);
 INSERT INTO Uzivatele VALUES (7, 'ucetni');
 CREATE TABLE "-798653560" (Id INTEGER);
